@@ -1,0 +1,3 @@
+namespace XNA_tasklist_test{
+    public delegate void dele_work(Task_node node);
+}
