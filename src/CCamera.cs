@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using XNA_modelanimation;
 using XNA_tasklist_test;
 
 namespace XNA_TANK

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using XNA_tasklist_test;
-using XNA_modelanimation;
 using System.Globalization;
 
 namespace XNA_TANK

@@ -435,8 +435,7 @@ namespace XNA_TANK
 			game.Graphics.GraphicsDevice.RenderState.DepthBufferEnable = true;
 			game.Graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
 			game.Graphics.GraphicsDevice.RenderState.AlphaTestEnable = false;
-			game.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-			game.Graphics.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+			game.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
 
 			base.Draw(gameTime);
 		}

@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
-using System.Media;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Media;
 using XNA_tasklist_test;
@@ -120,7 +119,7 @@ namespace XNA_TANK
 
             for (int num = 0; num <= 10; num++)
             {
-                Tex_VolumeGauge[num] = game.Content.Load<Texture2D>("content//sprite//HUD_Volume" + num.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                Tex_VolumeGauge[num] = game.Content.Load<Texture2D>("Content//sprite//HUD_Volume" + num.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
             activeController[(int)controllerType.PAD1] = game.Content.Load<Texture2D>("Content//sprite//ControllerIcon//active_controller1_48");
             activeController[(int)controllerType.PAD2] = game.Content.Load<Texture2D>("Content//sprite//ControllerIcon//active_controller2_48");

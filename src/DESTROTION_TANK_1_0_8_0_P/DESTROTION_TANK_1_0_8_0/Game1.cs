@@ -91,8 +91,8 @@ namespace XNA_TANK {
 			emitter = new AudioEmitter();
 			listener = new AudioListener();
 
-			titlescreen_main = new SOLLETRO_TitleScreen_main(this);
-			Components.Add(titlescreen_main);
+			infomationscreen = new SOLLETRO_InfomationScreen(this);
+			Components.Add(infomationscreen);
 			base.Initialize();
 		}
 

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 using XNA_tasklist_test;
 
 
@@ -870,8 +869,7 @@ namespace XNA_TANK
             game.Graphics.GraphicsDevice.RenderState.DepthBufferEnable = true;
             game.Graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
             game.Graphics.GraphicsDevice.RenderState.AlphaTestEnable = false;
-            game.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            game.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            game.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
             base.Draw(gameTime);
 
 

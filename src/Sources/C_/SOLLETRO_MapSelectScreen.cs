@@ -4,9 +4,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Storage;
 using System.Globalization;
 
 namespace XNA_TANK
@@ -155,9 +153,9 @@ namespace XNA_TANK
         {
             base.LoadContent();
 
-            Font12 = game.Content.Load<SpriteFont>("Content//font//Font_12");
-            Font14 = game.Content.Load<SpriteFont>("Content//font//Font_14");
-            Font24 = game.Content.Load<SpriteFont>("Content//font//Font_24");
+            Font12 = game.Content.Load<SpriteFont>("Content//font//font_12");
+            Font14 = game.Content.Load<SpriteFont>("Content//font//font_14");
+            Font24 = game.Content.Load<SpriteFont>("Content//font//font_24");
 
             mappreview[(int)mappreviewnum.map1].sprite = game.Content.Load<Texture2D>("Content//sprite//MapPreview_stg01");   //アリーナで対人戦
             mappreview[(int)mappreviewnum.map2].sprite = game.Content.Load<Texture2D>("Content//sprite//MapPreview_stg02");   //対空・対地戦闘

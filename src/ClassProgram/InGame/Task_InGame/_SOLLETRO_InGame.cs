@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Audio;
 using System.Collections.Generic;//使用してるかは不明..
 
 //追加-20130331-パーティクル関係
-using ParticleSample.Particles;
 
 //追加-20130708-シーン遷移関係
 using XNA_tasklist_test;
@@ -17,18 +16,6 @@ namespace XNA_TANK//XNA戦車ゲー
 
     public partial class SOLLETRO_InGame : DrawableGameComponent //表示するゲームコンポーネント
     {
-        struct TankOder
-        {
-            public int TankKind; //戦車の種類
-            public float Speed; //速度
-            public float RotationSpeed; //回転値
-            public float Attack1Power; // 攻撃１の威力
-            public float Attack2Power;  // 攻撃２の威力
-            public float Attack2HeatVal; //攻撃２の加算熱量
-            public double HP; // 体力
-            public Vector3 Attack1Pos; // 制御パーツ破壊時の座標
-            public Vector3 Attack2Pos; // 制御パーツ破壊時の座標
-        }
 
         //戦車の発進順番
         private void InitTankOderSeet()

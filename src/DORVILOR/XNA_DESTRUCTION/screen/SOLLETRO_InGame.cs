@@ -43,6 +43,7 @@ namespace XNA_TANK
 
     public const float WINDOWSIZE_X = 1024f;
     public const float WINDOWSIZE_Y = 600f;
+    public const float DrawResolutionWITH = WINDOWSIZE_X;
 
 
     public const int MAX_MAP_NUM = 9;
@@ -53,6 +54,12 @@ namespace XNA_TANK
     public const int MULTI_PLAY_2 = 2;
     public const int MULTI_PLAY_3 = 3;
     public const int MULTI_PLAY_4 = 4;
+    //HUD・エフェクトでのモード名（画面分割：全画面・上下・4分割）
+    public const int SINGLE = SINGLE_PLAY;
+    public const int VS_2P = MULTI_PLAY_1;
+    public const int VS_3P_1CPU = MULTI_PLAY_2;
+    public const int VS_2P_2CPU = MULTI_PLAY_3;
+    public const int VS_4P = MULTI_PLAY_4;
     public const int RESPORN_CNT = 62;
 
     //---------------------------------

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 using System.Globalization;
 
 
@@ -91,10 +90,10 @@ namespace XNA_TANK
         private Model[] mdl_tanks = new Model[MAX_TANK_KIND];
 
         //各プレイヤーの戦車
-        private Model P1_TankModel = new Model();
-        private Model P2_TankModel = new Model();
-        private Model P3_TankModel = new Model();
-        private Model P4_TankModel = new Model();
+        private Model P1_TankModel;
+        private Model P2_TankModel;
+        private Model P3_TankModel;
+        private Model P4_TankModel;
 
         //各戦車の向いている角度
         private float[] ang_tanks = new float[4];
@@ -1986,8 +1985,7 @@ namespace XNA_TANK
             this.game.Graphics.GraphicsDevice.RenderState.DepthBufferEnable = true;
             this.game.Graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
             this.game.Graphics.GraphicsDevice.RenderState.AlphaTestEnable = false;
-            this.game.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            this.game.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            this.game.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
         }
 
         private void DrawP2ViewPort()
@@ -2271,8 +2269,7 @@ namespace XNA_TANK
             this.game.Graphics.GraphicsDevice.RenderState.DepthBufferEnable = true;
             this.game.Graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
             this.game.Graphics.GraphicsDevice.RenderState.AlphaTestEnable = false;
-            this.game.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            this.game.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            this.game.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
         }
 
         private void DrawP3ViewPort()
@@ -2556,8 +2553,7 @@ namespace XNA_TANK
             this.game.Graphics.GraphicsDevice.RenderState.DepthBufferEnable = true;
             this.game.Graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
             this.game.Graphics.GraphicsDevice.RenderState.AlphaTestEnable = false;
-            this.game.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            this.game.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            this.game.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
         }
 
         private void DrawP4ViewPort()
@@ -2864,8 +2860,7 @@ namespace XNA_TANK
             this.game.Graphics.GraphicsDevice.RenderState.DepthBufferEnable = true;
             this.game.Graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
             this.game.Graphics.GraphicsDevice.RenderState.AlphaTestEnable = false;
-            this.game.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            this.game.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            this.game.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
         }
     }
 }
