@@ -1829,7 +1829,6 @@ namespace XNA_TANK
 
                 this.game.Graphics.GraphicsDevice.Viewport = this.upleftViewport;
 
-                this.game.Graphics.GraphicsDevice.Clear(Color.CornflowerBlue);
 
                 rotation = 0;
                 scale = 0.5f;
@@ -2114,7 +2113,6 @@ namespace XNA_TANK
 
                 this.game.Graphics.GraphicsDevice.Viewport = this.uprightViewport;
 
-                this.game.Graphics.GraphicsDevice.Clear(Color.CornflowerBlue);
 
                 rotation = 0;
                 scale = 0.5f;
@@ -2398,7 +2396,6 @@ namespace XNA_TANK
 
                 this.game.Graphics.GraphicsDevice.Viewport = this.downleftViewport;
 
-                this.game.Graphics.GraphicsDevice.Clear(Color.CornflowerBlue);
 
                 rotation = 0;
                 scale = 0.5f;
@@ -2705,7 +2702,6 @@ namespace XNA_TANK
 
                 this.game.Graphics.GraphicsDevice.Viewport = this.downrightViewport;
 
-                this.game.Graphics.GraphicsDevice.Clear(Color.CornflowerBlue);
 
                 rotation = 0;
                 scale = 0.5f;
