@@ -187,6 +187,7 @@ BILLBOARD = sheet([(-.5, .5, 0), (.5, .5, 0), (.5, -.5, 0), (-.5, -.5, 0)], (0, 
 FLOOR = sheet([(-1000, 0, -1000), (1000, 0, -1000), (1000, 0, 1000), (-1000, 0, 1000)], (0, 1, 0))
 TANK = box(6, 3, 8)      # tanks are drawn at scale 10; collision radius is 4 * scale
 PROP = box(4, 4, 4)
+SHADOW = sheet([(-4, .1, -5), (4, .1, -5), (4, .1, 5), (-4, .1, 5)], (0, 1, 0))   # flat, under the tank
 
 
 def model(mesh, rgb):
@@ -223,7 +224,7 @@ def models():
         yield "XNA_TANK_" + s, PROP, (.6, .6, .65)
     for i, t in enumerate(("TANK01", "TANK02", "TANK03", "TANK01BL", "TANK04")):
         yield t, TANK, ((.2, .4, .9), (.9, .3, .2), (.2, .8, .3), (.1, .1, .3), (.9, .8, .2))[i]
-        yield t + "_Shadow", TANK, (.05, .05, .05)
+        yield t + "_Shadow", SHADOW, (.05, .05, .05)
     yield "LastBoss", TANK, (.6, .1, .6)
     yield "builboard", BILLBOARD, (1, 1, 1)
     for m in ("test_blit1", "beam", "micro_missile", "valcan_blit"):

@@ -165,6 +165,170 @@ namespace XNA_TANK//XNA戦車ゲー
             }//if (visible == true)
         }
 
+        //Draw
+        public override void Draw(GameTime gameTime)
+        {
+            GraphicsDevice device = game.Graphics.GraphicsDevice;
+
+            //バックバッファを黒でクリア
+            device.Viewport = defaultViewport;
+            device.Clear(Color.Black);
+
+            //人が操作するプレイヤーの画面を描画（0・1:全画面 2:上下 3・4:4分割）
+            Viewport[] quarters = { upleftViewport, uprightViewport, downleftViewport, downrightViewport };
+            bool upper = true;
+            for (int player = PLAYER1; player <= PLAYER4; player++)
+            {
+                if (!IsHumanPlayer(player))
+                {
+                    if (gamemode == MULTI_PLAY_3)
+                    {
+                        //空いた画面には背景
+                        device.Viewport = quarters[player - 1];
+                        sb.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
+                        sb.Draw(tex_BG, new Rectangle(0, 0, device.Viewport.Width, device.Viewport.Height), Color.White);
+                        sb.End();
+                    }
+                    continue;
+                }
+
+                switch (gamemode)
+                {
+                    case SINGLE_PLAY:
+                    case MULTI_PLAY_1:
+                        device.Viewport = defaultViewport;
+                        break;
+                    case MULTI_PLAY_2:
+                        device.Viewport = upper ? UpViewport : BottomViewport;
+                        upper = false;
+                        break;
+                    default:
+                        device.Viewport = quarters[player - 1];
+                        break;
+                }
+                DrawPlayerView(gameTime, player);
+            }
+
+            //画面全体の表示
+            device.Viewport = defaultViewport;
+            sb.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
+
+            //ラウンド開始
+            if (flg_roundstartview1)
+            {
+                sb.Draw(tex_FadeMask, new Vector2(0, 0), new Color(1, 1, 1, 0.5f));
+                DrawCenteredString(font_24, gamemode == SINGLE_PLAY ? "Stage " + cnt_CurrentStageNum : "Round Start", 0.4f, Color.White);
+            }
+            if (flg_roundstartview2) DrawCenteredString(font_24, "Ready", 0.4f, Color.White);
+            if (flg_roundstartview3) DrawCenteredString(font_24, "Go!", 0.4f, Color.White);
+
+            //残り時間
+            if (Game1.selecttimelimit_num != 0)
+            {
+                int seconds = (int)(cnt_timeleft / 1000);
+                string time = "Time " + seconds / 60 + ":" + (seconds % 60).ToString("00", System.Globalization.CultureInfo.InvariantCulture);
+                sb.DrawString(font_14, time, new Vector2(defaultViewport.Width / 2f - font_14.MeasureString(time).X / 2, 2), Color.White);
+            }
+
+            //ラウンド終了・ポーズ
+            if (flg_roundover || paused)
+            {
+                sb.Draw(tex_FadeMask, new Vector2(0, 0), new Color(1, 1, 1, 0.5f));
+                DrawCenteredString(font_24, paused ? "Pause" : "Round Over", 0.25f, Color.White);
+                long[] scores = { cnt_p1score, cnt_p2score, cnt_p3score, cnt_p4score };
+                for (int player = PLAYER1; player <= PLAYER4; player++)
+                {
+                    if (flg_roundover && (gamemode != SINGLE_PLAY || IsHumanPlayer(player) || scores[player - 1] > 0))
+                    {
+                        DrawCenteredString(font_14, player + "P : " + scores[player - 1], 0.35f + player * 0.06f, Color.White);
+                    }
+                }
+                if (paused)
+                {
+                    DrawCenteredString(font_12, "Press Start Button to Resume  /  Press Back Button to Quit", 0.7f, Color.White);
+
+                    //参加しているパッドが抜けたとき
+                    for (int i = 0; i < 4; i++)
+                    {
+                        if (IsHumanPlayer(i + 1) && padstates[i] == 0)
+                        {
+                            DrawCenteredString(font_14, "Controller Disconnected", 0.5f, Color.Red);
+                        }
+                    }
+                    for (int i = 0; i < 4; i++)
+                    {
+                        Texture2D icon = padstates[i] == 0 ? disconnectController[i] : padstates[i] == 2 ? activeController[i] : normalController[i];
+                        sb.Draw(icon, new Vector2(defaultViewport.Width / 2f - 96 + i * 48, defaultViewport.Height * 0.78f), Color.White);
+                    }
+                }
+            }
+            sb.End();
+
+            //次の描画のためにステートを戻す
+            device.RenderState.DepthBufferEnable = true;
+            device.RenderState.AlphaBlendEnable = false;
+            device.RenderState.AlphaTestEnable = false;
+            device.SamplerStates[0] = SamplerState.LinearWrap;
+
+            base.Draw(gameTime);
+        }
+
+        //1プレイヤー分の画面（3D・HUD・スコア）
+        private void DrawPlayerView(GameTime gameTime, int player)
+        {
+            GraphicsDevice device = game.Graphics.GraphicsDevice;
+            CCamera[] cameras = { camera1, camera2, camera3, camera4 };
+            CCamera camera = cameras[player - 1];
+
+            // ステート設定
+            device.RenderState.DepthBufferEnable = true;
+            device.RenderState.AlphaBlendEnable = true;
+            device.RenderState.SourceBlend = Blend.SourceAlpha;
+            device.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+            device.SamplerStates[0] = SamplerState.LinearWrap;
+
+            //3Dモデル・ビルボード
+            for (int i = 0; i < task_buffer.Count; i++)
+            {
+                if (task_buffer[i].node_type == MODEL || task_buffer[i].node_type == BUILBOARD)
+                {
+                    DrawScene(gameTime, camera, camera.Projection, i, player);
+                }
+            }
+
+            //ヘッドアップディスプレイ（そのプレイヤーのもの）
+            for (int i = 0; i < task_buffer.Count; i++)
+            {
+                if (task_buffer[i].node_type == SPRITE && task_buffer[i].data[OWNER_PLAYER] == player.ToString(System.Globalization.CultureInfo.InvariantCulture))
+                {
+                    DrawScene(gameTime, camera, camera.Projection, i, player);
+                }
+            }
+
+            //スコア表示
+            if (flg_showscore[player - 1])
+            {
+                long[] scores = { cnt_p1score, cnt_p2score, cnt_p3score, cnt_p4score };
+                sb.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
+                sb.DrawString(font_14, player + "P Score : " + scores[player - 1], new Vector2(16, device.Viewport.Height / 2f), Color.Yellow);
+                sb.End();
+            }
+        }
+
+        //人が操作しているか（1人用はアクティブなパッド、対戦は参加したパッド）
+        private bool IsHumanPlayer(int player)
+        {
+            if (gamemode == SINGLE_PLAY) return player == (int)Game1.ActiveControlDevice + 1;
+            bool[] entried = { Game1.P1_isentried, Game1.P2_isentried, Game1.P3_isentried, Game1.P4_isentried };
+            return entried[player - 1];
+        }
+
+        private void DrawCenteredString(SpriteFont font, string text, float height, Color color)
+        {
+            Vector2 origin = font.MeasureString(text) / 2;
+            sb.DrawString(font, text, new Vector2(defaultViewport.Width / 2f, defaultViewport.Height * height), color, 0, origin, 1, SpriteEffects.None, 0);
+        }
+
         //StopTankSound
         private void StopTankSound(bool dispose)
         {
