@@ -388,7 +388,7 @@ namespace XNA_TANK
                         AddTank(Game1.P2_UseTank, 2, CalcRespawnPos(1), Game1.controldevice_p2);    //戦車はこちらで決められるようにする
                         camera2 = new CCamera(this, tasknum_p2);
                         tasknum_p3 = task_buffer.Count;
-                        AddTank(Game1.P3_UseTank, 3, CalcRespawnPos(0), Game1.controldevice_p3);    //戦車はこちらで決められるようにする
+                        AddTank(Game1.P3_UseTank, 3, CalcRespawnPos(2), Game1.controldevice_p3);    //戦車はこちらで決められるようにする
                         camera3 = new CCamera(this, tasknum_p3);
                         tasknum_p4 = task_buffer.Count;
                         Game1.controldevice_p4 = 0;
@@ -410,7 +410,7 @@ namespace XNA_TANK
                         AddTank(Game1.P3_UseTank, 3, CalcRespawnPos(2), Game1.controldevice_p3);    //戦車はこちらで決められるようにする
                         camera3 = new CCamera(this, tasknum_p3);
                         tasknum_p4 = task_buffer.Count;
-                        AddTank(Game1.P4_UseTank, 4, CalcRespawnPos(0), Game1.controldevice_p4);    //戦車はこちらで決められるようにする
+                        AddTank(Game1.P4_UseTank, 4, CalcRespawnPos(3), Game1.controldevice_p4);    //戦車はこちらで決められるようにする
                         camera4 = new CCamera(this, tasknum_p4);
                     }
                     break;
