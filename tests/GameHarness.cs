@@ -30,20 +30,37 @@ namespace XNA_TANK.Tests
             }
         }
 
+        /// <summary>Runs frames (drawing every tenth) until the condition holds; false if it never did.</summary>
+        public bool RunUntil(Func<bool> condition, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                if (condition()) return true;
+                Frames(1, i % 10 == 0);
+            }
+            return condition();
+        }
+
         /// <summary>Presses and releases a pad's buttons, letting the menus' key debounce pass.</summary>
         public void Tap(PlayerIndex pad, Buttons buttons)
         {
             GamePad.Press(pad, buttons);
-            Frames(12);
+            Frames(11, false);
+            Frames(1);
             GamePad.Release(pad, buttons);
-            Frames(12);
+            Frames(11, false);
+            Frames(1);
         }
 
         /// <summary>Back to the title as the screens' own CallTitleScreen does, with Start on pad One.</summary>
         public SOLLETRO_TitleScreen_main ToTitleMenu()
         {
             Guide.SimulateTrialMode = true;
-            for (int i = 0; i < 4; i++) GamePad.Connected[i] = true;
+            for (int i = 0; i < 4; i++)
+            {
+                GamePad.Connected[i] = true;
+                GamePad.Release((PlayerIndex)i, (Buttons)(-1));
+            }
             if (Game1.titlescreen_main != null) Components.Remove(Game1.titlescreen_main);
             Game1.titlescreen_main = new SOLLETRO_TitleScreen_main(this);
             Components.Add(Game1.titlescreen_main);
