@@ -223,7 +223,7 @@ namespace XNA_TANK//XNA戦車ゲー
             if (flg_roundstartview3) DrawCenteredString(font_24, "Go!", 0.4f, Color.White);
 
             //残り時間
-            if (Game1.selecttimelimit_num != 0)
+            if (gamemode == SINGLE_PLAY || Game1.selecttimelimit_num != 0)
             {
                 int seconds = (int)(cnt_timeleft / 1000);
                 string time = "Time " + seconds / 60 + ":" + (seconds % 60).ToString("00", System.Globalization.CultureInfo.InvariantCulture);

@@ -428,7 +428,7 @@ namespace XNA_TANK
                         double msec = time.TotalMilliseconds;
 
                         //制限時間の処理
-                        if (Game1.selecttimelimit_num != 0)
+                        if (gamemode == SINGLE_PLAY || Game1.selecttimelimit_num != 0)
                         {
                             //ラウンド開始時処理の判定に
                             //かからなければ処理
@@ -469,7 +469,7 @@ namespace XNA_TANK
 
                         #region 時間が来たら終わらせるよ
 
-                        if (Game1.selecttimelimit_num != 0)
+                        if (gamemode == SINGLE_PLAY || Game1.selecttimelimit_num != 0)
                         {
                             if (cnt_timeleft <= 0)
                             {
