@@ -51,8 +51,6 @@ namespace XNA_TANK.Tests
                 .Select(i => ingame.task_buffer[i]).ToArray();
         }
 
-        static string Map(SOLLETRO_InGame ingame) { return ingame.task_buffer[ingame.tasknum_map].node_subtype; }
-
         /// <summary>What the match's Draw shows at the centre of each viewport given.</summary>
         Color[] Shown(SOLLETRO_InGame ingame, params Viewport[] viewports)
         {
@@ -67,7 +65,7 @@ namespace XNA_TANK.Tests
         public void TwoPeople_TwoCPUsFillTheSlots_KillsScoreAndTanksRespawn_OnHalvesOfTheScreen()
         {
             SOLLETRO_InGame ingame = StartBattle(0, 0, 0, true, PlayerIndex.One, PlayerIndex.Two);
-            Assert.Equal("Stage1", Map(ingame));
+            Assert.Equal("Stage1", TestGame.Map(ingame));
             Assert.Equal(new[] { "1", "2", "0", "0" }, Tanks(ingame).Select(tank => tank.data[10]));   // pads 1, 2 and two CPUs
             Assert.All(Shown(ingame, SOLLETRO_InGame.UpViewport, SOLLETRO_InGame.BottomViewport), c => Assert.NotEqual(Color.Black, c));
 
@@ -93,7 +91,7 @@ namespace XNA_TANK.Tests
         {
             // Arena01, 5 minutes, kill count Unlimited: nobody fires, so only the time ends the round.
             SOLLETRO_InGame ingame = StartBattle(5, 1, 1, false, PlayerIndex.One, PlayerIndex.Two, PlayerIndex.Three, PlayerIndex.Four);
-            Assert.Equal("map01", Map(ingame));
+            Assert.Equal("map01", TestGame.Map(ingame));
             Assert.All(Tanks(ingame), tank => Assert.NotEqual("0", tank.data[10]));
             CCamera[] cameras = { ingame.camera1, ingame.camera2, ingame.camera3, ingame.camera4 };
             Assert.All(Enumerable.Range(0, 4), p => Assert.Equal(Tanks(ingame)[p].pos, cameras[p].ChaseTargetPosition));
@@ -104,7 +102,7 @@ namespace XNA_TANK.Tests
             Assert.True(game.RunUntil(() => SOLLETRO_InGame.flg_roundover, 5 * 60 * 60 + 400));
             Assert.Equal(0, ingame.cnt_p1score + ingame.cnt_p2score + ingame.cnt_p3score + ingame.cnt_p4score);
             Assert.True(game.RunUntil(() => !SOLLETRO_InGame.flg_roundover, 320));
-            Assert.Equal("map02", Map(ingame));                              // the next map
+            Assert.Equal("map02", TestGame.Map(ingame));                              // the next map
             Assert.Equal(300000, SOLLETRO_InGame.cnt_timeleft);
         }
 
@@ -113,7 +111,7 @@ namespace XNA_TANK.Tests
         {
             // Trial: 10 minutes and 5 points, fixed. One person on Stage2 against three CPU tanks.
             SOLLETRO_InGame ingame = StartBattle(1, 0, 0, true, PlayerIndex.One);
-            Assert.Equal("Stage2", Map(ingame));
+            Assert.Equal("Stage2", TestGame.Map(ingame));
             Assert.Equal(new[] { "1", "0", "0", "0" }, Tanks(ingame).Select(tank => tank.data[10]));
             Assert.NotEqual(Color.Black, Shown(ingame, SOLLETRO_InGame.defaultViewport)[0]);
             int asked = Guide.MarketplaceRequests;
@@ -122,7 +120,7 @@ namespace XNA_TANK.Tests
             Assert.Contains(5L, new[] { ingame.cnt_p1score, ingame.cnt_p2score, ingame.cnt_p3score, ingame.cnt_p4score });
             Assert.True(game.RunUntil(() => !SOLLETRO_InGame.flg_roundover, 320));
             Assert.Equal(asked + 1, Guide.MarketplaceRequests);
-            Assert.Equal("Stage3", Map(ingame));
+            Assert.Equal("Stage3", TestGame.Map(ingame));
             Assert.Equal(0, ingame.cnt_p1score + ingame.cnt_p2score + ingame.cnt_p3score + ingame.cnt_p4score);
         }
 

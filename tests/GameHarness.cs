@@ -74,6 +74,15 @@ namespace XNA_TANK.Tests
             get { return (bool)typeof(Game).GetField("_shouldExit", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this); }
         }
 
+        /// <summary>The map the match is played on (its node's subtype, e.g. "Stage1", "map01").</summary>
+        public static string Map(SOLLETRO_InGame ingame) { return ingame.task_buffer[ingame.tasknum_map].node_subtype; }
+
+        /// <summary>Whether the round-start views ("Stage n", "Ready", "Go!") are still shown.</summary>
+        public static bool Intro(SOLLETRO_InGame ingame)
+        {
+            return ingame.flg_roundstartview1 || ingame.flg_roundstartview2 || ingame.flg_roundstartview3;
+        }
+
         public static T Field<T>(object screen, string name)
         {
             return (T)screen.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(screen);

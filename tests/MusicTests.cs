@@ -37,7 +37,7 @@ namespace XNA_TANK.Tests
             finally { Environment.SetEnvironmentVariable("TANK_MUSIC_DIR", saved); }
             SOLLETRO_InGame ingame = Game1.ingame;
             Assert.NotNull(ingame);
-            Assert.True(game.RunUntil(() => !(ingame.flg_roundstartview1 || ingame.flg_roundstartview2 || ingame.flg_roundstartview3), 400));
+            Assert.True(game.RunUntil(() => !TestGame.Intro(ingame), 400));
             game.Frames(10);
             return ingame;
         }

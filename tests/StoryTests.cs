@@ -27,11 +27,6 @@ namespace XNA_TANK.Tests
             return Game1.ingame;
         }
 
-        static bool Intro(SOLLETRO_InGame ingame)
-        {
-            return ingame.flg_roundstartview1 || ingame.flg_roundstartview2 || ingame.flg_roundstartview3;
-        }
-
         static int Count(SOLLETRO_InGame ingame, string subtype)
         {
             return ingame.task_buffer.Count(node => node.node_subtype == subtype);
@@ -42,8 +37,6 @@ namespace XNA_TANK.Tests
             return double.Parse(ingame.task_buffer[ingame.tasknum_lastboss].data[9], System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        string Map(SOLLETRO_InGame ingame) { return ingame.task_buffer[ingame.tasknum_map].node_subtype; }
-
         /// <summary>Plays pad One as a person would: turn toward the enemy, close in and fire both
         /// weapons, until a tank dies.</summary>
         void Fight(SOLLETRO_InGame ingame)
@@ -53,7 +46,7 @@ namespace XNA_TANK.Tests
             Assert.True(game.RunUntil(() =>
             {
                 Task_node me = ingame.task_buffer[ingame.tasknum_p1];
-                Task_node enemy = ingame.task_buffer[Map(ingame) == "Last_Stage" ? ingame.tasknum_lastboss : ingame.tasknum_p2];
+                Task_node enemy = ingame.task_buffer[TestGame.Map(ingame) == "Last_Stage" ? ingame.tasknum_lastboss : ingame.tasknum_p2];
                 Vector3 toEnemy = enemy.pos - me.pos;
                 float turn = MathHelper.WrapAngle((float)Math.Atan2(toEnemy.X, toEnemy.Z) - me.angle.Y);
                 Buttons press = turn > 0.05f ? Buttons.RightThumbstickLeft : turn < -0.05f ? Buttons.RightThumbstickRight : 0;
@@ -77,8 +70,8 @@ namespace XNA_TANK.Tests
         public void Stage_TheIntroThenThePlayerDrivesTurnsAndFiresBothWeapons()
         {
             SOLLETRO_InGame ingame = StartStory();
-            Assert.True(Intro(ingame));
-            Assert.Equal("Stage1", Map(ingame));
+            Assert.True(TestGame.Intro(ingame));
+            Assert.Equal("Stage1", TestGame.Map(ingame));
             Task_node enemy = ingame.task_buffer[ingame.tasknum_p2];
             Assert.Equal("0", enemy.data[10]);                       // the CPU drives stage 1's TANK01
             Assert.Equal("100", enemy.data[9]);                      // TANK01's HP
@@ -87,7 +80,7 @@ namespace XNA_TANK.Tests
             game.Frames(30);
             Assert.Equal(0, Count(ingame, "Blit1"));
             GamePad.Release(PlayerIndex.One, Buttons.RightTrigger);
-            Assert.True(game.RunUntil(() => !Intro(ingame), 400));
+            Assert.True(game.RunUntil(() => !TestGame.Intro(ingame), 400));
 
             Task_node me = ingame.task_buffer[ingame.tasknum_p1];
             Vector3 start = me.pos;
@@ -116,16 +109,16 @@ namespace XNA_TANK.Tests
 
             FightUntilTheNextStage(ingame);
             Assert.Same(ingame, Game1.ingame);
-            Assert.Equal("Stage2", Map(ingame));
+            Assert.Equal("Stage2", TestGame.Map(ingame));
             Assert.Equal(4, Count(ingame, "Stage2_wall"));
             Assert.Equal("125", ingame.task_buffer[ingame.tasknum_p2].data[9]);   // TANK02's HP
             Assert.Equal(0, ingame.cnt_p1score + ingame.cnt_p2score);
             Assert.Equal(asked, Guide.MarketplaceRequests);
 
             FightUntilTheNextStage(ingame);
-            Assert.Equal("Stage3", Map(ingame));
+            Assert.Equal("Stage3", TestGame.Map(ingame));
             Assert.Equal(asked + 1, Guide.MarketplaceRequests);      // play goes on after the offer
-            Assert.True(Intro(ingame));
+            Assert.True(TestGame.Intro(ingame));
         }
 
         [Fact]
@@ -133,7 +126,7 @@ namespace XNA_TANK.Tests
         {
             SOLLETRO_InGame ingame = StartStory();
             for (int stage = 1; stage <= 5; stage++) FightUntilTheNextStage(ingame);
-            Assert.Equal("Last_Stage", Map(ingame));
+            Assert.Equal("Last_Stage", TestGame.Map(ingame));
             Task_node boss = ingame.task_buffer[ingame.tasknum_lastboss];
             Assert.Equal("LastBoss", boss.node_subtype);
             Assert.Equal("500.0", boss.data[9]);
@@ -173,7 +166,7 @@ namespace XNA_TANK.Tests
         public void Pause_StartPausesAndResumes_BackOnlyFromTheActivePadQuitsToTheTitle()
         {
             SOLLETRO_InGame ingame = StartStory();
-            Assert.True(game.RunUntil(() => !Intro(ingame), 400));
+            Assert.True(game.RunUntil(() => !TestGame.Intro(ingame), 400));
 
             game.Tap(PlayerIndex.One, Buttons.Start);
             Assert.True(ingame.paused);
@@ -198,7 +191,7 @@ namespace XNA_TANK.Tests
         public void Vulcan_HeldPastFullHeat_OverheatsAndFiresNoMore()
         {
             SOLLETRO_InGame ingame = StartStory();
-            Assert.True(game.RunUntil(() => !Intro(ingame), 400));
+            Assert.True(game.RunUntil(() => !TestGame.Intro(ingame), 400));
             GamePad.Press(PlayerIndex.One, Buttons.LeftTrigger);
             Assert.True(game.RunUntil(() => ingame.task_buffer[ingame.tasknum_p1].data[22] == "True", 400));
             game.Frames(60);
