@@ -117,8 +117,12 @@ namespace XNA_TANK.Tests
             Assert.NotEqual(Color.Black, Shown(ingame, SOLLETRO_InGame.defaultViewport)[0]);
             int asked = Guide.MarketplaceRequests;
 
+            // The CPU tanks stand one point short (how kills score is the first test's job): the next kill ends the round.
+            ingame.cnt_p2score = ingame.cnt_p3score = ingame.cnt_p4score = 4;
+            game.Frames(1);
+            Assert.False(SOLLETRO_InGame.flg_roundover);
             Assert.True(game.RunUntil(() => SOLLETRO_InGame.flg_roundover, 20000));
-            Assert.Contains(5L, new[] { ingame.cnt_p1score, ingame.cnt_p2score, ingame.cnt_p3score, ingame.cnt_p4score });
+            Assert.Contains(new[] { ingame.cnt_p1score, ingame.cnt_p2score, ingame.cnt_p3score, ingame.cnt_p4score }, score => score >= 5);
             Assert.True(game.RunUntil(() => !SOLLETRO_InGame.flg_roundover, 320));
             Assert.Equal(asked + 1, Guide.MarketplaceRequests);
             Assert.Equal("Stage3", TestGame.Map(ingame));
