@@ -13,7 +13,7 @@ writes stand-ins under OUTDIR/Content/... with every name the code loads
     MonoGame's mgcb model importer (libassimp) does not run on aarch64.
   * 3 SpriteFonts (font_12, font_14, font_24) from content/*.spritefont,
     built by the dotnet local tool dotnet-mgcb 3.8.3 (.config/dotnet-tools.json).
-  * XACT audio via content/xact.py (write_xact), when that file exists.
+  * XACT audio via content/xact.py (write_xact).
 
 Usage:   python3 content/build_content.py OUTDIR     (e.g. bin/Debug/net10.0)
 Needs:   python3 (standard library only), the .NET SDK; fonts-dejavu-core,
@@ -264,14 +264,8 @@ def main():
     print("build_content: %d textures/models written, %d unchanged" % (written, skipped))
     build_fonts(out)
     sys.path.insert(0, HERE)
-    try:
-        import xact
-    except ImportError as e:
-        if getattr(e, "name", None) != "xact":
-            raise
-        print("build_content: content/xact.py not found, XACT sound files NOT built")
-    else:
-        xact.write_xact(os.path.join(content, "sound", "XNA_TANK"))
+    import xact
+    xact.write_xact(os.path.join(content, "sound", "XNA_TANK"))
 
 
 if __name__ == "__main__":

@@ -247,16 +247,13 @@ namespace XNA_TANK//XNA戦車ゲー
                 {
                     DrawCenteredString(font_12, "Press Start Button to Resume  /  Press Back Button to Quit", 0.7f, Color.White);
 
-                    //参加しているパッドが抜けたとき
                     for (int i = 0; i < 4; i++)
                     {
+                        //参加しているパッドが抜けたとき
                         if (IsHumanPlayer(i + 1) && padstates[i] == 0)
                         {
                             DrawCenteredString(font_14, "Controller Disconnected", 0.5f, Color.Red);
                         }
-                    }
-                    for (int i = 0; i < 4; i++)
-                    {
                         Texture2D icon = padstates[i] == 0 ? disconnectController[i] : padstates[i] == 2 ? activeController[i] : normalController[i];
                         sb.Draw(icon, new Vector2(defaultViewport.Width / 2f - 96 + i * 48, defaultViewport.Height * 0.78f), Color.White);
                     }
