@@ -54,11 +54,7 @@ namespace XNA_TANK.Tests
         /// <summary>What the match's Draw shows at the centre of each viewport given.</summary>
         Color[] Shown(SOLLETRO_InGame ingame, params Viewport[] viewports)
         {
-            ingame.Draw(new GameTime());
-            PresentationParameters size = game.GraphicsDevice.PresentationParameters;
-            Color[] screen = new Color[size.BackBufferWidth * size.BackBufferHeight];
-            game.GraphicsDevice.GetBackBufferData(screen);
-            return viewports.Select(v => screen[(v.Y + v.Height * 3 / 4) * size.BackBufferWidth + v.X + v.Width / 2]).ToArray();
+            return game.Drawn(ingame, viewports.Select(v => new Point(v.X + v.Width / 2, v.Y + v.Height * 3 / 4)).ToArray());
         }
 
         [Fact]

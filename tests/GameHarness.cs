@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -71,7 +72,20 @@ namespace XNA_TANK.Tests
 
         public bool ExitRequested
         {
-            get { return (bool)typeof(Game).GetField("_shouldExit", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this); }
+            get { return (bool)ShouldExit.GetValue(this); }
+            set { ShouldExit.SetValue(this, value); }
+        }
+
+        static readonly FieldInfo ShouldExit = typeof(Game).GetField("_shouldExit", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        /// <summary>What a screen's Draw leaves at each point of the back buffer.</summary>
+        public Color[] Drawn(DrawableGameComponent screen, params Point[] points)
+        {
+            screen.Draw(new GameTime());
+            int width = GraphicsDevice.PresentationParameters.BackBufferWidth;
+            Color[] shown = new Color[width * GraphicsDevice.PresentationParameters.BackBufferHeight];
+            GraphicsDevice.GetBackBufferData(shown);
+            return points.Select(p => shown[p.Y * width + p.X]).ToArray();
         }
 
         /// <summary>The map the match is played on (its node's subtype, e.g. "Stage1", "map01").</summary>

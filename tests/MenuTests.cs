@@ -1,9 +1,7 @@
 using System;
-using System.Reflection;
 using System.Resources;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -33,24 +31,6 @@ namespace XNA_TANK.Tests
 
         bool Shown(IGameComponent screen) { return screen != null && game.Components.Contains(screen); }
 
-        /// <summary>Frames until the match appears, without drawing it (the in-game screen is unfinished).</summary>
-        SOLLETRO_InGame UntilMatch(int maxFrames)
-        {
-            for (int i = 0; i < maxFrames && Game1.ingame == null; i++) game.Frames(1, draw: false);
-            return Game1.ingame;
-        }
-
-        /// <summary>What a screen draws at the left edge of each quarter, beside the tank shown there.</summary>
-        Color[] Quarters(DrawableGameComponent screen)
-        {
-            screen.Draw(new GameTime());
-            PresentationParameters size = game.GraphicsDevice.PresentationParameters;
-            Color[] shown = new Color[size.BackBufferWidth * size.BackBufferHeight];
-            game.GraphicsDevice.GetBackBufferData(shown);
-            return new[] { shown[150 * size.BackBufferWidth + 10], shown[150 * size.BackBufferWidth + 522],
-                shown[450 * size.BackBufferWidth + 10], shown[450 * size.BackBufferWidth + 522] };
-        }
-
         [Fact]
         public void Title_StartPicksThePad_CursorWraps_AndEachItemOpensItsScreen()
         {
@@ -66,7 +46,7 @@ namespace XNA_TANK.Tests
             Assert.Equal(4, TestGame.Field<int>(title, "CurrentMenuNum"));
             game.Tap(PlayerIndex.Two, Buttons.A);
             Assert.True(game.ExitRequested);
-            typeof(Game).GetField("_shouldExit", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(game, false);
+            game.ExitRequested = false;
             game.Tap(PlayerIndex.Two, Buttons.LeftThumbstickDown); // and down again to Single Player
             Assert.Equal(0, TestGame.Field<int>(title, "CurrentMenuNum"));
 
@@ -188,7 +168,8 @@ namespace XNA_TANK.Tests
             Press(Buttons.LeftThumbstickRight, 2);              // round again to TANK02
             Assert.Equal(1, TestGame.Field<int>(entry, "P1_selectingtank"));
             GamePad.Press(PlayerIndex.One, Buttons.A);          // enter: the story starts at once
-            SOLLETRO_InGame story = UntilMatch(1);
+            Assert.True(game.RunUntil(() => Game1.ingame != null, 1));
+            SOLLETRO_InGame story = Game1.ingame;
             GamePad.Release(PlayerIndex.One, Buttons.A);
             Assert.True(Shown(story));
             Assert.Equal(0, story.gamemode);
@@ -199,7 +180,9 @@ namespace XNA_TANK.Tests
             Press(Buttons.DPadDown);
             Press(Buttons.A);
             entry = Game1.playerentryscreen;
-            Assert.All(Quarters(entry), quarter => Assert.NotEqual(Color.CornflowerBlue, quarter)); // one per pad
+            // the left edge of each quarter, beside the tank shown there: one quarter per pad
+            Assert.All(game.Drawn(entry, new Point(10, 150), new Point(522, 150), new Point(10, 450), new Point(522, 450)),
+                quarter => Assert.NotEqual(Color.CornflowerBlue, quarter));
             game.Tap(PlayerIndex.Two, Buttons.DPadRight);       // pad Two picks TANK02 and enters
             game.Tap(PlayerIndex.Two, Buttons.A);
             Press(Buttons.A);                                   // both connected pads in: Stand By
@@ -210,7 +193,8 @@ namespace XNA_TANK.Tests
             Press(Buttons.A);
             game.Frames(280);                                   // 5.5 s of "Stand By" less the tap
             Assert.Null(Game1.ingame);
-            SOLLETRO_InGame battle = UntilMatch(60);
+            Assert.True(game.RunUntil(() => Game1.ingame != null, 60));
+            SOLLETRO_InGame battle = Game1.ingame;
             Assert.True(Shown(battle));
             Assert.Equal(2, battle.gamemode);
             Assert.Equal(new[] { 0, 1 }, new[] { Game1.P1_UseTank, Game1.P2_UseTank });
