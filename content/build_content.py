@@ -5,7 +5,7 @@ The game's real art, models and fonts are not in the repository. This script
 writes stand-ins under OUTDIR/Content/... with every name the code loads
 (see shared CONTENT.md §1), so the game can start and draw something:
 
-  * 110 textures: flat colours (a few are frames, bars or a cross), written
+  * 111 textures: flat colours (a few are frames, bars or a cross), written
     directly as .xnb (Texture2DReader, SurfaceFormat.Color, 1 mip level).
   * 30 models: a box, a flat 2000x2000 floor (stages/arenas) or a unit quad
     (billboard), written directly as .xnb (ModelReader with a VertexBuffer
@@ -139,7 +139,7 @@ def textures():
     yield vc + "Heat", 200, 24, (250, 210, 40, op)
     yield vc + "OverHeat1", 200, 24, (250, 110, 30, op)
     yield vc + "OverHeat2", 200, 24, (240, 30, 30, op)
-    for n in range(1, 16):
+    for n in range(1, 17):
         g = 250 - 10 * n
         yield "texture/smoke%02d" % n, 64, 64, (g, g - 40 + n * 2, 60 + 8 * n, op)
     yield "texture/smoke", 64, 64, (150, 150, 150, op)

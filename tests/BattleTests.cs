@@ -76,7 +76,13 @@ namespace XNA_TANK.Tests
             long[] scores = { ingame.cnt_p1score, ingame.cnt_p2score, ingame.cnt_p3score, ingame.cnt_p4score };
             Assert.InRange(scores.Sum(), 1, 3);                      // shells that land in the same frame each score
             Assert.Equal(0, scores[dead]);
-            Assert.True(game.RunUntil(() => !new[] { ingame.flg_p1respawn, ingame.flg_p2respawn, ingame.flg_p3respawn, ingame.flg_p4respawn }[dead], 320));
+            bool blank = false;                                      // each frame of the tank's explosion has its picture
+            Assert.True(game.RunUntil(() =>
+            {
+                blank |= ingame.task_buffer.Any(node => node.node_subtype == "Tank_Dath1" && node.sprite == null);
+                return !new[] { ingame.flg_p1respawn, ingame.flg_p2respawn, ingame.flg_p3respawn, ingame.flg_p4respawn }[dead];
+            }, 320));
+            Assert.False(blank);
             Task_node back = Tanks(ingame)[dead];
             Task_node map = ingame.task_buffer[ingame.tasknum_map];
             // on a spawn point of the map (a CPU tank may already have driven one frame from it)

@@ -19,7 +19,7 @@ namespace XNA_TANK{
         {
             this.ingame=ingame;
             model=ingame.Game.Content.Load<Model>("Content//model//builboard");
-            for (int i = 0; i < 15; i++)
+            for (int i = 0; i < 16; i++)
             {
                 tex_array[i] = ingame.Game.Content.Load<Texture2D>("Content//texture//" + TextureAssetNameArray[i]);
             }

@@ -25,7 +25,7 @@ namespace XNA_TANK
             model = ingame.Game.Content.Load<Model>("Content//model//builboard");
 
             //コマ分の画像を格納する
-            for (int i= 0;i<15;i++)
+            for (int i= 0;i<16;i++)
             {
                 tex_array[i] = ingame.Game.Content.Load<Texture2D>("Content//texture//" + TextureAssetNameArray[i]);
             }
