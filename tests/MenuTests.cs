@@ -175,6 +175,12 @@ namespace XNA_TANK.Tests
             Assert.Equal(0, story.gamemode);
             Assert.Equal(1, Game1.P1_UseTank);
 
+            game.ToTitleMenu();                                 // pad Four takes the menu: its entry fills the screen
+            Press(Buttons.B);
+            game.Tap(PlayerIndex.Four, Buttons.Start);
+            game.Tap(PlayerIndex.Four, Buttons.A);
+            Assert.Equal(new Color(250, 250, 120), game.Drawn(Game1.playerentryscreen, new Point(102, 300))[0]);   // its left arrow
+
             Open(1);                                            // trial: Down goes straight to Next
             GamePad.Connected[2] = GamePad.Connected[3] = false;
             Press(Buttons.DPadDown);

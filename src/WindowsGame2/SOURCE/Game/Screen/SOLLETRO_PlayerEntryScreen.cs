@@ -2626,7 +2626,7 @@ namespace XNA_TANK
                             origin = new Vector2(64, 64);
                             scale = 3;
                             layerdepth = 0.0f;
-                            sb.Draw(tex_Trialseel,new Vector2(this.downrightViewport.Width / 2, this.downrightViewport.Height / 2), 
+                            sb.Draw(tex_Trialseel,new Vector2(this.defaultViewport.Width / 2, this.defaultViewport.Height / 2), 
                                 null, Color.White, rotation, origin, scale, SpriteEffects.None, layerdepth);
                         }
                         else if (Game1.P4_isentried == false)
@@ -2634,20 +2634,20 @@ namespace XNA_TANK
                             scale = 1;
                             rotation = 0;
                             this.sb.DrawString(this.font, this.str_Waiting,
-                                new Vector2(this.downrightViewport.Width / 2, this.downrightViewport.Height * 0.8f),
+                                new Vector2(this.defaultViewport.Width / 2, this.defaultViewport.Height * 0.8f),
                                 Color.White, rotation, origin, scale, SpriteEffects.None, layerdepth);
                         }
                         else if (Game1.P4_isentried == true)
                         {
                             scale = 1;
                             this.sb.DrawString(this.font, this.str_Cansel,
-                                new Vector2(this.downrightViewport.Width / 2, this.downrightViewport.Height * 0.8f),
+                                new Vector2(this.defaultViewport.Width / 2, this.defaultViewport.Height * 0.8f),
                                 Color.White, rotation, origin, scale, SpriteEffects.None, layerdepth);
 
                             origin = new Vector2(this.tex_Entry.Width / 2, this.tex_Entry.Height / 2);
                             scale = 0.5f;
                             this.sb.Draw(this.tex_Entry,
-                                new Vector2(this.downrightViewport.Width / 2, this.downrightViewport.Height / 2),
+                                new Vector2(this.defaultViewport.Width / 2, this.defaultViewport.Height / 2),
                                 null, Color.White, rotation, origin, scale, SpriteEffects.None, layerdepth);
                         }
                     }
@@ -2656,7 +2656,7 @@ namespace XNA_TANK
                         scale = 1;
                         rotation = 0;
                         this.sb.DrawString(this.font, this.str_Waiting, 
-                            new Vector2(this.downrightViewport.Width / 2, this.downrightViewport.Height * 0.8f),
+                            new Vector2(this.defaultViewport.Width / 2, this.defaultViewport.Height * 0.8f),
                             Color.White, rotation, origin, scale, SpriteEffects.None, layerdepth);
                     }
                     else if (Game1.P4_isentried == true)
@@ -2664,13 +2664,13 @@ namespace XNA_TANK
                         scale = 1;
                         rotation = 0;
                         this.sb.DrawString(this.font, this.str_Cansel,
-                            new Vector2(this.downrightViewport.Width / 2, this.downrightViewport.Height * 0.8f),
+                            new Vector2(this.defaultViewport.Width / 2, this.defaultViewport.Height * 0.8f),
                             Color.White, rotation, origin, scale, SpriteEffects.None, layerdepth);
 
                         origin = new Vector2(this.tex_Entry.Width / 2, this.tex_Entry.Height / 2);
                         scale = 0.5f;
                         this.sb.Draw(this.tex_Entry,
-                            new Vector2(this.downrightViewport.Width / 2, this.downrightViewport.Height / 2),
+                            new Vector2(this.defaultViewport.Width / 2, this.defaultViewport.Height / 2),
                             null, Color.White, rotation, origin, scale, SpriteEffects.None, layerdepth);
                     }
 
@@ -2680,13 +2680,13 @@ namespace XNA_TANK
                     origin = new Vector2(this.tex_LeftArrow.Width / 2, this.tex_LeftArrow.Height / 2);
                     scale = 1f;
                     rotation = 0;
-                    this.sb.Draw(this.tex_LeftArrow, new Vector2((this.downrightViewport.Width * 0.1f), this.downrightViewport.Height / 2),
+                    this.sb.Draw(this.tex_LeftArrow, new Vector2((this.defaultViewport.Width * 0.1f), this.defaultViewport.Height / 2),
                         null, Color.White, rotation, origin, scale ,SpriteEffects.None, layerdepth);
 
                     origin = new Vector2(this.tex_RightArrow.Width / 2, this.tex_RightArrow.Height / 2);
                     scale = 1f;
                     rotation = 0;
-                    this.sb.Draw(this.tex_RightArrow, new Vector2((this.downrightViewport.Width * 0.9f), this.downrightViewport.Height / 2), 
+                    this.sb.Draw(this.tex_RightArrow, new Vector2((this.defaultViewport.Width * 0.9f), this.defaultViewport.Height / 2), 
                         null, Color.White, rotation, origin, scale, SpriteEffects.None, layerdepth);
 
                     this.sb.Draw(this.tex_TankPerformance[P4_selectingtank],
