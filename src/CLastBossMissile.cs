@@ -85,9 +85,9 @@ namespace XNA_TANK
 
                 Vector3 my_pos = node.pos, target = Vector3.Zero;
 
-              switch ((ControllerDevice)Game1.ActiveControlDevice)
+              switch (Game1.ActiveControlDevice)
               {
-                  case ControllerDevice.Device1:
+                  case PlayerIndex.One:
                       target = ingame.task_buffer[ingame.tasknum_p1].pos;
                       if (cnt2 > 0 && cnt1 <= 0)
                       {
@@ -96,7 +96,7 @@ namespace XNA_TANK
                           cnt2--;
                       }
                       break;
-                  case ControllerDevice.Device2:
+                  case PlayerIndex.Two:
                       target = ingame.task_buffer[ingame.tasknum_p2].pos;
                       if (cnt2 > 0 && cnt1 <= 0)
                       {
@@ -105,7 +105,7 @@ namespace XNA_TANK
                           cnt2--;
                       }
                       break;
-                  case ControllerDevice.Device3:
+                  case PlayerIndex.Three:
                       target = ingame.task_buffer[ingame.tasknum_p3].pos;
                       if (cnt2 > 0 && cnt1 <= 0)
                       {
@@ -114,7 +114,7 @@ namespace XNA_TANK
                           cnt2--;
                       }
                       break;
-                  case ControllerDevice.Device4:
+                  case PlayerIndex.Four:
                       target = ingame.task_buffer[ingame.tasknum_p4].pos;
                       if (cnt2 > 0 && cnt1 <= 0)
                       {
