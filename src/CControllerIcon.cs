@@ -49,7 +49,7 @@ namespace XNA_TANK
             Task_node node = new Task_node();
             node.node_num = task_num;
             node.node_live = 1;
-            node.node_type = 1;
+            node.node_type = SOLLETRO_InGame.SPRITE;
             node.node_subtype = "HUD";
             node.node_visible = true;
             node.pos = pos;

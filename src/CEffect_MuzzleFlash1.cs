@@ -37,7 +37,7 @@ namespace XNA_TANK
             node.node_num = task_num;
             node.node_live = 1;
 
-            node.node_type = 3;
+            node.node_type = SOLLETRO_InGame.BUILBOARD;
             node.node_subtype = "muzzleflash1";
             node.node_visible = true;
             

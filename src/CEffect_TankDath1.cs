@@ -39,7 +39,7 @@ namespace XNA_TANK
             // タスク生成
             node.node_num = task_num;
             node.node_live = 1;                                     // タスクを生存させる
-            node.node_type = 3;                                     // タスクの種類
+            node.node_type = SOLLETRO_InGame.BUILBOARD;                                     // タスクの種類
             node.node_subtype = "Tank_Dath1";                       // サブタイプ
             node.node_visible = true;
             node.pos = pos;                      // 位置座標

@@ -31,7 +31,7 @@ namespace XNA_TANK {
 			Task_node temp = new Task_node();
 			temp.node_num = task_num;
 			temp.node_live = 1;
-			temp.node_type = 1;
+			temp.node_type = SOLLETRO_InGame.SPRITE;
 			temp.node_subtype = "HUD";
 			temp.node_visible = true;
 			temp.pos = Vector3.Zero;

@@ -28,7 +28,7 @@ namespace XNA_TANK{
             XNA_tasklist_test.Task_node node = new XNA_tasklist_test.Task_node();
             node.node_num = task_num;
             node.node_live = 1;
-            node.node_type = 3;
+            node.node_type = SOLLETRO_InGame.BUILBOARD;
             node.node_subtype = "smoke1";
             node.node_visible = true;
             node.pos = pos;

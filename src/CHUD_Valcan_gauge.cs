@@ -96,7 +96,7 @@ namespace XNA_TANK
 
             node.node_num = task_num;
             node.node_live = 1;
-            node.node_type = 1;
+            node.node_type = SOLLETRO_InGame.SPRITE;
             node.node_subtype = "HUD";
             node.node_visible = true;
             node.pos = pos;

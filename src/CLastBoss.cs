@@ -56,7 +56,7 @@ namespace XNA_TANK
             Task_node node = new Task_node();
             node.node_num = task_num;
             node.node_live = 1;
-            node.node_type = 0;
+            node.node_type = SOLLETRO_InGame.MODEL;
             node.node_subtype = node_subtype;
             node.node_visible = true;
             node.pos = init_pos;

@@ -34,7 +34,7 @@ namespace XNA_TANK
             Task_node t = new Task_node();
             t.node_num = task_num;
             t.node_live = 1;
-            t.node_type = 0;  //task
+            t.node_type = SOLLETRO_InGame.MODEL;  //task
             t.node_subtype = "Last_Stage";
             t.node_visible = true;
             t.pos = Vector3.Zero;

@@ -35,7 +35,7 @@ public class CLifeBar
 		//プロパティの初期化
 		node.node_num = task_num;
 		node.node_live = 1;
-		node.node_type = 1;
+		node.node_type = SOLLETRO_InGame.SPRITE;
 		node.node_subtype = "HUD";
 		node.node_visible = true;
 

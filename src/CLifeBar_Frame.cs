@@ -36,7 +36,7 @@ namespace XNA_TANK
             //base data
             new_node.node_num = task_num;
             new_node.node_live = 1; //generate is 1
-            new_node.node_type = 1; //0:3D 1:2D 2:system etc
+            new_node.node_type = SOLLETRO_InGame.SPRITE; //0:3D 1:2D 2:system etc
             new_node.node_subtype = "HUD";
             new_node.node_visible = true;
             new_node.pos = pos;

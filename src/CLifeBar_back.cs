@@ -36,7 +36,7 @@ namespace XNA_TANK
             // タスク生成
             node.node_num = task_num;
             node.node_live = 1;                                     // タスクを生存させる
-            node.node_type = 1;                                     // タスクの種類　ヘッドアップディスプレイタイプ
+            node.node_type = SOLLETRO_InGame.SPRITE;                                     // タスクの種類　ヘッドアップディスプレイタイプ
             node.node_subtype = "HUD";                              // サブタイプ
             node.node_visible = true;
             node.pos = pos;                      // 位置座標

@@ -46,7 +46,7 @@ public class CMap01
 		//プロパティの初期化
 		node.node_num = task_num;
 		node.node_live = 1;
-		node.node_type = 0;
+		node.node_type = SOLLETRO_InGame.MODEL;
 		node.node_subtype = "map01";
 		node.node_visible = true;
 

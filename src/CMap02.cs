@@ -47,7 +47,7 @@ namespace XNA_TANK
 
             node.node_num = task_num;
             node.node_live = 1;
-            node.node_type = 0;
+            node.node_type = SOLLETRO_InGame.MODEL;
             node.node_subtype = "map02";
             node.node_visible = true;
             node.pos = Vector3.Zero;

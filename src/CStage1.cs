@@ -54,7 +54,7 @@ namespace XNA_TANK
 
             new_node.node_num = task_num;
             new_node.node_live = 1; //generate is 1
-            new_node.node_type = 0; //0:3D 1:2D 2:system etc
+            new_node.node_type = SOLLETRO_InGame.MODEL; //0:3D 1:2D 2:system etc
             new_node.node_subtype = "Stage1";
             new_node.node_visible = true;
             new_node.pos = Vector3.Zero;

@@ -34,7 +34,7 @@ namespace XNA_TANK
 
             node.node_num = task_num;
             node.node_live = 1;
-            node.node_type = 0;
+            node.node_type = SOLLETRO_InGame.MODEL;
             node.node_subtype = "Stage4";
             node.node_visible = true;
             node.pos = new Vector3(0.0f, 0.0f, 0.0f);

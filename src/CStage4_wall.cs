@@ -33,7 +33,7 @@ namespace XNA_TANK
 
 			n.node_num = task_num;
 			n.node_live = 1;
-			n.node_type = 0;						//　マップのノード
+			n.node_type = SOLLETRO_InGame.MODEL;						//　マップのノード
 			n.node_subtype = "map04_wall";			//	マップ―ノード
 
 			n.node_visible = true;

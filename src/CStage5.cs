@@ -32,7 +32,7 @@ namespace XNA_TANK
 
 			task_node.node_num = task_num;							// 生成したタスクにプログラム側が番号を記録
 			task_node.node_live = 1;								// task_nodeに代入されているintは「dead」「live」「standby」を示すフラグなので、有効化
-			task_node.node_type = 0;								// タスク番号の下に拡張タスクモデルが描画対象からはずれるのを防ぐため拡張(3Dモデル)だけ0
+			task_node.node_type = SOLLETRO_InGame.MODEL;								// タスク番号の下に拡張タスクモデルが描画対象からはずれるのを防ぐため拡張(3Dモデル)だけ0
 			task_node.node_subtype = "Stage5";						// タスクの判断用文字列なので、「Stage5」を指定する。
 			task_node.node_visible = true;							// trueで表示、falseで非表示
 			task_node.pos = Vector3.Zero;							// 3D空間上の位置

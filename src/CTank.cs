@@ -47,7 +47,7 @@ namespace XNA_TANK
             
             node_buffer.node_num = task_num;
             node_buffer.node_live = 1;
-            node_buffer.node_type = 0;
+            node_buffer.node_type = SOLLETRO_InGame.MODEL;
             node_buffer.node_subtype = node_subtype;
             node_buffer.node_visible = true;
 

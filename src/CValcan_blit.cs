@@ -28,7 +28,7 @@ namespace XNA_TANK
             Task_node node = new Task_node();
             node.node_num = task_num;
             node.node_live = 1;//生きてる
-            node.node_type = 0;//有用なタスクであることを報告
+            node.node_type = SOLLETRO_InGame.MODEL;//有用なタスクであることを報告
             node.node_subtype = "Valcan_blit";//サブタイプ名
             node.node_visible = true;//描画時に支障がない
             node.pos = uppernode.pos;

@@ -80,7 +80,7 @@ namespace XNA_TANK//XNA戦車ゲー
             {
                 switch (task_buffer[task_No].node_type)
                 {
-                    case 0: //3Dモデル描画
+                    case MODEL: //3Dモデル描画
 
                         foreach (ModelMesh mesh in task_buffer[task_No].model.Meshes)
                         {
@@ -102,7 +102,7 @@ namespace XNA_TANK//XNA戦車ゲー
 
                         break;
 
-                    case 1: //2Dスプライト描画
+                    case SPRITE: //2Dスプライト描画
 
                         sb.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
 
@@ -124,7 +124,7 @@ namespace XNA_TANK//XNA戦車ゲー
 
                         break;
 
-                    case 3: //3D立体テキスト
+                    case BUILBOARD: //3D立体テキスト
 
                         foreach (ModelMesh mesh in task_buffer[task_No].model.Meshes)
                         {
