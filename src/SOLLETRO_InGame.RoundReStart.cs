@@ -677,25 +677,25 @@ namespace XNA_TANK
                 task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(133.12f, 18, 0), (int)Game1.ActiveControlDevice + 1, 0));
 
                 // ライフバーUIタスク登録
-                task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), (int)Game1.ActiveControlDevice + 1, 0));
+                task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), (int)Game1.ActiveControlDevice + 1, 0));
                 //コントローラ1を選択されたタンクを表示
                 switch ((int)Game1.ActiveControlDevice)
                 {
                     case 0:
-                        task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), (int)Game1.ActiveControlDevice + 1, TankOderSeet[Game1.P1_UseTank], 0));
+                        task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), (int)Game1.ActiveControlDevice + 1, TankOderSeet[Game1.P1_UseTank], 0));
                         break;
                     case 1:
-                        task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), (int)Game1.ActiveControlDevice + 1, TankOderSeet[Game1.P2_UseTank], 0));
+                        task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), (int)Game1.ActiveControlDevice + 1, TankOderSeet[Game1.P2_UseTank], 0));
                         break;
                     case 2:
-                        task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), (int)Game1.ActiveControlDevice + 1, TankOderSeet[Game1.P3_UseTank], 0));
+                        task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), (int)Game1.ActiveControlDevice + 1, TankOderSeet[Game1.P3_UseTank], 0));
                         break;
                     case 3:
-                        task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), (int)Game1.ActiveControlDevice + 1, TankOderSeet[Game1.P4_UseTank], 0));
+                        task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), (int)Game1.ActiveControlDevice + 1, TankOderSeet[Game1.P4_UseTank], 0));
                         break;
 
                 }
-                task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), (int)Game1.ActiveControlDevice + 1, 0));
+                task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), (int)Game1.ActiveControlDevice + 1, 0));
 
                 // MGAmmoUIタスク登録
                 task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(757.76f, 438, 0), (int)Game1.ActiveControlDevice + 1, 0));
@@ -716,12 +716,12 @@ namespace XNA_TANK
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(133.12f, 18, 0), 1, 1));
 
                     // ライフバーUIタスク登録
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 1, 1));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 1, 1));
 
                     //コントローラ1を選択されたタンクを表示
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 1, TankOderSeet[Game1.P1_UseTank], 1));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 1, TankOderSeet[Game1.P1_UseTank], 1));
 
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 1, 1));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 1, 1));
 
                     // MGAmmoUIタスク登録
                     task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(757.76f, 438, 0), 1, 1));
@@ -740,15 +740,15 @@ namespace XNA_TANK
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(133.12f, 18, 0), 2, 1));
 
                     // ライフバーUIタスク登録
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 2, 1));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 2, 1));
 
                     //コントローラ1を選択されたタンクを表示
 
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 2, TankOderSeet[Game1.P2_UseTank], 1));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 2, TankOderSeet[Game1.P2_UseTank], 1));
 
 
 
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 2, 1));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 2, 1));
 
                     // MGAmmoUIタスク登録
                     task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(757.76f, 438, 0), 2, 1));
@@ -767,13 +767,13 @@ namespace XNA_TANK
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(133.12f, 18, 0), 3, 1));
 
                     // ライフバーUIタスク登録
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 3, 1));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 3, 1));
 
                     //コントローラ1を選択されたタンクを表示
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 3, TankOderSeet[Game1.P3_UseTank], 1));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 3, TankOderSeet[Game1.P3_UseTank], 1));
 
 
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 3, 1));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 3, 1));
 
                     // MGAmmoUIタスク登録
                     task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(757.76f, 438, 0), 3, 1));
@@ -793,13 +793,13 @@ namespace XNA_TANK
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(133.12f, 18, 0), 4, 1));
 
                     // ライフバーUIタスク登録
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 4, 1));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 4, 1));
 
                     //コントローラ1を選択されたタンクを表示
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 4, TankOderSeet[Game1.P4_UseTank], 1));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 4, TankOderSeet[Game1.P4_UseTank], 1));
 
 
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 4, 1));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 30, 0), 4, 1));
 
                     // MGAmmoUIタスク登録
                     task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(757.76f, 438, 0), 4, 1));
@@ -822,27 +822,27 @@ namespace XNA_TANK
                     //固定カメラ仕様
                     task_buffer.Add(task_effect_cresshair1.Add_task(task_buffer.Count, 2));
 
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, 2));
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, 2));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, 2));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, 2));
 
                     //コントローラアイコンタスクをキーボードONかで判定して追加
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(133.12f, 30, 0), 1, 2));
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(133.12f, 30, 0), 2, 2));
 
                     // ライフバーUIタスク登録
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, TankOderSeet[Game1.P1_UseTank], 2));
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, TankOderSeet[Game1.P2_UseTank], 2));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, TankOderSeet[Game1.P1_UseTank], 2));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, TankOderSeet[Game1.P2_UseTank], 2));
 
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, 2));
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, 2));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, 2));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, 2));
 
                     // MGAmmoUIタスク登録
-                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 219, 0), 1, 2));
-                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 219, 0), 2, 2));
+                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 219, 0), 1, 2));
+                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 219, 0), 2, 2));
 
                     // VulcanGuageUIタスク登録
-                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 255, 0), 1, 2));
-                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 255, 0), 2, 2));
+                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 255, 0), 1, 2));
+                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 255, 0), 2, 2));
                     task_buffer.Add(task_valcan_gauge.Add_task(task_buffer.Count, new Vector3(801.792f, 262.8f, 0), 1, 2));
                     task_buffer.Add(task_valcan_gauge.Add_task(task_buffer.Count, new Vector3(801.792f, 262.8f, 0), 2, 2));
                 }
@@ -862,22 +862,22 @@ namespace XNA_TANK
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(133.12f, 30, 0), 3, 2));
 
                     // ライフバーUIタスク登録
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, 2));
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, 2));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, 2));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, 2));
 
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, TankOderSeet[Game1.P1_UseTank], 2));
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, TankOderSeet[Game1.P3_UseTank], 2));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, TankOderSeet[Game1.P1_UseTank], 2));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, TankOderSeet[Game1.P3_UseTank], 2));
 
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, 2));
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, 2));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, 2));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, 2));
 
                     // MGAmmoUIタスク登録
-                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 219, 0), 1, 2));
-                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 219, 0), 3, 2));
+                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 219, 0), 1, 2));
+                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 219, 0), 3, 2));
 
                     // VulcanGuageUIタスク登録
-                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 255, 0), 1, 2));
-                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 255, 0), 3, 2));
+                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 255, 0), 1, 2));
+                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 255, 0), 3, 2));
                     task_buffer.Add(task_valcan_gauge.Add_task(task_buffer.Count, new Vector3(801.792f, 262.8f, 0), 1, 2));
                     task_buffer.Add(task_valcan_gauge.Add_task(task_buffer.Count, new Vector3(801.792f, 262.8f, 0), 3, 2));
 
@@ -897,21 +897,21 @@ namespace XNA_TANK
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(133.12f, 30, 0), 1, 2));
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(133.12f, 30, 0), 4, 2));
                     // ライフバーUIタスク登録
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, 2));
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, 2));
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, TankOderSeet[Game1.P1_UseTank], 2));
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, TankOderSeet[Game1.P4_UseTank], 2));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, 2));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, 2));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, TankOderSeet[Game1.P1_UseTank], 2));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, TankOderSeet[Game1.P4_UseTank], 2));
 
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, 2));
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, 2));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 1, 2));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, 2));
 
                     // MGAmmoUIタスク登録
-                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 219, 0), 1, 2));
-                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 219, 0), 4, 2));
+                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 219, 0), 1, 2));
+                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 219, 0), 4, 2));
 
                     // VulcanGuageUIタスク登録
-                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 255, 0), 1, 2));
-                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 255, 0), 4, 2));
+                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 255, 0), 1, 2));
+                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 255, 0), 4, 2));
                     task_buffer.Add(task_valcan_gauge.Add_task(task_buffer.Count, new Vector3(801.792f, 262.8f, 0), 1, 2));
                     task_buffer.Add(task_valcan_gauge.Add_task(task_buffer.Count, new Vector3(801.792f, 262.8f, 0), 4, 2));
                 }
@@ -929,23 +929,23 @@ namespace XNA_TANK
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(133.12f, 30, 0), 2, 2));
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(133.12f, 30, 0), 3, 2));
 
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, 2));
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, 2));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, 2));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, 2));
 
                     // ライフバーUIタスク登録
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, TankOderSeet[Game1.P2_UseTank], 2));
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, TankOderSeet[Game1.P3_UseTank], 2));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, TankOderSeet[Game1.P2_UseTank], 2));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, TankOderSeet[Game1.P3_UseTank], 2));
 
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, 2));
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, 2));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, 2));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, 2));
 
                     // MGAmmoUIタスク登録
-                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 219, 0), 2, 2));
-                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 219, 0), 3, 2));
+                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 219, 0), 2, 2));
+                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 219, 0), 3, 2));
 
                     // VulcanGuageUIタスク登録
-                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 255, 0), 2, 2));
-                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 255, 0), 3, 2));
+                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 255, 0), 2, 2));
+                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 255, 0), 3, 2));
                     task_buffer.Add(task_valcan_gauge.Add_task(task_buffer.Count, new Vector3(801.792f, 262.8f, 0), 2, 2));
                     task_buffer.Add(task_valcan_gauge.Add_task(task_buffer.Count, new Vector3(801.792f, 262.8f, 0), 3, 2));
 
@@ -965,23 +965,23 @@ namespace XNA_TANK
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(133.12f, 30, 0), 2, 2));
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(133.12f, 30, 0), 4, 2));
 
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, 2));
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, 2));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, 2));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, 2));
 
                     // ライフバーUIタスク登録
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, TankOderSeet[Game1.P2_UseTank], 2));
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, TankOderSeet[Game1.P4_UseTank], 2));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, TankOderSeet[Game1.P2_UseTank], 2));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, TankOderSeet[Game1.P4_UseTank], 2));
 
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, 2));
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, 2));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 2, 2));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, 2));
 
                     // MGAmmoUIタスク登録
-                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 219, 0), 2, 2));
-                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 219, 0), 4, 2));
+                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 219, 0), 2, 2));
+                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 219, 0), 4, 2));
 
                     // VulcanGuageUIタスク登録
-                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 255, 0), 2, 2));
-                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 255, 0), 4, 2));
+                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 255, 0), 2, 2));
+                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 255, 0), 4, 2));
                     task_buffer.Add(task_valcan_gauge.Add_task(task_buffer.Count, new Vector3(801.792f, 262.8f, 0), 2, 2));
                     task_buffer.Add(task_valcan_gauge.Add_task(task_buffer.Count, new Vector3(801.792f, 262.8f, 0), 4, 2));
 
@@ -1000,23 +1000,23 @@ namespace XNA_TANK
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(133.12f, 30, 0), 3, 2));
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(133.12f, 30, 0), 4, 2));
 
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, 2));
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, 2));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, 2));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, 2));
 
                     // ライフバーUIタスク登録
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, TankOderSeet[Game1.P3_UseTank], 2));
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, TankOderSeet[Game1.P4_UseTank], 2));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, TankOderSeet[Game1.P3_UseTank], 2));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, TankOderSeet[Game1.P4_UseTank], 2));
 
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, 2));
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, 2));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 3, 2));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 2 - task_lifebar_back.texture.Width / 2, 48, 0), 4, 2));
 
                     // MGAmmoUIタスク登録
-                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 219, 0), 3, 2));
-                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 219, 0), 4, 2));
+                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 219, 0), 3, 2));
+                    task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 219, 0), 4, 2));
 
                     // VulcanGuageUIタスク登録
-                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 255, 0), 3, 2));
-                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH * 0.75f, 255, 0), 4, 2));
+                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 255, 0), 3, 2));
+                    task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X * 0.75f, 255, 0), 4, 2));
                     task_buffer.Add(task_valcan_gauge.Add_task(task_buffer.Count, new Vector3(801.792f, 262.8f, 0), 3, 2));
                     task_buffer.Add(task_valcan_gauge.Add_task(task_buffer.Count, new Vector3(801.792f, 262.8f, 0), 4, 2));
                 }
@@ -1042,16 +1042,16 @@ namespace XNA_TANK
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(46.08f, 30, 0), 3, 3));
 
                     // ライフバーUIタスク登録
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, 3));
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, 3));
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, 3));
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, TankOderSeet[Game1.P1_UseTank], 3));
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, TankOderSeet[Game1.P2_UseTank], 3));
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, TankOderSeet[Game1.P3_UseTank], 3));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, 3));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, 3));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, 3));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, TankOderSeet[Game1.P1_UseTank], 3));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, TankOderSeet[Game1.P2_UseTank], 3));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, TankOderSeet[Game1.P3_UseTank], 3));
 
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, 3));
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, 3));
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, 3));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, 3));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, 3));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, 3));
 
                     // MGAmmoUIタスク登録
                     task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(348.16f, 219, 0), 1, 3));
@@ -1088,16 +1088,16 @@ namespace XNA_TANK
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(46.08f, 30, 0), 4, 3));
 
                     // ライフバーUIタスク登録
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, 3));
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, 3));
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, 3));
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, TankOderSeet[Game1.P1_UseTank], 3));
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, TankOderSeet[Game1.P2_UseTank], 3));
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, TankOderSeet[Game1.P4_UseTank], 3));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, 3));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, 3));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, 3));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, TankOderSeet[Game1.P1_UseTank], 3));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, TankOderSeet[Game1.P2_UseTank], 3));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, TankOderSeet[Game1.P4_UseTank], 3));
 
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, 3));
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, 3));
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, 3));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, 3));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, 3));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, 3));
 
                     // MGAmmoUIタスク登録
                     task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(348.16f, 219, 0), 1, 3));
@@ -1132,17 +1132,17 @@ namespace XNA_TANK
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(46.08f, 30, 0), 3, 3));
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(46.08f, 30, 0), 4, 3));
 
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, 3));
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, 3));
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, 3));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, 3));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, 3));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, 3));
 
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, TankOderSeet[Game1.P1_UseTank], 3));
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, TankOderSeet[Game1.P3_UseTank], 3));
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, TankOderSeet[Game1.P4_UseTank], 3));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, TankOderSeet[Game1.P1_UseTank], 3));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, TankOderSeet[Game1.P3_UseTank], 3));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, TankOderSeet[Game1.P4_UseTank], 3));
 
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, 3));
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, 3));
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, 3));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, 3));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, 3));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, 3));
 
                     // MGAmmoUIタスク登録
                     task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(348.16f, 219, 0), 1, 3));
@@ -1178,17 +1178,17 @@ namespace XNA_TANK
                     task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(46.08f, 30, 0), 4, 3));
 
                     // ライフバーUIタスク登録
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, 3));
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, 3));
-                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, 3));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, 3));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, 3));
+                    task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, 3));
 
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, TankOderSeet[Game1.P2_UseTank], 3));
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, TankOderSeet[Game1.P3_UseTank], 3));
-                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, TankOderSeet[Game1.P4_UseTank], 3));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, TankOderSeet[Game1.P2_UseTank], 3));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, TankOderSeet[Game1.P3_UseTank], 3));
+                    task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, TankOderSeet[Game1.P4_UseTank], 3));
 
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, 3));
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, 3));
-                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, 3));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, 3));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, 3));
+                    task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, 3));
 
                     // MGAmmoUIタスク登録
                     task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(348.16f, 219, 0), 2, 3));
@@ -1227,20 +1227,20 @@ namespace XNA_TANK
                 task_buffer.Add(task_controller_icon.Add_task(task_buffer.Count, new Vector3(46.08f, 30, 0), 4, 4));
 
                 // ライフバーUIタスク登録
-                task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, 4));
-                task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, 4));
-                task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, 4));
-                task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, 4));
+                task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, 4));
+                task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, 4));
+                task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, 4));
+                task_buffer.Add(task_lifebar_back.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, 4));
 
-                task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, TankOderSeet[Game1.P1_UseTank], 4));
-                task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, TankOderSeet[Game1.P2_UseTank], 4));
-                task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, TankOderSeet[Game1.P3_UseTank], 4));
-                task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, TankOderSeet[Game1.P4_UseTank], 4));
+                task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, TankOderSeet[Game1.P1_UseTank], 4));
+                task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, TankOderSeet[Game1.P2_UseTank], 4));
+                task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, TankOderSeet[Game1.P3_UseTank], 4));
+                task_buffer.Add(task_lifebar.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, TankOderSeet[Game1.P4_UseTank], 4));
 
-                task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, 4));
-                task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, 4));
-                task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, 4));
-                task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(DrawResolutionWITH / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, 4));
+                task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 1, 4));
+                task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 2, 4));
+                task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 3, 4));
+                task_buffer.Add(task_lifebar_frame.Add_task(task_buffer.Count, new Vector3(WINDOWSIZE_X / 4 - task_lifebar_back.texture.Width / 4, 48, 0), 4, 4));
 
                 // MGAmmoUIタスク登録
                 task_buffer.Add(task_ammocnt.Add_task(task_buffer.Count, new Vector3(348.16f, 219, 0), 1, 4));

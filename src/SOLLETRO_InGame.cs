@@ -43,7 +43,6 @@ namespace XNA_TANK
 
     public const float WINDOWSIZE_X = 1024f;
     public const float WINDOWSIZE_Y = 600f;
-    public const float DrawResolutionWITH = WINDOWSIZE_X;
 
 
     public const int MAX_MAP_NUM = 9;
