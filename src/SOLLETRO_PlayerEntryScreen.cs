@@ -933,7 +933,7 @@ namespace XNA_TANK
                     if (Game1.ActiveControlDevice == PlayerIndex.One)
                     {
                         if ((this.cnt_TotalPlayers == 4) ||
-                            ((this.cnt_KeySensitivity[0] >= 10) && (Game1.P1_isentried == true)) &&
+                            ((this.cnt_KeySensitivity[0] >= Game1.KEYSENSITIVITY) && (Game1.P1_isentried == true)) &&
                             this.P1_padstate.Buttons.A == ButtonState.Pressed)
                         {
                             this.cnt_KeySensitivity[0] = 0;
@@ -953,7 +953,7 @@ namespace XNA_TANK
 
                     if (Game1.P1_isentried == false)
                     {
-                        if (this.cnt_KeySensitivity[0] >= 10)
+                        if (this.cnt_KeySensitivity[0] >= Game1.KEYSENSITIVITY)
                         {
                             if (this.P1_padstate.Buttons.A == ButtonState.Pressed)
                             {
@@ -1007,7 +1007,7 @@ namespace XNA_TANK
 
                     if (Game1.ActiveControlDevice == PlayerIndex.One)
                     {
-                        if (this.cnt_KeySensitivity[0] >= 10)
+                        if (this.cnt_KeySensitivity[0] >= Game1.KEYSENSITIVITY)
                         {
                             if (this.P1_padstate.Buttons.B == ButtonState.Pressed)
                             {
@@ -1045,7 +1045,7 @@ namespace XNA_TANK
                     {
                         if ((Game1.P1_isentried == true))
                         {
-                            if ((this.cnt_KeySensitivity[0] >= 10))
+                            if ((this.cnt_KeySensitivity[0] >= Game1.KEYSENSITIVITY))
                             {
                                 if (this.P1_padstate.Buttons.B == ButtonState.Pressed)
                                 {
@@ -1130,7 +1130,7 @@ namespace XNA_TANK
                     if (Game1.ActiveControlDevice == PlayerIndex.Two)
                     {
                         if ((this.cnt_TotalPlayers == 4) ||
-                            ((this.cnt_KeySensitivity[1] >= 10) && (Game1.P2_isentried == true)) &&
+                            ((this.cnt_KeySensitivity[1] >= Game1.KEYSENSITIVITY) && (Game1.P2_isentried == true)) &&
                             (this.P2_padstate.Buttons.A == ButtonState.Pressed))
                         {
                             this.cnt_KeySensitivity[1] = 0;
@@ -1150,7 +1150,7 @@ namespace XNA_TANK
                     
                     if (Game1.P2_isentried == false)
                     {
-                        if (this.cnt_KeySensitivity[1] >= 10)
+                        if (this.cnt_KeySensitivity[1] >= Game1.KEYSENSITIVITY)
                         {
                             if (this.P2_padstate.Buttons.A == ButtonState.Pressed)
                             {
@@ -1204,7 +1204,7 @@ namespace XNA_TANK
 
                     if (Game1.ActiveControlDevice == PlayerIndex.Two)
                     {
-                        if (this.cnt_KeySensitivity[1] >= 10)
+                        if (this.cnt_KeySensitivity[1] >= Game1.KEYSENSITIVITY)
                         {
                             if (this.P2_padstate.Buttons.B == ButtonState.Pressed)
                             {
@@ -1243,7 +1243,7 @@ namespace XNA_TANK
                     {
                         if ((Game1.P2_isentried == true))
                         {
-                            if ((this.cnt_KeySensitivity[1] >= 10))
+                            if ((this.cnt_KeySensitivity[1] >= Game1.KEYSENSITIVITY))
                             {
                                 if (this.P2_padstate.Buttons.B == ButtonState.Pressed)
                                 {
@@ -1327,7 +1327,7 @@ namespace XNA_TANK
                     if (Game1.ActiveControlDevice == PlayerIndex.Three)
                     {
                         if ((this.cnt_TotalPlayers == 4) ||
-                            ((this.cnt_KeySensitivity[2] >= 10) && (Game1.P3_isentried == true)) &&
+                            ((this.cnt_KeySensitivity[2] >= Game1.KEYSENSITIVITY) && (Game1.P3_isentried == true)) &&
                             (this.P3_padstate.Buttons.A == ButtonState.Pressed))
                         {
                             this.cnt_KeySensitivity[2] = 0;
@@ -1347,7 +1347,7 @@ namespace XNA_TANK
                         
                     if (Game1.P3_isentried == false)
                     {
-                        if (((this.cnt_KeySensitivity[2] >= 10) && (this.P3_padstate.Buttons.A == ButtonState.Pressed)) ||
+                        if (((this.cnt_KeySensitivity[2] >= Game1.KEYSENSITIVITY) && (this.P3_padstate.Buttons.A == ButtonState.Pressed)) ||
                             (this.P3_keystate.IsKeyDown(Keys.F1)))
                         {
                             this.cnt_KeySensitivity[2] = 0;
@@ -1399,7 +1399,7 @@ namespace XNA_TANK
 
                     if (Game1.ActiveControlDevice == PlayerIndex.Three)
                     {
-                        if (this.cnt_KeySensitivity[2] >= 10)
+                        if (this.cnt_KeySensitivity[2] >= Game1.KEYSENSITIVITY)
                         {
                             if (this.P3_padstate.Buttons.B == ButtonState.Pressed)
                             {
@@ -1438,7 +1438,7 @@ namespace XNA_TANK
                     {
                         if ((Game1.P3_isentried == true))
                         {
-                            if ((this.cnt_KeySensitivity[2] >= 10) && (this.P3_padstate.Buttons.B == ButtonState.Pressed) ||
+                            if ((this.cnt_KeySensitivity[2] >= Game1.KEYSENSITIVITY) && (this.P3_padstate.Buttons.B == ButtonState.Pressed) ||
                                 (this.P3_keystate.IsKeyDown(Keys.F2)))
                             {
                                 this.cnt_KeySensitivity[2] = 0;
@@ -1519,7 +1519,7 @@ namespace XNA_TANK
                     if (Game1.ActiveControlDevice == PlayerIndex.Four)
                     {
                         if ((this.cnt_TotalPlayers == 4) ||
-                            ((this.cnt_KeySensitivity[3] >= 10) && (Game1.P4_isentried == true)) &&
+                            ((this.cnt_KeySensitivity[3] >= Game1.KEYSENSITIVITY) && (Game1.P4_isentried == true)) &&
                             (this.P4_padstate.Buttons.A == ButtonState.Pressed))
                         {
                             this.cnt_KeySensitivity[3] = 0;
@@ -1539,7 +1539,7 @@ namespace XNA_TANK
                     
                     if (Game1.P4_isentried == false)
                     {
-                        if ((this.cnt_KeySensitivity[3] >= 10) && (this.P4_padstate.Buttons.A == ButtonState.Pressed) ||
+                        if ((this.cnt_KeySensitivity[3] >= Game1.KEYSENSITIVITY) && (this.P4_padstate.Buttons.A == ButtonState.Pressed) ||
                             (this.P4_keystate.IsKeyDown(Keys.F3)))
                         {
                             this.cnt_KeySensitivity[3] = 0;
@@ -1591,7 +1591,7 @@ namespace XNA_TANK
 
                     if (Game1.ActiveControlDevice == PlayerIndex.Four)
                     {
-                        if (this.cnt_KeySensitivity[3] >= 10)
+                        if (this.cnt_KeySensitivity[3] >= Game1.KEYSENSITIVITY)
                         {
                             if (this.P4_padstate.Buttons.B == ButtonState.Pressed)
                             {
@@ -1630,7 +1630,7 @@ namespace XNA_TANK
                     {
                         if ((Game1.P4_isentried == true))
                         {
-                            if ((this.cnt_KeySensitivity[3] >= 10) && (this.P4_padstate.Buttons.B == ButtonState.Pressed) ||
+                            if ((this.cnt_KeySensitivity[3] >= Game1.KEYSENSITIVITY) && (this.P4_padstate.Buttons.B == ButtonState.Pressed) ||
                                 (this.P4_keystate.IsKeyDown(Keys.F4)))
                             {
                                 this.cnt_KeySensitivity[3] = 0;
