@@ -822,7 +822,7 @@ namespace XNA_TANK
         {
             if(Game1.ingame == null)
             {
-                Game1.ingame = new SOLLETRO_InGame(this.game, 0);
+                Game1.ingame = new SOLLETRO_InGame(this.game, SOLLETRO_InGame.SINGLE_PLAY);
             }
 
             this.game.Components.Add(Game1.ingame);
@@ -849,7 +849,7 @@ namespace XNA_TANK
                 }
                 else
                 {
-                    Game1.P1_UseTank = rnd.Next(5);
+                    Game1.P1_UseTank = rnd.Next(MAX_TANK_KIND);
                 }
                 if (Game1.P2_isentried == true)
                 {
@@ -857,7 +857,7 @@ namespace XNA_TANK
                 }
                 else
                 {
-                    Game1.P2_UseTank = rnd.Next(5);
+                    Game1.P2_UseTank = rnd.Next(MAX_TANK_KIND);
                 }
                 if (Game1.P3_isentried == true)
                 {
@@ -865,7 +865,7 @@ namespace XNA_TANK
                 }
                 else
                 {
-                    Game1.P3_UseTank = rnd.Next(5);
+                    Game1.P3_UseTank = rnd.Next(MAX_TANK_KIND);
                 }
                 if (Game1.P4_isentried == true)
                 {
@@ -873,7 +873,7 @@ namespace XNA_TANK
                 }
                 else
                 {
-                    Game1.P4_UseTank = rnd.Next(5);
+                    Game1.P4_UseTank = rnd.Next(MAX_TANK_KIND);
                 }
 
                 //----------------------------
@@ -881,19 +881,19 @@ namespace XNA_TANK
                 //----------------------------
                 if (cnt_TotalPlayers == 1)
                 {
-                    Game1.ingame = new SOLLETRO_InGame(this.game, 1);
+                    Game1.ingame = new SOLLETRO_InGame(this.game, SOLLETRO_InGame.MULTI_PLAY_1);
                 }
                 if (cnt_TotalPlayers == 2)
                 {
-                    Game1.ingame = new SOLLETRO_InGame(this.game, 2);
+                    Game1.ingame = new SOLLETRO_InGame(this.game, SOLLETRO_InGame.MULTI_PLAY_2);
                 }
                 if (cnt_TotalPlayers == 3)
                 {
-                    Game1.ingame = new SOLLETRO_InGame(this.game, 3);
+                    Game1.ingame = new SOLLETRO_InGame(this.game, SOLLETRO_InGame.MULTI_PLAY_3);
                 }
                 if (cnt_TotalPlayers == 4)
                 {
-                    Game1.ingame = new SOLLETRO_InGame(this.game, 4);
+                    Game1.ingame = new SOLLETRO_InGame(this.game, SOLLETRO_InGame.MULTI_PLAY_4);
                 }
                 this.game.Components.Add(Game1.ingame);
             }
