@@ -1704,7 +1704,7 @@ namespace XNA_TANK
         {
             float rotation = 0f;
             Vector2 origin = new Vector2(0, 0);
-            Vector2 origin4 = new Vector2(0, 0);
+            Vector2 origin_performance = new Vector2(0, 0);
             if (Game1.P1_isentried == false)
             {
                 origin = this.font.MeasureString(this.str_Waiting) / 2;
@@ -1960,11 +1960,11 @@ namespace XNA_TANK
                     this.sb.Draw(this.tex_RightArrow, new Vector2((upleftViewport.Width * 0.9f), upleftViewport.Height / 2), 
                         null, Color.White, rotation, origin ,scale ,SpriteEffects.None, layerdepth);
 
-                    origin4 = new Vector2(0, 0);
+                    origin_performance = new Vector2(0, 0);
                     scale = 0.5f;
                     rotation = 0;
                     this.sb.Draw(this.tex_TankPerformance[P1_selectingtank], new Vector2(upleftViewport.Width * 0.55f, upleftViewport.Height * 0.05f),
-                        null, Color.White, rotation, origin4, scale, SpriteEffects.None, layerdepth);
+                        null, Color.White, rotation, origin_performance, scale, SpriteEffects.None, layerdepth);
 
                     switch (this.padstates[0])
                     {
