@@ -65,19 +65,19 @@ namespace XNA_TANK
             switch (tankoder.TankKind)
             {
                 case 0:
-                    node_buffer.model = ((GameComponent)ingame).Game.Content.Load<Model>("Content//model//TANK01");
+                    node_buffer.model = ingame.Game.Content.Load<Model>("Content//model//TANK01");
                     break;
                 case 1:
-                    node_buffer.model = ((GameComponent)ingame).Game.Content.Load<Model>("Content//model//TANK02");
+                    node_buffer.model = ingame.Game.Content.Load<Model>("Content//model//TANK02");
                     break;
                 case 2:
-                    node_buffer.model = ((GameComponent)ingame).Game.Content.Load<Model>("Content//model//TANK03");
+                    node_buffer.model = ingame.Game.Content.Load<Model>("Content//model//TANK03");
                     break;
                 case 3:
-                    node_buffer.model = ((GameComponent)ingame).Game.Content.Load<Model>("Content//model//TANK01BL");
+                    node_buffer.model = ingame.Game.Content.Load<Model>("Content//model//TANK01BL");
                     break;
                 case 4:
-                    node_buffer.model = ((GameComponent)ingame).Game.Content.Load<Model>("Content//model//TANK04");
+                    node_buffer.model = ingame.Game.Content.Load<Model>("Content//model//TANK04");
                     break;
             }
 
@@ -1146,7 +1146,7 @@ namespace XNA_TANK
                         EffectPos.Z = rnd.Next(50) - 25;
 
                         float angle = 0;
-                        angle = MathHelper.ToRadians((float)rnd.Next(360));
+                        angle = MathHelper.ToRadians(rnd.Next(360));
 
                         ingame.task_buffer.Add(ingame.task_effect_smoke1.Add_task(ingame.task_buffer.Count, node.pos + EffectPos, angle, 0.5f, 1.0f, Vector3.Up, 1.5f ));
 
