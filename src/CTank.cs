@@ -410,7 +410,7 @@ namespace XNA_TANK
                                 float[] data = new float[6];
                                 int ii = 0;
 
-                                string[] array_buffer = ingame.task_buffer[ingame.tasknum_map].data[CNT_MOVINGREC_INTERVAL + h2].Split(new char[] { ',' });
+                                string[] array_buffer = ingame.task_buffer[ingame.tasknum_map].data[19 + h2].Split(new char[] { ',' });
                                 foreach (string lineData in array_buffer)
                                 {
                                     data[ii] = float.Parse(lineData, System.Globalization.CultureInfo.InvariantCulture);
@@ -968,7 +968,7 @@ namespace XNA_TANK
                         float[] data2 = new float[6];
                         int ii2 = 0;
 
-                        string[] array_buffer2 = ingame.task_buffer[ingame.tasknum_map].data[CNT_MOVINGREC_INTERVAL + h2].Split(new char[] { ',' });
+                        string[] array_buffer2 = ingame.task_buffer[ingame.tasknum_map].data[19 + h2].Split(new char[] { ',' });
                         foreach (string lineData in array_buffer2)
                         {
                             data2[ii2] = float.Parse(lineData, System.Globalization.CultureInfo.InvariantCulture);
