@@ -173,7 +173,7 @@ namespace XNA_TANK
                 if (ingame.SE_BossMove.IsPlaying == false)
                 {
                     ingame.SE_BossMove = game.XACTSB.GetCue("mecha21");
-                    if (ingame.gamemode == 0)
+                    if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                     {
                         //エンジン音は３Ｄ
                         game.emitter.Position = node.pos;
@@ -348,7 +348,7 @@ namespace XNA_TANK
 
                             laser_interval = 300;
 
-                            if (ingame.gamemode == 0)
+                            if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                             {
                                 switch (Game1.ActiveControlDevice)
                                 {
@@ -438,7 +438,7 @@ namespace XNA_TANK
                                     break;
                             }
 
-                            if (ingame.gamemode == 0)//ゲームモードが０だったら
+                            if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)//ゲームモードが０だったら
                             {
                                 switch (Game1.ActiveControlDevice)
                                 {
@@ -530,7 +530,7 @@ namespace XNA_TANK
                             }
 
 
-                            if (ingame.gamemode == 0)
+                            if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                             {
                                 switch (Game1.ActiveControlDevice)
                                 {

@@ -204,7 +204,7 @@ namespace XNA_TANK
                     {
                         
                         ingame.SE_P1Move = game.XACTSB.GetCue("mecha21");
-                        if (ingame.gamemode == 0)
+                        if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                         {
                             game.emitter.Position = node.pos;
                             game.listener.Position = node.pos;
@@ -217,7 +217,7 @@ namespace XNA_TANK
                     {
                         
                         ingame.SE_P2Move = game.XACTSB.GetCue("mecha21");
-                        if (ingame.gamemode == 0)
+                        if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                         {
                             game.emitter.Position = node.pos;
                             game.listener.Position = node.pos;
@@ -230,7 +230,7 @@ namespace XNA_TANK
                     {
                         
                         ingame.SE_P3Move = game.XACTSB.GetCue("mecha21");
-                        if (ingame.gamemode == 0)
+                        if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                         {
                             game.emitter.Position = node.pos;
                             game.listener.Position = node.pos;
@@ -243,7 +243,7 @@ namespace XNA_TANK
                     {
                         
                         ingame.SE_P4Move = game.XACTSB.GetCue("mecha21");
-                        if (ingame.gamemode == 0)
+                        if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                         {
                             game.emitter.Position = node.pos;
                             game.listener.Position = node.pos;
@@ -434,7 +434,7 @@ namespace XNA_TANK
                                 }
                             }
 
-                            if (ingame.gamemode == 0)
+                            if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                             {
                                 switch ((int)Game1.ActiveControlDevice)
                                 {
@@ -589,7 +589,7 @@ namespace XNA_TANK
                 }
 
                 //============AUDIO===================
-                if (ingame.gamemode == 0)
+                if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                 {
                     switch (Game1.ActiveControlDevice)
                     {
@@ -664,7 +664,7 @@ namespace XNA_TANK
                         a = 120;
                         q--;
 
-                        if (ingame.gamemode == 0)
+                        if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                         {
                             switch (node.node_subtype)
                             {
@@ -759,7 +759,7 @@ namespace XNA_TANK
                                 break;
                         }
 
-                        if (ingame.gamemode == 0)
+                        if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                         {
                             switch (node.node_subtype)
                             {
@@ -809,7 +809,7 @@ namespace XNA_TANK
                     {
                         if (node.node_subtype == "Player1" && !ingame.flg_p1respawn)
                         {
-                            if (ingame.gamemode == 0)
+                            if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                             {
                                 if ((!ingame.flg_p2respawn) && (node.coli_cercle.Intersects(ingame.task_buffer[ingame.tasknum_p2].coli_cercle)))
                                 {
@@ -836,7 +836,7 @@ namespace XNA_TANK
 
                         if (node.node_subtype == "Player2" && !ingame.flg_p2respawn)
                         {
-                            if (ingame.gamemode == 0)
+                            if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                             {
                                 if ((!ingame.flg_p3respawn) && (node.coli_cercle.Intersects(ingame.task_buffer[ingame.tasknum_p3].coli_cercle)))
                                 {
@@ -863,7 +863,7 @@ namespace XNA_TANK
 
                         if (node.node_subtype == "Player3" && !ingame.flg_p3respawn)
                         {
-                            if (ingame.gamemode == 0)
+                            if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                             {
                                 if ((!ingame.flg_p4respawn) && (node.coli_cercle.Intersects(ingame.task_buffer[ingame.tasknum_p4].coli_cercle)))
                                 {
@@ -890,7 +890,7 @@ namespace XNA_TANK
 
                         if (node.node_subtype == "Player4" && !ingame.flg_p4respawn)
                         {
-                            if (ingame.gamemode == 0)
+                            if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                             {
                                 if ((!ingame.flg_p1respawn) && (node.coli_cercle.Intersects(ingame.task_buffer[ingame.tasknum_p1].coli_cercle)))
                                 {
@@ -1014,7 +1014,7 @@ namespace XNA_TANK
                         }
                     }
 
-                    if (ingame.gamemode == 0)
+                    if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                     {
                         if (p != flgCasHit)
                         {
@@ -1288,7 +1288,7 @@ namespace XNA_TANK
         private int ChoiceTargetPlayer(int Me)
         {
             int r = 0;
-            if (ingame.gamemode == 0)
+            if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
             { 
                 switch (Game1.ActiveControlDevice)
                 {
