@@ -746,19 +746,19 @@ namespace XNA_TANK
             switch (Game1.ActiveControlDevice)
             {
                 case PlayerIndex.One:
-                    padnum = 1;
+                    padnum = SOLLETRO_InGame.PLAYER1;
                     break;
 
                 case PlayerIndex.Two:
-                    padnum = 2;
+                    padnum = SOLLETRO_InGame.PLAYER2;
                     break;
 
                 case PlayerIndex.Three:
-                    padnum = 3;
+                    padnum = SOLLETRO_InGame.PLAYER3;
                     break;
 
                 case PlayerIndex.Four:
-                    padnum = 4;
+                    padnum = SOLLETRO_InGame.PLAYER4;
                     break;
             }
             return padnum;

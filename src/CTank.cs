@@ -287,15 +287,15 @@ namespace XNA_TANK
                             break;
                     }
 
-                    if (k == 0)
+                    if (k == SOLLETRO_InGame.CPU)
                     {
                         if (aa >= z)
                         {
-                            int me = 1;
-                            if (node.node_subtype == "Player1") { me = 1; }
-                            if (node.node_subtype == "Player2") { me = 2; }
-                            if (node.node_subtype == "Player3") { me = 3; }
-                            if (node.node_subtype == "Player4") { me = 4; }
+                            int me = SOLLETRO_InGame.PLAYER1;
+                            if (node.node_subtype == "Player1") { me = SOLLETRO_InGame.PLAYER1; }
+                            if (node.node_subtype == "Player2") { me = SOLLETRO_InGame.PLAYER2; }
+                            if (node.node_subtype == "Player3") { me = SOLLETRO_InGame.PLAYER3; }
+                            if (node.node_subtype == "Player4") { me = SOLLETRO_InGame.PLAYER4; }
 
                             y = ChoiceTargetPlayer(me);
 
@@ -306,16 +306,16 @@ namespace XNA_TANK
                         Vector3 targetpos = Vector3.Zero;
                         switch (y)
                         {
-                            case 1:
+                            case SOLLETRO_InGame.PLAYER1:
                                 if (!ingame.flg_p1respawn) { targetpos = ingame.task_buffer[ingame.tasknum_p1].pos; }
                                 break;
-                            case 2:
+                            case SOLLETRO_InGame.PLAYER2:
                                 if (!ingame.flg_p2respawn) { targetpos = ingame.task_buffer[ingame.tasknum_p2].pos; }
                                 break;
-                            case 3:
+                            case SOLLETRO_InGame.PLAYER3:
                                 if (!ingame.flg_p3respawn) { targetpos = ingame.task_buffer[ingame.tasknum_p3].pos; }
                                 break;
-                            case 4:
+                            case SOLLETRO_InGame.PLAYER4:
                                 if (!ingame.flg_p4respawn) { targetpos = ingame.task_buffer[ingame.tasknum_p4].pos; }
                                 break;
                         }
@@ -1293,16 +1293,16 @@ namespace XNA_TANK
                 switch (Game1.ActiveControlDevice)
                 {
                     case PlayerIndex.One:
-                        r = 1;
+                        r = SOLLETRO_InGame.PLAYER1;
                         break;
                     case PlayerIndex.Two:
-                        r = 2;
+                        r = SOLLETRO_InGame.PLAYER2;
                         break;
                     case PlayerIndex.Three:
-                        r = 3;
+                        r = SOLLETRO_InGame.PLAYER3;
                         break;
                     case PlayerIndex.Four:
-                        r = 4;
+                        r = SOLLETRO_InGame.PLAYER4;
                         break;
                 }
             }
@@ -1314,10 +1314,10 @@ namespace XNA_TANK
             if (r <= 0) { r = ChoiceTargetPlayer(Me); }
             if (r >= (5)) { r = ChoiceTargetPlayer(Me); }
 
-            if ((Me == 1) && ingame.flg_p1respawn) { r= r = ChoiceTargetPlayer(Me); }
-            if ((Me == 2) && ingame.flg_p2respawn) { r= r = ChoiceTargetPlayer(Me); }
-            if ((Me == 3) && ingame.flg_p3respawn) { r= r = ChoiceTargetPlayer(Me); }
-            if ((Me == 4) && ingame.flg_p4respawn) { r= r = ChoiceTargetPlayer(Me); }
+            if ((Me == SOLLETRO_InGame.PLAYER1) && ingame.flg_p1respawn) { r= r = ChoiceTargetPlayer(Me); }
+            if ((Me == SOLLETRO_InGame.PLAYER2) && ingame.flg_p2respawn) { r= r = ChoiceTargetPlayer(Me); }
+            if ((Me == SOLLETRO_InGame.PLAYER3) && ingame.flg_p3respawn) { r= r = ChoiceTargetPlayer(Me); }
+            if ((Me == SOLLETRO_InGame.PLAYER4) && ingame.flg_p4respawn) { r= r = ChoiceTargetPlayer(Me); }
 
             return r;
         }
