@@ -100,7 +100,7 @@ namespace XNA_TANK
                 //HPバーの数値
                 node.data[8] = "0.0".ToString(System.Globalization.CultureInfo.InvariantCulture);
                 //体力
-                node.data[9] = "500.0".ToString(System.Globalization.CultureInfo.InvariantCulture);
+                node.data[HP] = "500.0".ToString(System.Globalization.CultureInfo.InvariantCulture);
                 //狙う先のプレイヤー番号
                 node.data[10] = padnum.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 //煙を出す間隔
@@ -152,7 +152,7 @@ namespace XNA_TANK
 
             float hp_gauge = float.Parse(node.data[8], System.Globalization.CultureInfo.InvariantCulture);
 
-            double hp = double.Parse(node.data[9], System.Globalization.CultureInfo.InvariantCulture);
+            double hp = double.Parse(node.data[HP], System.Globalization.CultureInfo.InvariantCulture);
             int padnum = int.Parse(node.data[10], System.Globalization.CultureInfo.InvariantCulture);
 
             int smoke_interval = int.Parse(node.data[11], System.Globalization.CultureInfo.InvariantCulture);
@@ -714,7 +714,7 @@ namespace XNA_TANK
             //HPバーの数値
             node.data[8] = hp_gauge.ToString(System.Globalization.CultureInfo.InvariantCulture);
             //体力
-            node.data[9] = hp.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            node.data[HP] = hp.ToString(System.Globalization.CultureInfo.InvariantCulture);
             //狙う先のプレイヤー番号
             node.data[10] = padnum.ToString(System.Globalization.CultureInfo.InvariantCulture);
             //煙を出す間隔
