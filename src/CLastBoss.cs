@@ -139,7 +139,7 @@ namespace XNA_TANK
             //テールレーザー発射間隔
             int laser_interval = int.Parse(node.data[0], System.Globalization.CultureInfo.InvariantCulture);
 
-            float reload_cnt = float.Parse(node.data[1], System.Globalization.CultureInfo.InvariantCulture);
+            float laser_firetime = float.Parse(node.data[1], System.Globalization.CultureInfo.InvariantCulture);
 
             float RotationAngle = float.Parse(node.data[2], System.Globalization.CultureInfo.InvariantCulture);
             long destroy_cnt = long.Parse(node.data[3]);
@@ -205,7 +205,7 @@ namespace XNA_TANK
                     switch (attackpattern)
                     {
                         case 0:
-                            RotationAngle = 0.01f * (int)((300.0f - reload_cnt) / 70.0f);//レーザー発射中は少しずつ速く
+                            RotationAngle = 0.01f * (int)((300.0f - laser_firetime) / 70.0f);//レーザー発射中は少しずつ速く
                             break;
                         case 1:
                             RotationAngle = 1.0f;
@@ -302,7 +302,7 @@ namespace XNA_TANK
                     switch (attackpattern)
                     {
                         case 0:
-                            reload_cnt = 300.0f;//レーザー発射時間
+                            laser_firetime = 300.0f;//レーザー発射時間
                             laser_interval = 0;//テールレーザーカウンター
                             break;
 
@@ -323,7 +323,7 @@ namespace XNA_TANK
                 {
                     if (attackpattern == 0 && laser_interval == 0)
                     {
-                        if (reload_cnt > 0.0f)
+                        if (laser_firetime > 0.0f)
                         {
                             //ミサイルの種類
                             Task_node node0 = new Task_node();
@@ -395,11 +395,11 @@ namespace XNA_TANK
                                 node1.node_num = node.node_num;
 
                                 node1.node_subtype = node.node_subtype;
-                                Vector3 vec5 = new Vector3();
-                                vec5.X = rnd.Next(-300, 300);
-                                vec5.Y = rnd.Next(-300, 300);
-                                vec5.Z = rnd.Next(-300, 300);
-                                Vector3 vefpos = vetarget + vec5;
+                                Vector3 spread_offset = new Vector3();
+                                spread_offset.X = rnd.Next(-300, 300);
+                                spread_offset.Y = rnd.Next(-300, 300);
+                                spread_offset.Z = rnd.Next(-300, 300);
+                                Vector3 vefpos = vetarget + spread_offset;
                                 node1.Forward = vefpos - vepos;
                                 node1.Forward.Normalize();
                                 node1.Backward = node.Backward;
@@ -411,9 +411,9 @@ namespace XNA_TANK
                                 node1.Down = node.Down;
                                 //上部バルカンの位置計算
                                 node1.pos = node.pos;//発射位置
-                                Vector3 vec6 = vetarget - vepos;
-                                vec6.Normalize();
-                                node1.pos += vec6 * 360.0f;
+                                Vector3 shot_dir = vetarget - vepos;
+                                shot_dir.Normalize();
+                                node1.pos += shot_dir * 360.0f;
                                 node1.angle = node.angle;
                                 node1.q_angle = node.q_angle;
 
@@ -422,10 +422,10 @@ namespace XNA_TANK
                             //上部バルカンリロード
                             valcan_interval = 3;
 
-                            int j = rnd.Next(2);
+                            int rand_se = rnd.Next(2);
                             string sesound;
 
-                            switch (j)
+                            switch (rand_se)
                             {
                                 case 0:
                                     sesound = "gun00";
@@ -493,8 +493,8 @@ namespace XNA_TANK
                             node2.Down = node.Down;
                             //ミサイルの位置計算
                             node2.pos = node.pos;//発射位置
-                            int k = rnd.Next(2);
-                            switch (k)
+                            int rand_side = rnd.Next(2);
+                            switch (rand_side)
                             {
                                 case 0:
                                     node2.pos += node2.Left * 360.0f;//箱から
@@ -513,10 +513,10 @@ namespace XNA_TANK
                             //ミサイルリロード
                             missile_interval = CNT_MAXWAPON3_FIRESPEED;
 
-                            int m = rnd.Next(2);
+                            int rand_se = rnd.Next(2);
                             string sesound1;
 
-                            switch (m)
+                            switch (rand_se)
                             {
                                 case 0:
                                     sesound1 = "gun00";
@@ -573,9 +573,9 @@ namespace XNA_TANK
                         {
                             laser_interval--;
                         }
-                        if (reload_cnt > 0.0f)
+                        if (laser_firetime > 0.0f)
                         {
-                            reload_cnt--;
+                            laser_firetime--;
                         }
                         if (valcan_interval > 0)
                         {
@@ -605,7 +605,7 @@ namespace XNA_TANK
                         switch (attackpattern)
                         {
                             case 0:
-                                reload_cnt = 300.0f;
+                                laser_firetime = 300.0f;
                                 break;
 
                             case 1:
@@ -651,14 +651,14 @@ namespace XNA_TANK
 
 
                         Random ran = new Random();
-                        Vector3 vec4 = new Vector3();
-                        vec4.X = (ran.Next(50) - 25);
-                        vec4.Y = (ran.Next(50) - 25);
-                        vec4.Z = (ran.Next(50) - 25);
+                        Vector3 smoke_offset = new Vector3();
+                        smoke_offset.X = (ran.Next(50) - 25);
+                        smoke_offset.Y = (ran.Next(50) - 25);
+                        smoke_offset.Z = (ran.Next(50) - 25);
 
                         //タスクの追加（２）→けむり
                         ingame.task_buffer.Add(ingame.task_effect_smoke1.Add_task(ingame.task_buffer.Count,
-                            node.pos + vec4,
+                            node.pos + smoke_offset,
                             0.0f,	//角度
                             0.5f,	//大きさ
                             1.0f,	//スピード
@@ -698,7 +698,7 @@ namespace XNA_TANK
             //テールレーザー発射間隔
             node.data[0] = laser_interval.ToString(System.Globalization.CultureInfo.InvariantCulture);
             //レーザー発射時間
-            node.data[1] = reload_cnt.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            node.data[1] = laser_firetime.ToString(System.Globalization.CultureInfo.InvariantCulture);
             //旋回速度
             node.data[2] = RotationAngle.ToString(System.Globalization.CultureInfo.InvariantCulture);
             //撃破カウンター（フレーム）
