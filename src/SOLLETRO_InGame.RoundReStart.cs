@@ -37,7 +37,7 @@ namespace XNA_TANK
             //DrawTask一時全開放
             task_buffer.Clear();
             //タスクをザコ戦用に変更
-            if (gamemode == 0 && cnt_CurrentStageNum <= 6)
+            if (gamemode == SINGLE_PLAY && cnt_CurrentStageNum <= 6)
             {
                 drawmapnum = stageoderseet[cnt_CurrentStageNum - 1].MapNum;
             }
@@ -286,7 +286,7 @@ namespace XNA_TANK
 
             switch (gamemode)
             {
-                case 0:
+                case SINGLE_PLAY:
                     //プレイヤー戦車タスク登録
                     switch ((int)Game1.ActiveControlDevice)
                     {
@@ -339,7 +339,7 @@ namespace XNA_TANK
                             break;
                     }
                     break;
-                case 1://チームバトル
+                case MULTI_PLAY_1://チームバトル
                     if (Game1.P1_isentried)
                     {
                         tasknum_p1 = task_buffer.Count;
@@ -414,7 +414,7 @@ namespace XNA_TANK
                         camera4 = new CCamera(this, tasknum_p4);
                     }
                     break;
-                case 2://プレイヤーVSプレイヤーチーム対抗戦
+                case MULTI_PLAY_2://プレイヤーVSプレイヤーチーム対抗戦
                     if (Game1.P1_isentried == true && Game1.P2_isentried == true && Game1.P3_isentried == false && Game1.P4_isentried == false)
                     {
                         tasknum_p1 = task_buffer.Count;
@@ -530,7 +530,7 @@ namespace XNA_TANK
                         camera4 = new CCamera(this, tasknum_p4);
                     }
                     break;
-                case 3://プレイヤーVSプレイヤー混成チーム戦
+                case MULTI_PLAY_3://プレイヤーVSプレイヤー混成チーム戦
                     if (Game1.P1_isentried == true && Game1.P2_isentried == true && Game1.P3_isentried == true && Game1.P4_isentried == false)
                     {
                         tasknum_p1 = task_buffer.Count;
@@ -608,7 +608,7 @@ namespace XNA_TANK
                         camera4 = new CCamera(this, tasknum_p4);
                     }
                     break;
-                case 4://alll パッド専用
+                case MULTI_PLAY_4://alll パッド専用
 
                     if (Game1.P1_isentried)
                     {
@@ -668,7 +668,7 @@ namespace XNA_TANK
                     }
                     break;
             }
-            if (gamemode == 0)
+            if (gamemode == SINGLE_PLAY)
             {
                 // エフェクトタスク登録
                 //固定カメラ仕様
@@ -704,7 +704,7 @@ namespace XNA_TANK
                 task_buffer.Add(task_valcan_frame.Add_task(task_buffer.Count, new Vector3(757.76f, 510, 0), (int)Game1.ActiveControlDevice + 1, 0));
                 task_buffer.Add(task_valcan_gauge.Add_task(task_buffer.Count, new Vector3(791.552f, 525.6f, 0), (int)Game1.ActiveControlDevice + 1, 0));
             }
-            if (gamemode == 1)
+            if (gamemode == MULTI_PLAY_1)
             {
                 if (Game1.P1_isentried == true)//P1-CP？ON
                 {
@@ -810,7 +810,7 @@ namespace XNA_TANK
 
                 }
             }
-            if (gamemode == 2)
+            if (gamemode == MULTI_PLAY_2)
             {
                 //P1P2参加の敵P3P4
                 if (Game1.P1_isentried == true && Game1.P2_isentried == true && Game1.P3_isentried == false && Game1.P4_isentried == false)
@@ -1021,7 +1021,7 @@ namespace XNA_TANK
                     task_buffer.Add(task_valcan_gauge.Add_task(task_buffer.Count, new Vector3(801.792f, 262.8f, 0), 4, 2));
                 }
             }
-            if (gamemode == 3)
+            if (gamemode == MULTI_PLAY_3)
             {
                 //P1P2P3参加の敵P4
                 if (Game1.P1_isentried == true && Game1.P2_isentried == true && Game1.P3_isentried == true && Game1.P4_isentried == false)
@@ -1205,7 +1205,7 @@ namespace XNA_TANK
                     task_buffer.Add(task_valcan_gauge.Add_task(task_buffer.Count, new Vector3(365.056f, 262.8f, 0), 4, 3));
                 }
             }
-            if (gamemode == 4)
+            if (gamemode == MULTI_PLAY_4)
             {
                 // エフェクトタスク登録
                 //固定カメラ仕様

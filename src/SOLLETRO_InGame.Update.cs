@@ -104,7 +104,7 @@ namespace XNA_TANK
 
             #region タイトルとセレクトのラウンド開始時にザンネン色の処理
 
-            if (gamemode == 0 && paused != true)
+            if (gamemode == SINGLE_PLAY && paused != true)
             {
                 
                 if (flg_roundstartview1 == true)
@@ -181,7 +181,7 @@ namespace XNA_TANK
 
             #region バトルとチーム戦のラウンド開始時にザンネン色の処理
 
-            if ((gamemode == 1 || gamemode == 2 || gamemode == 3 || gamemode == 4) && paused != true)                           //どっちかだったら
+            if ((gamemode == MULTI_PLAY_1 || gamemode == MULTI_PLAY_2 || gamemode == MULTI_PLAY_3 || gamemode == MULTI_PLAY_4) && paused != true)                           //どっちかだったら
             {
                 
                 if (flg_roundstartview1 == true)
@@ -384,17 +384,17 @@ namespace XNA_TANK
                     {
                         switch (gamemode)
                         {
-                            case 0:
+                            case SINGLE_PLAY:
                                 {
                                     //戦車の連続再生止める
                                     StopTankSound(true);
                                     CallTitleScreen();
                                 }
                                 break;
-                            case 1:
-                            case 2:
-                            case 3:
-                            case 4:
+                            case MULTI_PLAY_1:
+                            case MULTI_PLAY_2:
+                            case MULTI_PLAY_3:
+                            case MULTI_PLAY_4:
                                 {
                                     //戦車の連続再生止める
                                     StopTankSound(true);
@@ -487,14 +487,14 @@ namespace XNA_TANK
                             //タスクバッファに入ってるタスク数を取得する
                             tasknum_p1 = task_buffer.Count;
 
-                            if (gamemode == 0)
+                            if (gamemode == SINGLE_PLAY)
                             {
                                 AddTank(Game1.P1_UseTank, 1, CalcRespawnPos(), Game1.controldevice_p1);
                             }
-                            else if (gamemode == 1 ||
-                                     gamemode == 2 ||
-                                     gamemode == 3 ||
-                                     gamemode == 4)
+                            else if (gamemode == MULTI_PLAY_1 ||
+                                     gamemode == MULTI_PLAY_2 ||
+                                     gamemode == MULTI_PLAY_3 ||
+                                     gamemode == MULTI_PLAY_4)
                             {
                                 AddTank(Game1.P1_UseTank, 1, CalcRespawnPos(), Game1.controldevice_p1);
 
@@ -509,7 +509,7 @@ namespace XNA_TANK
                             //カメラの座標を常に更新する
                             camera1.OverViewReference = new Vector3(0, 300, 1);           //初期位置
 
-                            if (gamemode == 0)
+                            if (gamemode == SINGLE_PLAY)
                             {
                                 //座標えらんで
                                 game.emitter.Position = task_buffer[tasknum_p1].pos;
@@ -542,14 +542,14 @@ namespace XNA_TANK
                             tasknum_p2 = task_buffer.Count;
 
 
-                            if (gamemode == 0)
+                            if (gamemode == SINGLE_PLAY)
                             {
                                 AddTank(stageoderseet[cnt_CurrentStageNum-1].EnemyTankNum, 2, CalcRespawnPos(), Game1.controldevice_p2);
                             }
-                            else if (gamemode == 1 ||
-                                gamemode == 2 ||
-                                gamemode == 3 ||
-                                gamemode == 4)
+                            else if (gamemode == MULTI_PLAY_1 ||
+                                gamemode == MULTI_PLAY_2 ||
+                                gamemode == MULTI_PLAY_3 ||
+                                gamemode == MULTI_PLAY_4)
                             {
                                 AddTank(Game1.P2_UseTank, 2, CalcRespawnPos(), Game1.controldevice_p2);
 
@@ -564,7 +564,7 @@ namespace XNA_TANK
                             //カメラの座標を常に更新する
                             camera2.OverViewReference = new Vector3(0, 300, 1);           //初期位置
 
-                            if (gamemode == 0)
+                            if (gamemode == SINGLE_PLAY)
                             {
                                 //座標えらんで
                                 game.emitter.Position = task_buffer[tasknum_p2].pos;
@@ -594,10 +594,10 @@ namespace XNA_TANK
                             //タスクバッファに入ってるタスク数を取得する
                             tasknum_p3 = task_buffer.Count;
 
-                            if (gamemode == 1 ||
-                                gamemode == 2 ||
-                                gamemode == 3 ||
-                                gamemode == 4)
+                            if (gamemode == MULTI_PLAY_1 ||
+                                gamemode == MULTI_PLAY_2 ||
+                                gamemode == MULTI_PLAY_3 ||
+                                gamemode == MULTI_PLAY_4)
                             {
                                 AddTank(Game1.P3_UseTank, 3, CalcRespawnPos(), Game1.controldevice_p3);
 
@@ -612,7 +612,7 @@ namespace XNA_TANK
                             //カメラの座標を常に更新する
                             camera3.OverViewReference = new Vector3(0, 300, 1);           //初期位置
 
-                            if (gamemode == 0)
+                            if (gamemode == SINGLE_PLAY)
                             {
                                 //座標えらんで
                                 game.emitter.Position = task_buffer[tasknum_p3].pos;
@@ -642,10 +642,10 @@ namespace XNA_TANK
                             //タスクバッファに入ってるタスク数を取得する
                             tasknum_p4 = task_buffer.Count;
 
-                            if (gamemode == 1 ||
-                                gamemode == 2 ||
-                                gamemode == 3 ||
-                                gamemode == 4)
+                            if (gamemode == MULTI_PLAY_1 ||
+                                gamemode == MULTI_PLAY_2 ||
+                                gamemode == MULTI_PLAY_3 ||
+                                gamemode == MULTI_PLAY_4)
                             {
                                 AddTank(Game1.P4_UseTank, 4, CalcRespawnPos(), Game1.controldevice_p4);
 
@@ -663,7 +663,7 @@ namespace XNA_TANK
                             //カメラの座標を常に更新する
                             camera4.OverViewReference = new Vector3(0, 300, 1);           //初期位置
 
-                            if (gamemode == 0)
+                            if (gamemode == SINGLE_PLAY)
                             {
                                 //座標えらんで
                                 game.emitter.Position = task_buffer[tasknum_p4].pos;
@@ -692,7 +692,7 @@ namespace XNA_TANK
 
                         #region 終了条件2　ラウンド回数
 
-                        if (gamemode == 0)
+                        if (gamemode == SINGLE_PLAY)
                         {
                             if (Game1.ActiveControlDevice == PlayerIndex.One)
                             {
@@ -748,10 +748,10 @@ namespace XNA_TANK
 
                         #region 終了条件3　先取点
 
-                        if ((gamemode == 1 ||
-                            gamemode == 2 ||
-                            gamemode == 3 ||
-                            gamemode == 4) &&
+                        if ((gamemode == MULTI_PLAY_1 ||
+                            gamemode == MULTI_PLAY_2 ||
+                            gamemode == MULTI_PLAY_3 ||
+                            gamemode == MULTI_PLAY_4) &&
                             Game1.selectkillcount_num != 0)
                         {
                             if (cnt_p1score >= MAX_ROUNDSCORE ||
@@ -1046,17 +1046,17 @@ namespace XNA_TANK
                         {
                             switch (gamemode)
                             {
-                                case 0:
+                                case SINGLE_PLAY:
                                     {
                                         //戦車の連続再生止める
                                         StopTankSound(true);
                                         CallTitleScreen();
                                     }
                                     break;
-                                case 1:
-                                case 2:
-                                case 3:
-                                case 4:
+                                case MULTI_PLAY_1:
+                                case MULTI_PLAY_2:
+                                case MULTI_PLAY_3:
+                                case MULTI_PLAY_4:
                                     {
                                         //戦車の連続再生止める
                                         StopTankSound(true);
