@@ -65,10 +65,10 @@ namespace XNA_TANK
                     task_buffer.Add(task_stage1.Add_task(task_buffer.Count));
                     {
                         float[] v = new float[4];
-                        for (int j = int.Parse(task_buffer[tasknum_map].data[9], CultureInfo.InvariantCulture), l = 0; l <= j - 1; l++)
+                        for (int item_count = int.Parse(task_buffer[tasknum_map].data[CStage1.ITEM_COUNT], CultureInfo.InvariantCulture), item_no = 0; item_no <= item_count - 1; item_no++)
                         {
                             int i = 0;
-                            foreach (string s in task_buffer[tasknum_map].data[10 + l].Split(','))
+                            foreach (string s in task_buffer[tasknum_map].data[CStage1.ITEM_ORDER1 + item_no].Split(','))
                             {
                                 v[i] = float.Parse(s, CultureInfo.InvariantCulture);
                                 i++;
@@ -88,10 +88,10 @@ namespace XNA_TANK
                     task_buffer.Add(task_stage2.Add_task(task_buffer.Count));
                     {
                         float[] v = new float[4];
-                        for (int j = int.Parse(task_buffer[tasknum_map].data[9], CultureInfo.InvariantCulture), l = 0; l <= j - 1; l++)
+                        for (int item_count = int.Parse(task_buffer[tasknum_map].data[CStage2.ITEM_COUNT], CultureInfo.InvariantCulture), item_no = 0; item_no <= item_count - 1; item_no++)
                         {
                             int i = 0;
-                            foreach (string s in task_buffer[tasknum_map].data[10 + l].Split(','))
+                            foreach (string s in task_buffer[tasknum_map].data[CStage2.ITEM_ORDER1 + item_no].Split(','))
                             {
                                 v[i] = float.Parse(s, CultureInfo.InvariantCulture);
                                 i++;
@@ -117,10 +117,10 @@ namespace XNA_TANK
                     task_buffer.Add(task_stage3.Add_task(task_buffer.Count));
                     {
                         float[] v = new float[4];
-                        for (int j = int.Parse(task_buffer[tasknum_map].data[9], CultureInfo.InvariantCulture), l = 0; l <= j - 1; l++)
+                        for (int item_count = int.Parse(task_buffer[tasknum_map].data[CStage3.ITEM_COUNT], CultureInfo.InvariantCulture), item_no = 0; item_no <= item_count - 1; item_no++)
                         {
                             int i = 0;
-                            foreach (string s in task_buffer[tasknum_map].data[10 + l].Split(','))
+                            foreach (string s in task_buffer[tasknum_map].data[CStage3.ITEM_ORDER1 + item_no].Split(','))
                             {
                                 v[i] = float.Parse(s, CultureInfo.InvariantCulture);
                                 i++;
@@ -140,10 +140,10 @@ namespace XNA_TANK
                     task_buffer.Add(task_stage4.Add_task(task_buffer.Count));
                     {
                         float[] v = new float[4];
-                        for (int j = int.Parse(task_buffer[tasknum_map].data[9], CultureInfo.InvariantCulture), l = 0; l <= j - 1; l++)
+                        for (int item_count = int.Parse(task_buffer[tasknum_map].data[CStage4.ITEM_COUNT], CultureInfo.InvariantCulture), item_no = 0; item_no <= item_count - 1; item_no++)
                         {
                             int i = 0;
-                            foreach (string s in task_buffer[tasknum_map].data[10 + l].Split(','))
+                            foreach (string s in task_buffer[tasknum_map].data[CStage4.ITEM_ORDER1 + item_no].Split(','))
                             {
                                 v[i] = float.Parse(s, CultureInfo.InvariantCulture);
                                 i++;
@@ -167,10 +167,10 @@ namespace XNA_TANK
                     task_buffer.Add(task_stage5.Add_task(task_buffer.Count));
                     {
                         float[] v = new float[4];
-                        for (int j = int.Parse(task_buffer[tasknum_map].data[9], CultureInfo.InvariantCulture), l = 0; l <= j - 1; l++)
+                        for (int item_count = int.Parse(task_buffer[tasknum_map].data[CStage5.ITEM_COUNT], CultureInfo.InvariantCulture), item_no = 0; item_no <= item_count - 1; item_no++)
                         {
                             int i = 0;
-                            foreach (string s in task_buffer[tasknum_map].data[10 + l].Split(','))
+                            foreach (string s in task_buffer[tasknum_map].data[CStage5.ITEM_ORDER1 + item_no].Split(','))
                             {
                                 v[i] = float.Parse(s, CultureInfo.InvariantCulture);
                                 i++;
@@ -199,10 +199,10 @@ namespace XNA_TANK
                     task_buffer.Add(task_last_stage.Add_task(task_buffer.Count));
                     {
                         float[] v = new float[4];
-                        for (int j = int.Parse(task_buffer[tasknum_map].data[9], CultureInfo.InvariantCulture), l = 0; l <= j - 1; l++)
+                        for (int item_count = int.Parse(task_buffer[tasknum_map].data[CLast_Stage.ITEM_COUNT], CultureInfo.InvariantCulture), item_no = 0; item_no <= item_count - 1; item_no++)
                         {
                             int i = 0;
-                            foreach (string s in task_buffer[tasknum_map].data[10 + l].Split(','))
+                            foreach (string s in task_buffer[tasknum_map].data[CLast_Stage.ITEM_ORDER1 + item_no].Split(','))
                             {
                                 v[i] = float.Parse(s, CultureInfo.InvariantCulture);
                                 i++;
@@ -221,10 +221,10 @@ namespace XNA_TANK
                     task_buffer.Add(task_map01.Add_task(task_buffer.Count));
                     {
                         float[] v = new float[4];
-                        for (int j = int.Parse(task_buffer[tasknum_map].data[9], CultureInfo.InvariantCulture), l = 0; l <= j - 1; l++)
+                        for (int item_count = int.Parse(task_buffer[tasknum_map].data[CMap01.ITEM_COUNT], CultureInfo.InvariantCulture), item_no = 0; item_no <= item_count - 1; item_no++)
                         {
                             int i = 0;
-                            foreach (string s in task_buffer[tasknum_map].data[10 + l].Split(','))
+                            foreach (string s in task_buffer[tasknum_map].data[CMap01.ITEM_ORDER1 + item_no].Split(','))
                             {
                                 v[i] = float.Parse(s, CultureInfo.InvariantCulture);
                                 i++;
@@ -243,10 +243,10 @@ namespace XNA_TANK
                     task_buffer.Add(task_map02.Add_task(task_buffer.Count));
                     {
                         float[] v = new float[4];
-                        for (int j = int.Parse(task_buffer[tasknum_map].data[9], CultureInfo.InvariantCulture), l = 0; l <= j - 1; l++)
+                        for (int item_count = int.Parse(task_buffer[tasknum_map].data[CMap02.ITEM_COUNT], CultureInfo.InvariantCulture), item_no = 0; item_no <= item_count - 1; item_no++)
                         {
                             int i = 0;
-                            foreach (string s in task_buffer[tasknum_map].data[10 + l].Split(','))
+                            foreach (string s in task_buffer[tasknum_map].data[CMap02.ITEM_ORDER1 + item_no].Split(','))
                             {
                                 v[i] = float.Parse(s, CultureInfo.InvariantCulture);
                                 i++;
@@ -265,10 +265,10 @@ namespace XNA_TANK
                     task_buffer.Add(task_map03.Add_task(task_buffer.Count));
                     {
                         float[] v = new float[4];
-                        for (int j = int.Parse(task_buffer[tasknum_map].data[9], CultureInfo.InvariantCulture), l = 0; l <= j - 1; l++)
+                        for (int item_count = int.Parse(task_buffer[tasknum_map].data[CMap03.ITEM_COUNT], CultureInfo.InvariantCulture), item_no = 0; item_no <= item_count - 1; item_no++)
                         {
                             int i = 0;
-                            foreach (string s in task_buffer[tasknum_map].data[10 + l].Split(','))
+                            foreach (string s in task_buffer[tasknum_map].data[CMap03.ITEM_ORDER1 + item_no].Split(','))
                             {
                                 v[i] = float.Parse(s, CultureInfo.InvariantCulture);
                                 i++;
