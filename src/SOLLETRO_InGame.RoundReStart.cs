@@ -37,7 +37,7 @@ namespace XNA_TANK
             //DrawTask一時全開放
             task_buffer.Clear();
             //タスクをザコ戦用に変更
-            if (gamemode == SINGLE_PLAY && cnt_CurrentStageNum <= 6)
+            if (gamemode == SINGLE_PLAY && cnt_CurrentStageNum <= MAX_SINGLEPLAY_STAGE_NUM)
             {
                 drawmapnum = stageoderseet[cnt_CurrentStageNum - 1].MapNum;
             }

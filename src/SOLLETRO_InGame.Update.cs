@@ -984,7 +984,7 @@ namespace XNA_TANK
                                         }
                                     }
 
-                                    if (cnt_CurrentStageNum > 6)
+                                    if (cnt_CurrentStageNum > MAX_SINGLEPLAY_STAGE_NUM)
                                     {
                                         CallEndingScreen();
                                     }
@@ -1026,7 +1026,7 @@ namespace XNA_TANK
                              {
                                 drawmapnum += 1;
                                 if (drawmapnum == 5) { drawmapnum = 6; }
-                                if (drawmapnum > 8) { drawmapnum = 0; }
+                                if (drawmapnum > MAX_MAP_NUM - 1) { drawmapnum = 0; }
                                 RoundReStart();
                              }
                             }

@@ -348,7 +348,7 @@ namespace XNA_TANK
       stageoderseet[5].MapNum = 5;
       stageoderseet[5].EnemyTankNum = 5;
 
-      TankOderSeet = new TankOder[5];
+      TankOderSeet = new TankOder[SOLLETRO_PlayerEntryScreen.MAX_TANK_KIND];
       InitTankOderSeet();
 
       RoundReStart();
