@@ -136,16 +136,16 @@ namespace XNA_TANK//XNA戦車ゲー
 
                                 switch (player_num)
                                 {
-                                    case 1: 
+                                    case PLAYER1: 
                                         effect.World = task_buffer[task_No].matWorld[0];
                                         break;
-                                    case 2: 
+                                    case PLAYER2: 
                                         effect.World = task_buffer[task_No].matWorld[1];
                                         break;
-                                    case 3 :
+                                    case PLAYER3 :
                                         effect.World = task_buffer[task_No].matWorld[2];
                                         break;
-                                    case 4:
+                                    case PLAYER4:
                                         effect.World = task_buffer[task_No].matWorld[3];
                                         break;
                                 }

@@ -136,22 +136,22 @@ namespace XNA_TANK
 			int owner_tasknumber = 0;
 			switch (PlayerNum)
 			{
-				case 1:
+				case PLAYER1:
 					ownertank = "Player1";
 					owner_tasknumber = tasknum_p1;
 					break;
 
-				case 2:
+				case PLAYER2:
 					ownertank = "Player2";
 					owner_tasknumber = tasknum_p2;
 					break;
 
-				case 3:
+				case PLAYER3:
 					ownertank = "Player3";
 					owner_tasknumber = tasknum_p3;
 					break;
 
-				case 4:
+				case PLAYER4:
 					ownertank = "Player4";
 					owner_tasknumber = tasknum_p4;
 					break;
