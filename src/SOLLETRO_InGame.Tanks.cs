@@ -79,29 +79,29 @@ namespace XNA_TANK
 		private Vector3 CalcRespawnPos()
 		{
 			Random rand = new Random();
-			int num = rand.Next(int.Parse(task_buffer[tasknum_map].data[RESPORN_CNT], System.Globalization.CultureInfo.InvariantCulture));
+			int posnum = rand.Next(int.Parse(task_buffer[tasknum_map].data[RESPORN_CNT], System.Globalization.CultureInfo.InvariantCulture));
 
 			//前回生成位置と比較
-			if (num != prevrespawnpos)
+			if (posnum != prevrespawnpos)
 			{
-				prevrespawnpos = num;
+				prevrespawnpos = posnum;
 
 			}
 			else
 			{
-				num++;
-				if (num > int.Parse(task_buffer[tasknum_map].data[RESPORN_CNT], System.Globalization.CultureInfo.InvariantCulture) - 1)
+				posnum++;
+				if (posnum > int.Parse(task_buffer[tasknum_map].data[RESPORN_CNT], System.Globalization.CultureInfo.InvariantCulture) - 1)
 				{
-					num = 0;
+					posnum = 0;
 				}
-				prevrespawnpos = num;
+				prevrespawnpos = posnum;
 			}
 
 			return new Vector3()
 			{
-				X = float.Parse(task_buffer[tasknum_map].data[num * 2], System.Globalization.CultureInfo.InvariantCulture),
+				X = float.Parse(task_buffer[tasknum_map].data[posnum * 2], System.Globalization.CultureInfo.InvariantCulture),
 				Y = 0,
-				Z = float.Parse(task_buffer[tasknum_map].data[num * 2 + 1], System.Globalization.CultureInfo.InvariantCulture),
+				Z = float.Parse(task_buffer[tasknum_map].data[posnum * 2 + 1], System.Globalization.CultureInfo.InvariantCulture),
 			};
 		}
 
@@ -222,8 +222,7 @@ namespace XNA_TANK
 		private int SelectBGM()
 		{
 			int songnum = 0;
-			int seed = Environment.TickCount;
-			Random rand = new Random(seed);
+			Random rand = new Random(Environment.TickCount);
 
 			mediaSources = Microsoft.Xna.Framework.Media.MediaSource.GetAvailableMediaSources();
 			if (mediaSources.Count > 0)

@@ -21,24 +21,24 @@ namespace XNA_TANK
             //
             //プレイ人数により名前空間を変えるようにしました。
             //
-            for (PlayerIndex a = PlayerIndex.One; a <= PlayerIndex.Four; a++)
+            for (PlayerIndex pad_index = PlayerIndex.One; pad_index <= PlayerIndex.Four; pad_index++)
             {
-                padstate = GamePad.GetState(a);
+                padstate = GamePad.GetState(pad_index);
 
                 if (padstate.IsConnected == false)
                 {
-                    padstates[(int)a] = 0;
+                    padstates[(int)pad_index] = 0;
                     //名前空間の中身を0にする
                 }
                 else
                 {
-                    padstates[(int)a] = 1;
+                    padstates[(int)pad_index] = 1;
                     //名前空間の中身を1にする
                 }
 
-                if (Game1.ActiveControlDevice == a)
+                if (Game1.ActiveControlDevice == pad_index)
                 {
-                    padstates[(int)a] = 2;
+                    padstates[(int)pad_index] = 2;
                     //名前空間の中身を2にする
                 }
             }
@@ -421,11 +421,10 @@ namespace XNA_TANK
                     {
 
                         #region ゲームミリセコンドを引く処理
-                        System.TimeSpan time = gameTime.ElapsedGameTime;
 
                         //ゲームタイムを引くための変数の中に
                         //格納されたミリセコンドの値を代入する
-                        double msec = time.TotalMilliseconds;
+                        double msec = gameTime.ElapsedGameTime.TotalMilliseconds;
 
                         //制限時間の処理
                         if (gamemode == SINGLE_PLAY || Game1.selecttimelimit_num != 0)
