@@ -256,7 +256,7 @@ namespace XNA_TANK
                             CurrentMenuNum = 1;
                         }
                     }
-                    if (cnt_KeySensitivity >= 10)
+                    if (cnt_KeySensitivity >= Game1.KEYSENSITIVITY)
                     {
                         switch (CurrentMenuNum)
                         {
@@ -366,7 +366,7 @@ namespace XNA_TANK
 
                 }
                 //キーの連続入力を防ぐためのカウンタ
-                if (cnt_KeySensitivity >= 10)
+                if (cnt_KeySensitivity >= Game1.KEYSENSITIVITY)
                 {
                     //ボタンBが押されたら
                     if (padstate.Buttons.B == ButtonState.Pressed)
@@ -379,7 +379,7 @@ namespace XNA_TANK
                     }
                 }
 
-                if (cnt_KeySensitivity >= 10)
+                if (cnt_KeySensitivity >= Game1.KEYSENSITIVITY)
                 {
                     //ボタンYが押されたら
                     if (padstate.Buttons.Y == ButtonState.Pressed)

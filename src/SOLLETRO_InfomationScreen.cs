@@ -108,7 +108,7 @@ namespace XNA_TANK
                         for (i = 0; (int)i <= 3; i++)
                         {
                             padstate = GamePad.GetState(i);
-                            if (cnt_KeySensitivity >= 10)
+                            if (cnt_KeySensitivity >= Game1.KEYSENSITIVITY)
                             {
                                 if (padstate.Buttons.A == ButtonState.Pressed)
                                 {

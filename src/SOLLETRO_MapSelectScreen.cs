@@ -230,7 +230,7 @@ namespace XNA_TANK
                 padstate = GamePad.GetState(Game1.ActiveControlDevice);
 
                 //ボタン押しっぱなしで反応する速度を調整
-                if (cnt_KeySensitivity >= 10)
+                if (cnt_KeySensitivity >= Game1.KEYSENSITIVITY)
                 {
                     if ((padstate.IsButtonDown(Buttons.DPadUp) && LastGamePadStates.IsButtonUp(Buttons.DPadUp)) ||
                         (padstate.IsButtonDown(Buttons.LeftThumbstickUp) && LastGamePadStates.IsButtonUp(Buttons.LeftThumbstickUp)))
@@ -277,7 +277,7 @@ namespace XNA_TANK
                     else
                     {
                         //Aボタンが押されているとき
-                        if (cnt_KeySensitivity >= 10)
+                        if (cnt_KeySensitivity >= Game1.KEYSENSITIVITY)
                         {
                             if (padstate.Buttons.A == ButtonState.Pressed)
                             {
@@ -336,7 +336,7 @@ namespace XNA_TANK
                         }
 
                         //Bボタンが押されているとき
-                        if (cnt_KeySensitivity >= 10)
+                        if (cnt_KeySensitivity >= Game1.KEYSENSITIVITY)
                         {
                             if (padstate.Buttons.B == ButtonState.Pressed)
                             {
@@ -346,7 +346,7 @@ namespace XNA_TANK
                         }
 
                         //右キーが押されたとき
-                        if (cnt_KeySensitivity >= 10)
+                        if (cnt_KeySensitivity >= Game1.KEYSENSITIVITY)
                         {
                             if ((padstate.IsButtonDown(Buttons.DPadRight) && LastGamePadStates.IsButtonUp(Buttons.DPadRight)) ||
                                 (padstate.IsButtonDown(Buttons.LeftThumbstickRight) && LastGamePadStates.IsButtonUp(Buttons.LeftThumbstickRight)))
@@ -380,7 +380,7 @@ namespace XNA_TANK
                         }
 
                         //左キーが押されたとき
-                        if (cnt_KeySensitivity >= 10)
+                        if (cnt_KeySensitivity >= Game1.KEYSENSITIVITY)
                         {
                             if ((padstate.IsButtonDown(Buttons.DPadLeft) && LastGamePadStates.IsButtonUp(Buttons.DPadLeft)) ||
                                 (padstate.IsButtonDown(Buttons.LeftThumbstickLeft) && LastGamePadStates.IsButtonUp(Buttons.LeftThumbstickLeft)))

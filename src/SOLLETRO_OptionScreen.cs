@@ -162,7 +162,7 @@ namespace XNA_TANK
             {
                 padstate = GamePad.GetState(Game1.ActiveControlDevice);
 
-                if (cnt_KeySensitivity >= 10)
+                if (cnt_KeySensitivity >= Game1.KEYSENSITIVITY)
                 {
                     //上キー
                     if (padstate.IsButtonDown(Buttons.DPadUp) && LastGamePadStates.IsButtonUp(Buttons.DPadUp) ||
@@ -192,7 +192,7 @@ namespace XNA_TANK
                         }
                     }
                 }
-                if (cnt_KeySensitivity >= 10)
+                if (cnt_KeySensitivity >= Game1.KEYSENSITIVITY)
                 {
                     //右キー
                     if (padstate.IsButtonDown(Buttons.DPadRight) && LastGamePadStates.IsButtonUp(Buttons.DPadRight) ||
@@ -223,7 +223,7 @@ namespace XNA_TANK
                         }
                     }
                 }
-                if (cnt_KeySensitivity >= 10)
+                if (cnt_KeySensitivity >= Game1.KEYSENSITIVITY)
                 {
                     //左キー
                     if (padstate.IsButtonDown(Buttons.DPadLeft) && LastGamePadStates.IsButtonUp(Buttons.DPadLeft) ||
@@ -254,7 +254,7 @@ namespace XNA_TANK
                         }
                     }
                 }
-                if (cnt_KeySensitivity >= 10)
+                if (cnt_KeySensitivity >= Game1.KEYSENSITIVITY)
                 {
                     //Aボタン
                     if (padstate.Buttons.A == ButtonState.Pressed)
@@ -270,7 +270,7 @@ namespace XNA_TANK
                         }
                     }
                 }
-                if (cnt_KeySensitivity >= 10)
+                if (cnt_KeySensitivity >= Game1.KEYSENSITIVITY)
                 {
                     //Bボタン
                     if (padstate.Buttons.B == ButtonState.Pressed)

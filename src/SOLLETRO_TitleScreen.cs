@@ -530,7 +530,7 @@ namespace XNA_TANK
                 case 1:
                     for (PlayerIndex p = PlayerIndex.One; p <= PlayerIndex.Four; p++)
                     {
-                        if (cnt_KeySensitivity >= 10)
+                        if (cnt_KeySensitivity >= Game1.KEYSENSITIVITY)
                         {
                             GamePadState state = GamePad.GetState(p);
                             if (state.Buttons.Start == ButtonState.Pressed)
