@@ -105,7 +105,7 @@ namespace XNA_TANK
                     if (elapsedTime_viewtime >= 2){		//2秒後に可能
 
                         PlayerIndex i;
-                        for (i = 0; (int)i <= 3; i++)
+                        for (i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
                         {
                             padstate = GamePad.GetState(i);
                             if (cnt_KeySensitivity >= Game1.KEYSENSITIVITY)
