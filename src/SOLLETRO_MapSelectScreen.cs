@@ -316,10 +316,10 @@ namespace XNA_TANK
                                             SOLLETRO_InGame.timelimit = Game1.selecttimelimit_num * 5 * 60 * 1000;
                                             SOLLETRO_InGame.cnt_timeleft = Game1.selecttimelimit_num * 5 * 60 * 1000;
 
-                                            Game1.controldevice_p1 = 1;
-                                            Game1.controldevice_p2 = 2;
-                                            Game1.controldevice_p3 = 3;
-                                            Game1.controldevice_p4 = 4;
+                                            Game1.controldevice_p1 = SOLLETRO_InGame.GAMEPAD1;
+                                            Game1.controldevice_p2 = SOLLETRO_InGame.GAMEPAD2;
+                                            Game1.controldevice_p3 = SOLLETRO_InGame.GAMEPAD3;
+                                            Game1.controldevice_p4 = SOLLETRO_InGame.GAMEPAD4;
                                             
                                             game.XACTSB.GetCue("gun09_r").Stop(AudioStopOptions.AsAuthored);
                                             game.XACTSB.GetCue("gun09_r").Play();
