@@ -204,12 +204,12 @@ namespace XNA_TANK
 				case 1:
 
 					// 適当に振動させる
-					Vector3 seed = new Vector3(0, 0, 0);
-					seed.X = rnd.Next(-20, 20);
-					seed.Y = rnd.Next(-20, 20);
+					Vector3 shake = new Vector3(0, 0, 0);
+					shake.X = rnd.Next(-20, 20);
+					shake.Y = rnd.Next(-20, 20);
 
 					endingcamera.pos = new Vector3(0, 141.56f, 1000);
-					endingcamera.pos = endingcamera.pos + seed;
+					endingcamera.pos = endingcamera.pos + shake;
 					endingcamera.mat_View = Matrix.CreateLookAt(endingcamera.pos, endingcamera.lookat, Vector3.Up);
 
 					cnt_flametime += (float)gameTime.ElapsedGameTime.TotalMilliseconds;

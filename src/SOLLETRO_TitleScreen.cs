@@ -179,16 +179,16 @@ namespace XNA_TANK
             //MenuSetPosition
             menustring = new MenuString[MenuCount];
 
-            float h = (float)game.Graphics.PreferredBackBufferHeight * 5833f / 10000f;
+            float ypos = (float)game.Graphics.PreferredBackBufferHeight * 5833f / 10000f;
             for (int i = 0; i < MenuCount; i++)
             {
                 menustring[i].str_JP = "";
                 menustring[i].str_ENG = "";
-                menustring[i].pos = new Vector2(512, h);
+                menustring[i].pos = new Vector2(512, ypos);
                 menustring[i].ang = 0.0f;
                 menustring[i].scale = new Vector2(1.0f, 1.0f);
 
-                h += 45;
+                ypos += 45;
             }
 
             menustring[(int)menu.single].str_JP = menustring[(int)menu.single].str_ENG = "Single Player Game".ToString();
