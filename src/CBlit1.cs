@@ -108,13 +108,13 @@ namespace XNA_TANK
                          && !ingame.flg_p1respawn)
                     {
                         buffer = double.Parse(
-                            ingame.task_buffer[count].data[9],
+                            ingame.task_buffer[count].data[CTank.HP],
                             CultureInfo.InvariantCulture
                             );
 
                         //danger充電が無効ならば
                         if(!bool.Parse(
-                            ingame.task_buffer[count].data[23]
+                            ingame.task_buffer[count].data[CTank.FLG_GODMODE]
                             )
                            ) //ギャップ(空白)を消すために反転処理でif文を使用
                         {
@@ -134,7 +134,7 @@ namespace XNA_TANK
                             ingame.task_buffer[count].phase = 2;
                         }
 
-                        ingame.task_buffer[count].data[9] = 
+                        ingame.task_buffer[count].data[CTank.HP] = 
                             buffer.ToString(CultureInfo.InvariantCulture); //保存
 
                         node.phase = 2; //戦車ブリット消滅タスク
@@ -147,13 +147,13 @@ namespace XNA_TANK
                          && !ingame.flg_p2respawn)
                     {
                         buffer = double.Parse(
-                            ingame.task_buffer[count].data[9],
+                            ingame.task_buffer[count].data[CTank.HP],
                             CultureInfo.InvariantCulture
                             );
 
                         //danger充電が無効ならば
                         if (!bool.Parse(
-                                ingame.task_buffer[count].data[23]
+                                ingame.task_buffer[count].data[CTank.FLG_GODMODE]
                             )
                         ) //ギャップ(空白)を消すために反転処理でif文を使用
                         {
@@ -173,7 +173,7 @@ namespace XNA_TANK
                             ingame.task_buffer[count].phase = 2;
                         }
 
-                        ingame.task_buffer[count].data[9] =
+                        ingame.task_buffer[count].data[CTank.HP] =
                             buffer.ToString(CultureInfo.InvariantCulture); //保存
 
                         node.phase = 2; //戦車ブリット消滅タスク
@@ -186,13 +186,13 @@ namespace XNA_TANK
                          && !ingame.flg_p3respawn)
                     {
                         buffer = double.Parse(
-                            ingame.task_buffer[count].data[9],
+                            ingame.task_buffer[count].data[CTank.HP],
                             CultureInfo.InvariantCulture
                             );
 
                         //danger充電が無効ならば
                         if (!bool.Parse(
-                                ingame.task_buffer[count].data[23]
+                                ingame.task_buffer[count].data[CTank.FLG_GODMODE]
                             )
                         ) //ギャップ(空白)を消すために反転処理でif文を使用
                         {
@@ -212,7 +212,7 @@ namespace XNA_TANK
                             ingame.task_buffer[count].phase = 2;
                         }
 
-                        ingame.task_buffer[count].data[9] =
+                        ingame.task_buffer[count].data[CTank.HP] =
                             buffer.ToString(CultureInfo.InvariantCulture); //保存
 
                         node.phase = 2; //戦車ブリット消滅タスク
@@ -225,13 +225,13 @@ namespace XNA_TANK
                         && !ingame.flg_p4respawn)
                     {
                         buffer = double.Parse(
-                            ingame.task_buffer[count].data[9],
+                            ingame.task_buffer[count].data[CTank.HP],
                             CultureInfo.InvariantCulture
                             );
 
                         //danger充電が無効ならば
                         if (!bool.Parse(
-                                ingame.task_buffer[count].data[23]
+                                ingame.task_buffer[count].data[CTank.FLG_GODMODE]
                             )
                         ) //ギャップ(空白)を消すために反転処理でif文を使用
                         {
@@ -251,7 +251,7 @@ namespace XNA_TANK
                             ingame.task_buffer[count].phase = 2;
                         }
 
-                        ingame.task_buffer[count].data[9] =
+                        ingame.task_buffer[count].data[CTank.HP] =
                             buffer.ToString(CultureInfo.InvariantCulture); //保存
 
                         node.phase = 2; //戦車ブリット消滅タスク
@@ -263,7 +263,7 @@ namespace XNA_TANK
                         node.coli_cercle.Intersects(ingame.task_buffer[count].coli_cercle))
                     {
                         buffer = double.Parse(
-                            ingame.task_buffer[count].data[9],
+                            ingame.task_buffer[count].data[CLastBoss.HP],
                             CultureInfo.InvariantCulture
                             );
 
@@ -282,7 +282,7 @@ namespace XNA_TANK
                             ingame.task_buffer[count].phase = 2;
                         }
 
-                        ingame.task_buffer[count].data[9] =
+                        ingame.task_buffer[count].data[CLastBoss.HP] =
                             buffer.ToString(CultureInfo.InvariantCulture); //保存
 
                         node.phase = 2; //戦車ブリット消滅タスク

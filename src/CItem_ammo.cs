@@ -105,7 +105,7 @@ namespace XNA_TANK
                                         node.coli_cercle.Intersects(ingame.task_buffer[ingame.tasknum_p1].coli_cercle) == true)
                                     {
                                         //プレイヤー１の回復
-                                        int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p1].data[17], CultureInfo.InvariantCulture);
+                                        int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p1].data[CTank.AMMO_CNT], CultureInfo.InvariantCulture);
                                         ammo = ammo + recovery;
 
                                         //効果音
@@ -118,7 +118,7 @@ namespace XNA_TANK
                                         }
 
                                         //データ戻し
-                                        ingame.task_buffer[ingame.tasknum_p1].data[17] = ammo.ToString(CultureInfo.InvariantCulture);
+                                        ingame.task_buffer[ingame.tasknum_p1].data[CTank.AMMO_CNT] = ammo.ToString(CultureInfo.InvariantCulture);
 
                                         //ピックフラグ
                                         picking = 1;
@@ -131,7 +131,7 @@ namespace XNA_TANK
                                         node.coli_cercle.Intersects(ingame.task_buffer[ingame.tasknum_p2].coli_cercle) == true)
                                     {
                                         //プレイヤー２の回復
-                                        int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p2].data[17], CultureInfo.InvariantCulture);
+                                        int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p2].data[CTank.AMMO_CNT], CultureInfo.InvariantCulture);
                                         ammo = ammo + recovery;
 
                                         //効果音
@@ -144,7 +144,7 @@ namespace XNA_TANK
                                         }
 
                                         //データ戻し
-                                        ingame.task_buffer[ingame.tasknum_p2].data[17] = ammo.ToString(CultureInfo.InvariantCulture);
+                                        ingame.task_buffer[ingame.tasknum_p2].data[CTank.AMMO_CNT] = ammo.ToString(CultureInfo.InvariantCulture);
 
                                         //ピックフラグ
                                         picking = 1;
@@ -162,7 +162,7 @@ namespace XNA_TANK
                                         node.coli_cercle.Intersects(ingame.task_buffer[ingame.tasknum_p2].coli_cercle) == true)
                                     {
                                         //プレイヤー２の回復
-                                        int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p2].data[17], CultureInfo.InvariantCulture);
+                                        int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p2].data[CTank.AMMO_CNT], CultureInfo.InvariantCulture);
                                         ammo = ammo + recovery;
 
                                         //効果音
@@ -175,7 +175,7 @@ namespace XNA_TANK
                                         }
 
                                         //データ戻し
-                                        ingame.task_buffer[ingame.tasknum_p2].data[17] = ammo.ToString(CultureInfo.InvariantCulture);
+                                        ingame.task_buffer[ingame.tasknum_p2].data[CTank.AMMO_CNT] = ammo.ToString(CultureInfo.InvariantCulture);
 
                                         //ピックフラグ
                                         picking = 1;
@@ -188,7 +188,7 @@ namespace XNA_TANK
                                         node.coli_cercle.Intersects(ingame.task_buffer[ingame.tasknum_p3].coli_cercle) == true)
                                     {
                                         //プレイヤー３の回復
-                                        int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p3].data[17], CultureInfo.InvariantCulture);
+                                        int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p3].data[CTank.AMMO_CNT], CultureInfo.InvariantCulture);
                                         ammo = ammo + recovery;
 
                                         //効果音
@@ -201,7 +201,7 @@ namespace XNA_TANK
                                         }
 
                                         //データ戻し
-                                        ingame.task_buffer[ingame.tasknum_p3].data[17] = ammo.ToString(CultureInfo.InvariantCulture);
+                                        ingame.task_buffer[ingame.tasknum_p3].data[CTank.AMMO_CNT] = ammo.ToString(CultureInfo.InvariantCulture);
 
                                         //ピックフラグ
                                         picking = 1;
@@ -219,7 +219,7 @@ namespace XNA_TANK
                                         node.coli_cercle.Intersects(ingame.task_buffer[ingame.tasknum_p3].coli_cercle) == true)
                                     {
                                         //プレイヤー3の回復
-                                        int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p3].data[17], CultureInfo.InvariantCulture);
+                                        int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p3].data[CTank.AMMO_CNT], CultureInfo.InvariantCulture);
                                         ammo = ammo + recovery;
 
                                         //効果音
@@ -232,7 +232,7 @@ namespace XNA_TANK
                                         }
 
                                         //データ戻し
-                                        ingame.task_buffer[ingame.tasknum_p3].data[17] = ammo.ToString(CultureInfo.InvariantCulture);
+                                        ingame.task_buffer[ingame.tasknum_p3].data[CTank.AMMO_CNT] = ammo.ToString(CultureInfo.InvariantCulture);
 
                                         //ピックフラグ
                                         picking = 1;
@@ -245,7 +245,7 @@ namespace XNA_TANK
                                         node.coli_cercle.Intersects(ingame.task_buffer[ingame.tasknum_p4].coli_cercle) == true)
                                     {
                                         //プレイヤー4の回復
-                                        int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p4].data[17], CultureInfo.InvariantCulture);
+                                        int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p4].data[CTank.AMMO_CNT], CultureInfo.InvariantCulture);
                                         ammo = ammo + recovery;
 
                                         //効果音
@@ -258,7 +258,7 @@ namespace XNA_TANK
                                         }
 
                                         //データ戻し
-                                        ingame.task_buffer[ingame.tasknum_p4].data[17] = ammo.ToString(CultureInfo.InvariantCulture);
+                                        ingame.task_buffer[ingame.tasknum_p4].data[CTank.AMMO_CNT] = ammo.ToString(CultureInfo.InvariantCulture);
 
                                         //ピックフラグ
                                         picking = 1;
@@ -276,7 +276,7 @@ namespace XNA_TANK
                                         node.coli_cercle.Intersects(ingame.task_buffer[ingame.tasknum_p4].coli_cercle) == true)
                                     {
                                         //プレイヤー4の回復
-                                        int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p4].data[17], CultureInfo.InvariantCulture);
+                                        int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p4].data[CTank.AMMO_CNT], CultureInfo.InvariantCulture);
                                         ammo = ammo + recovery;
 
                                         //効果音
@@ -289,7 +289,7 @@ namespace XNA_TANK
                                         }
 
                                         //データ戻し
-                                        ingame.task_buffer[ingame.tasknum_p4].data[17] = ammo.ToString(CultureInfo.InvariantCulture);
+                                        ingame.task_buffer[ingame.tasknum_p4].data[CTank.AMMO_CNT] = ammo.ToString(CultureInfo.InvariantCulture);
 
                                         //ピックフラグ
                                         picking = 1;
@@ -302,7 +302,7 @@ namespace XNA_TANK
                                         node.coli_cercle.Intersects(ingame.task_buffer[ingame.tasknum_p1].coli_cercle) == true)
                                     {
                                         //プレイヤー１の回復
-                                        int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p1].data[17], CultureInfo.InvariantCulture);
+                                        int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p1].data[CTank.AMMO_CNT], CultureInfo.InvariantCulture);
                                         ammo = ammo + recovery;
 
                                         //効果音
@@ -315,7 +315,7 @@ namespace XNA_TANK
                                         }
 
                                         //データ戻し
-                                        ingame.task_buffer[ingame.tasknum_p1].data[17] = ammo.ToString(CultureInfo.InvariantCulture);
+                                        ingame.task_buffer[ingame.tasknum_p1].data[CTank.AMMO_CNT] = ammo.ToString(CultureInfo.InvariantCulture);
 
                                         //ピックフラグ
                                         picking = 1;
@@ -347,7 +347,7 @@ namespace XNA_TANK
                                     node.coli_cercle.Intersects(ingame.task_buffer[ingame.tasknum_p1].coli_cercle) == true)
                                 {
                                     //プレイヤー１の回復
-                                    int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p1].data[17], CultureInfo.InvariantCulture);
+                                    int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p1].data[CTank.AMMO_CNT], CultureInfo.InvariantCulture);
                                     ammo = ammo + recovery;
 
                                     //効果音
@@ -360,7 +360,7 @@ namespace XNA_TANK
                                     }
 
                                     //データ戻し
-                                    ingame.task_buffer[ingame.tasknum_p1].data[17] = ammo.ToString(CultureInfo.InvariantCulture);
+                                    ingame.task_buffer[ingame.tasknum_p1].data[CTank.AMMO_CNT] = ammo.ToString(CultureInfo.InvariantCulture);
 
                                     //ピックフラグ
                                     picking = 1;
@@ -373,7 +373,7 @@ namespace XNA_TANK
                                     node.coli_cercle.Intersects(ingame.task_buffer[ingame.tasknum_p2].coli_cercle) == true)
                                 {
                                     //プレイヤー２の回復
-                                    int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p2].data[17], CultureInfo.InvariantCulture);
+                                    int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p2].data[CTank.AMMO_CNT], CultureInfo.InvariantCulture);
                                     ammo = ammo + recovery;
 
                                     //効果音
@@ -386,7 +386,7 @@ namespace XNA_TANK
                                     }
 
                                     //データ戻し
-                                    ingame.task_buffer[ingame.tasknum_p2].data[17] = ammo.ToString(CultureInfo.InvariantCulture);
+                                    ingame.task_buffer[ingame.tasknum_p2].data[CTank.AMMO_CNT] = ammo.ToString(CultureInfo.InvariantCulture);
 
                                     //ピックフラグ
                                     picking = 1;
@@ -399,7 +399,7 @@ namespace XNA_TANK
                                     node.coli_cercle.Intersects(ingame.task_buffer[ingame.tasknum_p3].coli_cercle) == true)
                                 {
                                     //プレイヤー３の回復
-                                    int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p3].data[17], CultureInfo.InvariantCulture);
+                                    int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p3].data[CTank.AMMO_CNT], CultureInfo.InvariantCulture);
                                     ammo = ammo + recovery;
 
                                     //効果音
@@ -412,7 +412,7 @@ namespace XNA_TANK
                                     }
 
                                     //データ戻し
-                                    ingame.task_buffer[ingame.tasknum_p3].data[17] = ammo.ToString(CultureInfo.InvariantCulture);
+                                    ingame.task_buffer[ingame.tasknum_p3].data[CTank.AMMO_CNT] = ammo.ToString(CultureInfo.InvariantCulture);
 
                                     //ピックフラグ
                                     picking = 1;
@@ -425,7 +425,7 @@ namespace XNA_TANK
                                     node.coli_cercle.Intersects(ingame.task_buffer[ingame.tasknum_p4].coli_cercle) == true)
                                 {
                                     //プレイヤー4の回復
-                                    int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p4].data[17], CultureInfo.InvariantCulture);
+                                    int ammo = int.Parse(ingame.task_buffer[ingame.tasknum_p4].data[CTank.AMMO_CNT], CultureInfo.InvariantCulture);
                                     ammo = ammo + recovery;
 
                                     //効果音
@@ -438,7 +438,7 @@ namespace XNA_TANK
                                     }
 
                                     //データ戻し
-                                    ingame.task_buffer[ingame.tasknum_p4].data[17] = ammo.ToString(CultureInfo.InvariantCulture);
+                                    ingame.task_buffer[ingame.tasknum_p4].data[CTank.AMMO_CNT] = ammo.ToString(CultureInfo.InvariantCulture);
 
                                     //ピックフラグ
                                     picking = 1;

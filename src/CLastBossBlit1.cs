@@ -131,8 +131,8 @@ namespace XNA_TANK
                                 {
 
                                     //ダメージ処理
-                                    double destruct = double.Parse(ingame.task_buffer[tgt_loop].data[9], System.Globalization.CultureInfo.InvariantCulture);
-                                    if (bool.Parse(ingame.task_buffer[tgt_loop].data[23]))
+                                    double destruct = double.Parse(ingame.task_buffer[tgt_loop].data[CTank.HP], System.Globalization.CultureInfo.InvariantCulture);
+                                    if (bool.Parse(ingame.task_buffer[tgt_loop].data[CTank.FLG_GODMODE]))
                                     {
                                         break;
                                     }
@@ -145,13 +145,13 @@ namespace XNA_TANK
                                             ingame.task_buffer[tgt_loop].phase = 2;
                                         }
                                     }
-                                    ingame.task_buffer[tgt_loop].data[9] = destruct.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                    ingame.task_buffer[tgt_loop].data[CTank.HP] = destruct.ToString(System.Globalization.CultureInfo.InvariantCulture);
                                     if (destruct <= 0)
                                     {
                                         ingame.task_buffer[tgt_loop].phase = 2;
                                     }
-                                    ingame.task_buffer[tgt_loop].data[23] = (true).ToString();
-                                    ingame.task_buffer[tgt_loop].data[24] = (300).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                    ingame.task_buffer[tgt_loop].data[CTank.FLG_GODMODE] = (true).ToString();
+                                    ingame.task_buffer[tgt_loop].data[CTank.CNT_GODMODETIME] = (300).ToString(System.Globalization.CultureInfo.InvariantCulture);
                                     ingame.task_buffer[tgt_loop].alpha = 0.5f;
 
                                     node.phase = 2;
@@ -176,8 +176,8 @@ namespace XNA_TANK
                                 {
 
                                     //ダメージ処理
-                                    double destruct = double.Parse(ingame.task_buffer[tgt_loop].data[9], System.Globalization.CultureInfo.InvariantCulture);
-                                    if (bool.Parse(ingame.task_buffer[tgt_loop].data[23]))
+                                    double destruct = double.Parse(ingame.task_buffer[tgt_loop].data[CTank.HP], System.Globalization.CultureInfo.InvariantCulture);
+                                    if (bool.Parse(ingame.task_buffer[tgt_loop].data[CTank.FLG_GODMODE]))
                                     {
                                         break;
                                     }
@@ -190,13 +190,13 @@ namespace XNA_TANK
                                             ingame.task_buffer[tgt_loop].phase = 2;
                                         }
                                     }
-                                    ingame.task_buffer[tgt_loop].data[9] = destruct.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                    ingame.task_buffer[tgt_loop].data[CTank.HP] = destruct.ToString(System.Globalization.CultureInfo.InvariantCulture);
                                     if (destruct <= 0)
                                     {
                                         ingame.task_buffer[tgt_loop].phase = 2;
                                     }
-                                    ingame.task_buffer[tgt_loop].data[23] = (true).ToString();
-                                    ingame.task_buffer[tgt_loop].data[24] = (300).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                    ingame.task_buffer[tgt_loop].data[CTank.FLG_GODMODE] = (true).ToString();
+                                    ingame.task_buffer[tgt_loop].data[CTank.CNT_GODMODETIME] = (300).ToString(System.Globalization.CultureInfo.InvariantCulture);
                                     ingame.task_buffer[tgt_loop].alpha = 0.5f;
 
                                     node.phase = 2;
@@ -221,8 +221,8 @@ namespace XNA_TANK
                                 {
 
                                     //ダメージ処理
-                                    double destruct = double.Parse(ingame.task_buffer[tgt_loop].data[9], System.Globalization.CultureInfo.InvariantCulture);
-                                    if (bool.Parse(ingame.task_buffer[tgt_loop].data[23]))
+                                    double destruct = double.Parse(ingame.task_buffer[tgt_loop].data[CTank.HP], System.Globalization.CultureInfo.InvariantCulture);
+                                    if (bool.Parse(ingame.task_buffer[tgt_loop].data[CTank.FLG_GODMODE]))
                                     {
                                         break;
                                     }
@@ -235,13 +235,13 @@ namespace XNA_TANK
                                             ingame.task_buffer[tgt_loop].phase = 2;
                                         }
                                     }
-                                    ingame.task_buffer[tgt_loop].data[9] = destruct.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                    ingame.task_buffer[tgt_loop].data[CTank.HP] = destruct.ToString(System.Globalization.CultureInfo.InvariantCulture);
                                     if (destruct <= 0)
                                     {
                                         ingame.task_buffer[tgt_loop].phase = 2;
                                     }
-                                    ingame.task_buffer[tgt_loop].data[23] = (true).ToString();
-                                    ingame.task_buffer[tgt_loop].data[24] = (300).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                    ingame.task_buffer[tgt_loop].data[CTank.FLG_GODMODE] = (true).ToString();
+                                    ingame.task_buffer[tgt_loop].data[CTank.CNT_GODMODETIME] = (300).ToString(System.Globalization.CultureInfo.InvariantCulture);
                                     ingame.task_buffer[tgt_loop].alpha = 0.5f;
 
                                     node.phase = 2;
@@ -266,8 +266,8 @@ namespace XNA_TANK
                                 {
 
                                     //ダメージ処理
-                                    double destruct = double.Parse(ingame.task_buffer[tgt_loop].data[9], System.Globalization.CultureInfo.InvariantCulture);
-                                    if (bool.Parse(ingame.task_buffer[tgt_loop].data[23]))
+                                    double destruct = double.Parse(ingame.task_buffer[tgt_loop].data[CTank.HP], System.Globalization.CultureInfo.InvariantCulture);
+                                    if (bool.Parse(ingame.task_buffer[tgt_loop].data[CTank.FLG_GODMODE]))
                                     {
                                         break;
                                     }
@@ -280,13 +280,13 @@ namespace XNA_TANK
                                             ingame.task_buffer[tgt_loop].phase = 2;
                                         }
                                     }
-                                    ingame.task_buffer[tgt_loop].data[9] = destruct.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                    ingame.task_buffer[tgt_loop].data[CTank.HP] = destruct.ToString(System.Globalization.CultureInfo.InvariantCulture);
                                     if (destruct <= 0)
                                     {
                                         ingame.task_buffer[tgt_loop].phase = 2;
                                     }
-                                    ingame.task_buffer[tgt_loop].data[23] = (true).ToString();
-                                    ingame.task_buffer[tgt_loop].data[24] = (300).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                    ingame.task_buffer[tgt_loop].data[CTank.FLG_GODMODE] = (true).ToString();
+                                    ingame.task_buffer[tgt_loop].data[CTank.CNT_GODMODETIME] = (300).ToString(System.Globalization.CultureInfo.InvariantCulture);
                                     ingame.task_buffer[tgt_loop].alpha = 0.5f;
 
                                     node.phase = 2;

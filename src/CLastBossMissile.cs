@@ -51,7 +51,7 @@ namespace XNA_TANK
             t.data[3] = "60".ToString(CultureInfo.InvariantCulture); //Update用カウンタ
             t.data[4] = "5".ToString(CultureInfo.InvariantCulture); //誘導開始までの時間
             t.data[5] = "30".ToString(CultureInfo.InvariantCulture); //煙発生のインターバル
-            t.data[9] = "0.5".ToString(CultureInfo.InvariantCulture); //追加：ミサイルの体力
+            t.data[HP] = "0.5".ToString(CultureInfo.InvariantCulture); //追加：ミサイルの体力
             t.data[OWNER] = uppernode.node_subtype.ToString(CultureInfo.InvariantCulture); //追加：　誰が撃ったのかの識別用
 
             t.work = this.CLastBossMissile_move;
@@ -69,7 +69,7 @@ namespace XNA_TANK
             int cnt1 = int.Parse(node.data[3], CultureInfo.InvariantCulture);
             int cnt2 = int.Parse(node.data[4], CultureInfo.InvariantCulture);
             int cnt3 = int.Parse(node.data[5], CultureInfo.InvariantCulture);
-            float hp = float.Parse(node.data[9], CultureInfo.InvariantCulture);
+            float hp = float.Parse(node.data[HP], CultureInfo.InvariantCulture);
 
             if (node.phase == 1)
             {
@@ -183,10 +183,10 @@ namespace XNA_TANK
                         ingame.flg_p1respawn == false)
                     {
                         //プレイヤーのタンクの体力
-                        double p1hp = double.Parse(ingame.task_buffer[taskcnt].data[9], CultureInfo.InvariantCulture);
+                        double p1hp = double.Parse(ingame.task_buffer[taskcnt].data[CTank.HP], CultureInfo.InvariantCulture);
 
                         //バリア使用の最中ではない場合のみダメージ
-                        if (bool.Parse(ingame.task_buffer[taskcnt].data[23]) == false)
+                        if (bool.Parse(ingame.task_buffer[taskcnt].data[CTank.FLG_GODMODE]) == false)
                         {
                             p1hp = p1hp - damage;
                         }
@@ -206,7 +206,7 @@ namespace XNA_TANK
                         }
 
                         //被弾した相手のタンクの体力更新
-                        ingame.task_buffer[taskcnt].data[9]
+                        ingame.task_buffer[taskcnt].data[CTank.HP]
                             = p1hp.ToString(CultureInfo.InvariantCulture);
 
                         /*敵の弾を消す*/
@@ -221,10 +221,10 @@ namespace XNA_TANK
                         ingame.flg_p2respawn == false)
                     {
                         //プレイヤーのタンクの体力
-                        double p2hp = double.Parse(ingame.task_buffer[taskcnt].data[9], CultureInfo.InvariantCulture);
+                        double p2hp = double.Parse(ingame.task_buffer[taskcnt].data[CTank.HP], CultureInfo.InvariantCulture);
 
                             //バリア使用の最中ではない場合のみダメージ
-                            if (bool.Parse(ingame.task_buffer[taskcnt].data[23]) == false)
+                            if (bool.Parse(ingame.task_buffer[taskcnt].data[CTank.FLG_GODMODE]) == false)
                             {
                                 p2hp = p2hp - damage;
                             }
@@ -244,7 +244,7 @@ namespace XNA_TANK
                             }
 
                             //被弾した相手のタンクの体力更新
-                            ingame.task_buffer[taskcnt].data[9]
+                            ingame.task_buffer[taskcnt].data[CTank.HP]
                                 = p2hp.ToString(CultureInfo.InvariantCulture);
 
                             /*敵の弾を消す*/
@@ -258,10 +258,10 @@ namespace XNA_TANK
                         ingame.flg_p3respawn == false)
                     {
                         //プレイヤーのタンクの体力
-                        double p3hp = double.Parse(ingame.task_buffer[taskcnt].data[9], CultureInfo.InvariantCulture);
+                        double p3hp = double.Parse(ingame.task_buffer[taskcnt].data[CTank.HP], CultureInfo.InvariantCulture);
 
                             //バリア使用の最中ではない場合のみダメージ
-                            if (bool.Parse(ingame.task_buffer[taskcnt].data[23]) == false)
+                            if (bool.Parse(ingame.task_buffer[taskcnt].data[CTank.FLG_GODMODE]) == false)
                             {
                                 p3hp = p3hp - damage;
                             }
@@ -281,7 +281,7 @@ namespace XNA_TANK
                             }
 
                             //被弾した相手のタンクの体力更新
-                            ingame.task_buffer[taskcnt].data[9]
+                            ingame.task_buffer[taskcnt].data[CTank.HP]
                                 = p3hp.ToString(CultureInfo.InvariantCulture);
 
                             /*敵の弾を消す*/
@@ -295,10 +295,10 @@ namespace XNA_TANK
                         ingame.flg_p4respawn == false)
                     {
                         //プレイヤーのタンクの体力
-                        double p4hp = double.Parse(ingame.task_buffer[taskcnt].data[9], CultureInfo.InvariantCulture);
+                        double p4hp = double.Parse(ingame.task_buffer[taskcnt].data[CTank.HP], CultureInfo.InvariantCulture);
 
                             //バリア使用の最中ではない場合のみダメージ
-                            if (bool.Parse(ingame.task_buffer[taskcnt].data[23]) == false)
+                            if (bool.Parse(ingame.task_buffer[taskcnt].data[CTank.FLG_GODMODE]) == false)
                             {
                                 p4hp = p4hp - damage;
                             }
@@ -318,7 +318,7 @@ namespace XNA_TANK
                             }
 
                             //被弾した相手のタンクの体力更新
-                            ingame.task_buffer[taskcnt].data[9]
+                            ingame.task_buffer[taskcnt].data[CTank.HP]
                                 = p4hp.ToString(CultureInfo.InvariantCulture);
 
                             /*敵の弾を消す*/

@@ -93,9 +93,9 @@ namespace XNA_TANK
                     // Player1に命中
                     if ( ingame.task_buffer [ i ].node_subtype == "Player1" && node.coli_cercle.Intersects ( ingame.task_buffer [ i ].coli_cercle ) && ( ingame.flg_p1respawn==false ) )
                     {
-                        double hp = double.Parse ( ingame.task_buffer [ i ].data [ 9 ] , CultureInfo.InvariantCulture );
+                        double hp = double.Parse ( ingame.task_buffer [ i ].data [ CTank.HP ] , CultureInfo.InvariantCulture );
 
-                        if ( bool.Parse ( ingame.task_buffer [ i ].data [ 23 ] ) == false )
+                        if ( bool.Parse ( ingame.task_buffer [ i ].data [ CTank.FLG_GODMODE ] ) == false )
                         {
                             hp -= atk_p2;
                         }
@@ -109,16 +109,16 @@ namespace XNA_TANK
                             }
                             ingame.task_buffer [ i ].phase = 2;		// プレイヤー1の機体を死なせるならphase==2で破棄へ移行
                         }
-                        ingame.task_buffer [ i ].data [ 9 ] = hp.ToString ( CultureInfo.InvariantCulture );
+                        ingame.task_buffer [ i ].data [ CTank.HP ] = hp.ToString ( CultureInfo.InvariantCulture );
                         node.phase = 2;		// 弾タスクphase==2→爆発を起こす弾死亡処理へ
                     }
 
                     // Player2に命中
                     if ( ingame.task_buffer [ i ].node_subtype == "Player2" && node.coli_cercle.Intersects ( ingame.task_buffer [ i ].coli_cercle ) && ( ingame.flg_p2respawn == false ) )
                     {
-                        double hp = double.Parse ( ingame.task_buffer [ i ].data [ 9 ] , CultureInfo.InvariantCulture );
+                        double hp = double.Parse ( ingame.task_buffer [ i ].data [ CTank.HP ] , CultureInfo.InvariantCulture );
 
-                        if ( bool.Parse ( ingame.task_buffer [ i ].data [ 23 ] ) == false )
+                        if ( bool.Parse ( ingame.task_buffer [ i ].data [ CTank.FLG_GODMODE ] ) == false )
                         {
                             hp -= atk_p2;
                         }
@@ -132,16 +132,16 @@ namespace XNA_TANK
                             }
                             ingame.task_buffer [ i ].phase = 2;			// プレイヤー2の機体を死なせるならphase==2で破棄へ移行
                         }
-                        ingame.task_buffer [ i ].data [ 9 ] = hp.ToString ( CultureInfo.InvariantCulture );
+                        ingame.task_buffer [ i ].data [ CTank.HP ] = hp.ToString ( CultureInfo.InvariantCulture );
                         node.phase = 2;		// 弾タスクphase==2→爆発を起こす弾死亡処理へ
                     }
 
                     // Player3に命中
                     if ( ingame.task_buffer [ i ].node_subtype == "Player3" && node.coli_cercle.Intersects ( ingame.task_buffer [ i ].coli_cercle ) && ( ingame.flg_p3respawn == false ) )
                     {
-                        double hp = double.Parse ( ingame.task_buffer [ i ].data [ 9 ] , CultureInfo.InvariantCulture );
+                        double hp = double.Parse ( ingame.task_buffer [ i ].data [ CTank.HP ] , CultureInfo.InvariantCulture );
 
-                        if ( bool.Parse ( ingame.task_buffer [ i ].data [ 23 ] ) == false )
+                        if ( bool.Parse ( ingame.task_buffer [ i ].data [ CTank.FLG_GODMODE ] ) == false )
                         {
                             hp -= atk_p2;
                         }
@@ -155,16 +155,16 @@ namespace XNA_TANK
                             }
                             ingame.task_buffer [ i ].phase = 2;			// プレイヤー3の機体を死なせるならphase==2で破棄へ移行
                         }
-                        ingame.task_buffer [ i ].data [ 9 ] = hp.ToString ( CultureInfo.InvariantCulture );
+                        ingame.task_buffer [ i ].data [ CTank.HP ] = hp.ToString ( CultureInfo.InvariantCulture );
                         node.phase = 2;		// 弾タスクphase==2→爆発を起こす弾死亡処理へ
                     }
 
                     // Player4に命中
                     if ( ingame.task_buffer [ i ].node_subtype == "Player4" && node.coli_cercle.Intersects ( ingame.task_buffer [ i ].coli_cercle ) && ( ingame.flg_p4respawn == false ) )
                     {
-                        double hp = double.Parse ( ingame.task_buffer [ i ].data [ 9 ] , CultureInfo.InvariantCulture );
+                        double hp = double.Parse ( ingame.task_buffer [ i ].data [ CTank.HP ] , CultureInfo.InvariantCulture );
 
-                        if ( bool.Parse ( ingame.task_buffer [ i ].data [ 23 ] ) == false )
+                        if ( bool.Parse ( ingame.task_buffer [ i ].data [ CTank.FLG_GODMODE ] ) == false )
                         {
                             hp -= atk_p2;
                         }
@@ -178,7 +178,7 @@ namespace XNA_TANK
                             }
                             ingame.task_buffer [ i ].phase = 2;			// プレイヤー4の機体を死なせるならphase==2で破棄へ移行
                         }
-                        ingame.task_buffer [ i ].data [ 9 ] = hp.ToString ( CultureInfo.InvariantCulture );
+                        ingame.task_buffer [ i ].data [ CTank.HP ] = hp.ToString ( CultureInfo.InvariantCulture );
                         node.phase = 2;		// 弾タスクphase==2→爆発を起こす弾死亡処理へ
                     }
                     

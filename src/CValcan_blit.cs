@@ -79,8 +79,8 @@ namespace XNA_TANK
                     if (ingame.task_buffer[counter].node_subtype == "Player1" &&
  node.coli_cercle.Intersects(ingame.task_buffer[counter].coli_cercle) && !ingame.flg_p1respawn)
                     {
-                        double hp = double.Parse(ingame.task_buffer[counter].data[9], System.Globalization.CultureInfo.InvariantCulture);
-                        if (!bool.Parse(ingame.task_buffer[counter].data[23]))//フェーズが出現以外だったら
+                        double hp = double.Parse(ingame.task_buffer[counter].data[CTank.HP], System.Globalization.CultureInfo.InvariantCulture);
+                        if (!bool.Parse(ingame.task_buffer[counter].data[CTank.FLG_GODMODE]))//フェーズが出現以外だったら
                         {
                             hp -= attackpower;
                         }
@@ -104,15 +104,15 @@ namespace XNA_TANK
                             }
                             ingame.task_buffer[counter].phase = 2;
                         }
-                        ingame.task_buffer[counter].data[9] = hp.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                        ingame.task_buffer[counter].data[CTank.HP] = hp.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
                         node.phase = 2;
                     }
                     if (ingame.task_buffer[counter].node_subtype == "Player2" &&
  node.coli_cercle.Intersects(ingame.task_buffer[counter].coli_cercle) && !ingame.flg_p2respawn)
                     {
-                        double hp = double.Parse(ingame.task_buffer[counter].data[9], System.Globalization.CultureInfo.InvariantCulture);
-                        if (!bool.Parse(ingame.task_buffer[counter].data[23]))//フェーズが出現以外だったら
+                        double hp = double.Parse(ingame.task_buffer[counter].data[CTank.HP], System.Globalization.CultureInfo.InvariantCulture);
+                        if (!bool.Parse(ingame.task_buffer[counter].data[CTank.FLG_GODMODE]))//フェーズが出現以外だったら
                         {
                             hp -= attackpower;
                         }
@@ -136,15 +136,15 @@ namespace XNA_TANK
                             }
                             ingame.task_buffer[counter].phase = 2;
                         }
-                        ingame.task_buffer[counter].data[9] = hp.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                        ingame.task_buffer[counter].data[CTank.HP] = hp.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
                         node.phase = 2;
                     }
                     if (ingame.task_buffer[counter].node_subtype == "Player3" &&
 node.coli_cercle.Intersects(ingame.task_buffer[counter].coli_cercle) && !ingame.flg_p3respawn)
                     {
-                        double hp = double.Parse(ingame.task_buffer[counter].data[9], System.Globalization.CultureInfo.InvariantCulture);
-                        if (!bool.Parse(ingame.task_buffer[counter].data[23]))//フェーズが出現以外だったら
+                        double hp = double.Parse(ingame.task_buffer[counter].data[CTank.HP], System.Globalization.CultureInfo.InvariantCulture);
+                        if (!bool.Parse(ingame.task_buffer[counter].data[CTank.FLG_GODMODE]))//フェーズが出現以外だったら
                         {
                             hp -= attackpower;
                         }
@@ -168,7 +168,7 @@ node.coli_cercle.Intersects(ingame.task_buffer[counter].coli_cercle) && !ingame.
                             }
                             ingame.task_buffer[counter].phase = 2;
                         }
-                        ingame.task_buffer[counter].data[9] = hp.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                        ingame.task_buffer[counter].data[CTank.HP] = hp.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
 
                         node.phase = 2;
@@ -176,8 +176,8 @@ node.coli_cercle.Intersects(ingame.task_buffer[counter].coli_cercle) && !ingame.
                     if (ingame.task_buffer[counter].node_subtype == "Player4" &&
 node.coli_cercle.Intersects(ingame.task_buffer[counter].coli_cercle) && !ingame.flg_p4respawn)
                     {
-                        double hp = double.Parse(ingame.task_buffer[counter].data[9], System.Globalization.CultureInfo.InvariantCulture);
-                        if (!bool.Parse(ingame.task_buffer[counter].data[23]))//フェーズが出現以外だったら
+                        double hp = double.Parse(ingame.task_buffer[counter].data[CTank.HP], System.Globalization.CultureInfo.InvariantCulture);
+                        if (!bool.Parse(ingame.task_buffer[counter].data[CTank.FLG_GODMODE]))//フェーズが出現以外だったら
                         {
                             hp -= attackpower;
                         }
@@ -201,7 +201,7 @@ node.coli_cercle.Intersects(ingame.task_buffer[counter].coli_cercle) && !ingame.
                             }
                             ingame.task_buffer[counter].phase = 2;
                         }
-                        ingame.task_buffer[counter].data[9] = hp.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                        ingame.task_buffer[counter].data[CTank.HP] = hp.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
 
                         node.phase = 2;
@@ -209,8 +209,8 @@ node.coli_cercle.Intersects(ingame.task_buffer[counter].coli_cercle) && !ingame.
                     if (ingame.task_buffer[counter].node_subtype == "CLastBossMissile" &&
                         node.coli_cercle.Intersects(ingame.task_buffer[counter].coli_cercle))
                     {
-                        float hp =float.Parse(ingame.task_buffer[counter].data[9], System.Globalization.CultureInfo.InvariantCulture);
-                        ingame.task_buffer[counter].data[9] = "0.0".ToString(System.Globalization.CultureInfo.InvariantCulture);
+                        float hp =float.Parse(ingame.task_buffer[counter].data[CLastBossMissile.HP], System.Globalization.CultureInfo.InvariantCulture);
+                        ingame.task_buffer[counter].data[CLastBossMissile.HP] = "0.0".ToString(System.Globalization.CultureInfo.InvariantCulture);
 
                         node.phase = 2;
                     }
