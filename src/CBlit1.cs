@@ -356,7 +356,7 @@ namespace XNA_TANK
                     ingame.task_buffer.Count, node.oldpos));
 
                 Cue cue;
-                if (ingame.gamemode == 0)
+                if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                 {
                     this.game.emitter.Position = node.pos;
                     cue = this.game.XACTSB.GetCue("bom32");

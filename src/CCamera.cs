@@ -59,7 +59,7 @@ namespace XNA_TANK
             chasetargetposition = ingame.task_buffer[chasetargetnodenum].pos;
             ChaseTargetDirection = ingame.task_buffer[chasetargetnodenum].angle;
             chasetatgetupvector = Vector3.Up;
-            if (ingame.gamemode == 2) aspectratio = (1.7777778f * 2f);
+            if (ingame.gamemode == SOLLETRO_InGame.MULTI_PLAY_2) aspectratio = (1.7777778f * 2f);
         }
 
         //------------------

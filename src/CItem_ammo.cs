@@ -92,7 +92,7 @@ namespace XNA_TANK
                     //========================
                     //モード０	タイマン
                     //========================
-                    case 0:
+                    case SOLLETRO_InGame.SINGLE_PLAY:
                         {
                             //ピックフラグが無ければ
                             if (picking == 0)
@@ -334,10 +334,10 @@ namespace XNA_TANK
                     //モード３	2対1対1
                     //モード４	3対1
                     //=============================
-                    case 1:
-                    case 2:
-                    case 3:
-                    case 4:
+                    case SOLLETRO_InGame.MULTI_PLAY_1:
+                    case SOLLETRO_InGame.MULTI_PLAY_2:
+                    case SOLLETRO_InGame.MULTI_PLAY_3:
+                    case SOLLETRO_InGame.MULTI_PLAY_4:
                         {
                             //ピックフラグが無ければ
                             if (picking == 0)

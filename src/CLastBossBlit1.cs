@@ -343,7 +343,7 @@ namespace XNA_TANK
                 int cnt = scale % 30;
                 if (cnt == 0)
                 {
-                    if (ingame.gamemode == 0)
+                    if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                     {
                         game.emitter.Position = node.pos;
                         Cue sound = game.XACTSB.GetCue("bom32");

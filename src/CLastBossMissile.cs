@@ -395,7 +395,7 @@ namespace XNA_TANK
                 //爆発エフェクト追加
                 ingame.task_buffer.Add(ingame.task_effect_explosion1.Add_task(ingame.task_buffer.Count, node.pos));
                 //サウンド
-                if (ingame.gamemode == 0)
+                if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                 {
                     game.emitter.Position = node.pos;
                     //爆発音　ミサイル被弾

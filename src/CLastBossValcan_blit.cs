@@ -248,7 +248,7 @@ namespace XNA_TANK
                         cuename = "metal05";
                         break;
                 }
-                if ( ingame.gamemode == 0 )			// 0:通常
+                if ( ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY )			// 0:通常
                 {
                     // 3D用の座標
                     game.emitter.Position = node.pos;

@@ -286,7 +286,7 @@ node.coli_cercle.Intersects(ingame.task_buffer[counter].coli_cercle) && !ingame.
                         seName = "metal05";
                         break;
                 }
-                if (ingame.gamemode == 0)
+                if (ingame.gamemode == SOLLETRO_InGame.SINGLE_PLAY)
                 {
                     game.emitter.Position = node.pos;
                     Cue soundCue = game.XACTSB.GetCue(seName);
