@@ -258,7 +258,7 @@ namespace XNA_TANK
             {
                 OverViewReference.Y += 2;
 
-                Matrix matrix2 = Matrix.CreateRotationY(MathHelper.ToRadians((float)OverViewReference.Y/3));
+                Matrix matrix2 = Matrix.CreateRotationY(MathHelper.ToRadians(OverViewReference.Y/3));
                 transformedReference = Vector3.Transform(OverViewReference, matrix2);
                 chasetargetposition = transformedReference + lastpos;
                 position = RoringViewReference;
@@ -273,9 +273,9 @@ namespace XNA_TANK
         {
             if (RoringDir > 360) RoringDir = 0;
 
-            RoringViewReference.X = (float)Math.Cos(MathHelper.ToRadians(RoringDir)) *(float)100f + lastpos.X;
-            RoringViewReference.Y = (float)100f;
-            RoringViewReference.Z = (float)Math.Sin(MathHelper.ToRadians(RoringDir)) * (float)100f + lastpos.Z;
+            RoringViewReference.X = (float)Math.Cos(MathHelper.ToRadians(RoringDir)) *100f + lastpos.X;
+            RoringViewReference.Y = 100f;
+            RoringViewReference.Z = (float)Math.Sin(MathHelper.ToRadians(RoringDir)) * 100f + lastpos.Z;
             position = RoringViewReference;
             view = Matrix.CreateLookAt(RoringViewReference, lastpos, Vector3.Up);
 

@@ -107,7 +107,7 @@ namespace XNA_TANK
                 node.Down = Vector3.Negate(node.Up);
                 node.pos = ingame.task_buffer[ingame.tasknum_lastboss].pos;
                 node.pos = node.pos + (node.Forward * 360.0f);
-                node.scale = new Vector3((0.0f - ((float)scale - 300.0f) / 300.0f), (0.0f - ((float)scale - 300.0f) / 300.0f), 1.0f);
+                node.scale = new Vector3((0.0f - (scale - 300.0f) / 300.0f), (0.0f - (scale - 300.0f) / 300.0f), 1.0f);
                 node.matWorld[0] = Matrix.CreateScale(node.scale) * (Matrix.CreateFromQuaternion(node.q_angle) * Matrix.CreateTranslation(node.pos));
 
                 if (node.alpha >= 1.0f)
