@@ -21,20 +21,20 @@ namespace XNA_TANK
             //"X:0 Y:0 Z:0"を想定
 
             //Xの文字が何番目にあるかを調べる
-            int indexY = strVector.IndexOf("X:");
+            int indexX = strVector.IndexOf("X:");
 
             //Yの文字が何番目にあるかを調べる
-            int indexZ = strVector.IndexOf("Y:");
+            int indexY = strVector.IndexOf("Y:");
 
             //Zの文字が何番目にあるかを調べる
-            int indexD = strVector.IndexOf("Z:");
+            int indexZ = strVector.IndexOf("Z:");
 
             //文字列を取り出して数値に変換
-            float x = float.Parse(strVector.Substring(indexY + 2, indexZ - indexY - 2));
+            float x = float.Parse(strVector.Substring(indexX + 2, indexY - indexX - 2));
             //文字列を取り出して数値に変換
-            float y = float.Parse(strVector.Substring(indexZ + 2, indexD - indexZ - 2));
+            float y = float.Parse(strVector.Substring(indexY + 2, indexZ - indexY - 2));
             //文字列を取り出して数値に変換
-            float z = float.Parse(strVector.Substring(indexD + 2, strVector.Length - 1 - indexD - 2));
+            float z = float.Parse(strVector.Substring(indexZ + 2, strVector.Length - 1 - indexZ - 2));
 
             Vector3 vResult = new Vector3(x, y, z);
             return vResult;
@@ -48,24 +48,24 @@ namespace XNA_TANK
             //"X:0 Y:0 Z:0 W:0"を想定
 
             //Xの文字が何番目にあるかを調べる
-            int indexY = strQuaternion.IndexOf("X:");
+            int indexX = strQuaternion.IndexOf("X:");
 
             //Yの文字が何番目にあるかを調べる
-            int indexZ = strQuaternion.IndexOf("Y:");
+            int indexY = strQuaternion.IndexOf("Y:");
 
             //Zの文字が何番目にあるかを調べる
-            int indexD = strQuaternion.IndexOf("Z:");
+            int indexZ = strQuaternion.IndexOf("Z:");
 
             //Wの文字が何番目にあるかを調べる
             int indexW = strQuaternion.IndexOf("W:");
 
 
             //文字列を取り出して数値に変換
-            float x = float.Parse(strQuaternion.Substring(indexY + 2, indexZ - indexY - 2));
+            float x = float.Parse(strQuaternion.Substring(indexX + 2, indexY - indexX - 2));
             //文字列を取り出して数値に変換
-            float y = float.Parse(strQuaternion.Substring(indexZ + 2, indexD - indexZ - 2));
+            float y = float.Parse(strQuaternion.Substring(indexY + 2, indexZ - indexY - 2));
             //文字列を取り出して数値に変換
-            float z = float.Parse(strQuaternion.Substring(indexD + 2, indexW - indexD - 2));
+            float z = float.Parse(strQuaternion.Substring(indexZ + 2, indexW - indexZ - 2));
             //文字列を取り出して数値に変換
             float w = float.Parse(strQuaternion.Substring(indexW + 2, strQuaternion.Length - 1 - indexW - 2));
 
