@@ -200,12 +200,12 @@ namespace XNA_TANK
         private void UpdateWorldPositions()
         {
             //translate camera position
-            Matrix transwhatever = Matrix.Identity;
-            Matrix matrix2 = Matrix.CreateRotationY(chasetargetdirection.Y);
-            transformedReference = Vector3.Transform(desiredPositionOffset, matrix2);
+            Matrix transform = Matrix.Identity;
+            Matrix rotation = Matrix.CreateRotationY(chasetargetdirection.Y);
+            transformedReference = Vector3.Transform(desiredPositionOffset, rotation);
             desiredPosition = transformedReference + chasetargetposition;
 
-            lookAt = chasetargetposition + Vector3.TransformNormal(LookAtOffset, transwhatever);
+            lookAt = chasetargetposition + Vector3.TransformNormal(LookAtOffset, transform);
         }
 
         //--------------------------------------
@@ -258,8 +258,8 @@ namespace XNA_TANK
             {
                 OverViewReference.Y += 2;
 
-                Matrix matrix2 = Matrix.CreateRotationY(MathHelper.ToRadians(OverViewReference.Y/3));
-                transformedReference = Vector3.Transform(OverViewReference, matrix2);
+                Matrix rotation = Matrix.CreateRotationY(MathHelper.ToRadians(OverViewReference.Y/3));
+                transformedReference = Vector3.Transform(OverViewReference, rotation);
                 chasetargetposition = transformedReference + lastpos;
                 position = RoringViewReference;
                 view = Matrix.CreateLookAt(chasetargetposition, lastpos + new Vector3(0, 38, 0), Vector3.Up);

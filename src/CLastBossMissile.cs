@@ -66,9 +66,9 @@ namespace XNA_TANK
             float speed = float.Parse(node.data[0], CultureInfo.InvariantCulture);
             double time = double.Parse(node.data[1], CultureInfo.InvariantCulture);
             double damage = double.Parse(node.data[2], CultureInfo.InvariantCulture);
-            int cnt1 = int.Parse(node.data[3], CultureInfo.InvariantCulture);
-            int cnt2 = int.Parse(node.data[4], CultureInfo.InvariantCulture);
-            int cnt3 = int.Parse(node.data[5], CultureInfo.InvariantCulture);
+            int cnt_update = int.Parse(node.data[3], CultureInfo.InvariantCulture);
+            int cnt_homing = int.Parse(node.data[4], CultureInfo.InvariantCulture);
+            int cnt_smoke = int.Parse(node.data[5], CultureInfo.InvariantCulture);
             float hp = float.Parse(node.data[HP], CultureInfo.InvariantCulture);
 
             if (node.phase == 1)
@@ -80,8 +80,8 @@ namespace XNA_TANK
                     node.phase = 2;
                 }
      
-                cnt1--;
-                cnt3--;
+                cnt_update--;
+                cnt_smoke--;
 
                 Vector3 my_pos = node.pos, target = Vector3.Zero;
 
@@ -89,38 +89,38 @@ namespace XNA_TANK
               {
                   case PlayerIndex.One:
                       target = ingame.task_buffer[ingame.tasknum_p1].pos;
-                      if (cnt2 > 0 && cnt1 <= 0)
+                      if (cnt_homing > 0 && cnt_update <= 0)
                       {
                           node.Forward = (target - my_pos);
                           node.Forward.Normalize();
-                          cnt2--;
+                          cnt_homing--;
                       }
                       break;
                   case PlayerIndex.Two:
                       target = ingame.task_buffer[ingame.tasknum_p2].pos;
-                      if (cnt2 > 0 && cnt1 <= 0)
+                      if (cnt_homing > 0 && cnt_update <= 0)
                       {
                           node.Forward = (target - my_pos);
                           node.Forward.Normalize();
-                          cnt2--;
+                          cnt_homing--;
                       }
                       break;
                   case PlayerIndex.Three:
                       target = ingame.task_buffer[ingame.tasknum_p3].pos;
-                      if (cnt2 > 0 && cnt1 <= 0)
+                      if (cnt_homing > 0 && cnt_update <= 0)
                       {
                           node.Forward = (target - my_pos);
                           node.Forward.Normalize();
-                          cnt2--;
+                          cnt_homing--;
                       }
                       break;
                   case PlayerIndex.Four:
                       target = ingame.task_buffer[ingame.tasknum_p4].pos;
-                      if (cnt2 > 0 && cnt1 <= 0)
+                      if (cnt_homing > 0 && cnt_update <= 0)
                       {
                           node.Forward = (target - my_pos);
                           node.Forward.Normalize();
-                          cnt2--;
+                          cnt_homing--;
                       }
                       break;
               }
@@ -138,21 +138,21 @@ namespace XNA_TANK
                 node.coli_cercle.Center = node.pos;
 
                 //誘導開始カウンタが0より大きいとき
-                if (cnt2 > 0)
+                if (cnt_homing > 0)
                 {
                     //ミサイルを進行方向に向ける
-                    node.q_angle = LookAtTarget(my_pos, target, node.q_angle, (float)1 / (cnt2));
+                    node.q_angle = LookAtTarget(my_pos, target, node.q_angle, (float)1 / (cnt_homing));
 
-                }//end of if (cnt2 > 0)
+                }//end of if (cnt_homing > 0)
 
                 //Update用カウンタが0のとき、60に戻す
-                if (cnt1 == 0)
+                if (cnt_update == 0)
                 {
-                    cnt1 = 60;
+                    cnt_update = 60;
                 }
 
                 //煙発生インターバルが0の時、煙追加
-                if (cnt3 == 0)
+                if (cnt_smoke == 0)
                 {
                     ingame.task_buffer.Add(ingame.task_effect_smoke1.Add_task(ingame.task_buffer.Count,
                                                                               node.pos + (node.Backward * 10),
@@ -162,7 +162,7 @@ namespace XNA_TANK
                                                                               Vector3.Zero,
                                                                               1.5f));
                     //煙発生のインターバルを30に戻す
-                    cnt3 = 30;
+                    cnt_smoke = 30;
                 }
 
                 /*ワールド変換*/
@@ -358,23 +358,23 @@ namespace XNA_TANK
                     /*障害物に当たったとき*/
                     for (int i = 0; i <= int.Parse(ingame.task_buffer[ingame.tasknum_map].data[63]) - 1; i++)
                     {
-                        float[] ab = new float[6];
+                        float[] obs = new float[6];
                         int obscnt = 0;
 
                         foreach (String sa in ingame.task_buffer[ingame.tasknum_map].data[19 + i].Split(','))
                         {
-                            ab[obscnt] = float.Parse(sa, CultureInfo.InvariantCulture);
+                            obs[obscnt] = float.Parse(sa, CultureInfo.InvariantCulture);
                             obscnt++;
                         }
 
                         /*当たり判定生成*/
                         BoundingBox boundingBoxT
-                            = new BoundingBox(new Vector3(ab[0] * ingame.task_buffer[ingame.tasknum_map].scale.X,
-                                                          ab[1] * ingame.task_buffer[ingame.tasknum_map].scale.Y,
-                                                          ab[2] * ingame.task_buffer[ingame.tasknum_map].scale.Z),
-                                              new Vector3(ab[3] * ingame.task_buffer[ingame.tasknum_map].scale.X,
-                                                          ab[4] * ingame.task_buffer[ingame.tasknum_map].scale.Y,
-                                                          ab[5] * ingame.task_buffer[ingame.tasknum_map].scale.Z)
+                            = new BoundingBox(new Vector3(obs[0] * ingame.task_buffer[ingame.tasknum_map].scale.X,
+                                                          obs[1] * ingame.task_buffer[ingame.tasknum_map].scale.Y,
+                                                          obs[2] * ingame.task_buffer[ingame.tasknum_map].scale.Z),
+                                              new Vector3(obs[3] * ingame.task_buffer[ingame.tasknum_map].scale.X,
+                                                          obs[4] * ingame.task_buffer[ingame.tasknum_map].scale.Y,
+                                                          obs[5] * ingame.task_buffer[ingame.tasknum_map].scale.Z)
                                              );
 
                         if (node.coli_cercle.Intersects(boundingBoxT))
@@ -420,9 +420,9 @@ namespace XNA_TANK
             node.data[0] = speed.ToString(CultureInfo.InvariantCulture);
             node.data[1] = time.ToString(CultureInfo.InvariantCulture);
             node.data[2] = damage.ToString(CultureInfo.InvariantCulture);
-            node.data[3] = cnt1.ToString(CultureInfo.InvariantCulture);
-            node.data[4] = cnt2.ToString(CultureInfo.InvariantCulture);
-            node.data[5] = cnt3.ToString(CultureInfo.InvariantCulture);
+            node.data[3] = cnt_update.ToString(CultureInfo.InvariantCulture);
+            node.data[4] = cnt_homing.ToString(CultureInfo.InvariantCulture);
+            node.data[5] = cnt_smoke.ToString(CultureInfo.InvariantCulture);
     
 
         }// end of void CLastBossMissile_move
@@ -431,20 +431,20 @@ namespace XNA_TANK
         {
             Vector3 forwardVector = Vector3.Normalize(origin - target);
 
-            Vector3 v3Temp;
+            Vector3 up;
 
             //forwardVectorが上方向と並行したら
             if (Math.Abs(Vector3.Dot(forwardVector, Vector3.Up)) == 1) //1:確実に平行
             {
-                v3Temp = Vector3.Cross(Vector3.Forward, forwardVector);
+                up = Vector3.Cross(Vector3.Forward, forwardVector);
             }
             //並行してなかったら
             else
             {
-                v3Temp = Vector3.Up;
+                up = Vector3.Up;
             }
 
-            Matrix LookWorld = Matrix.CreateWorld(Vector3.Zero, forwardVector, v3Temp);
+            Matrix LookWorld = Matrix.CreateWorld(Vector3.Zero, forwardVector, up);
             Quaternion lookQ = Quaternion.CreateFromRotationMatrix(LookWorld);
             return Quaternion.Lerp(currentAngle, lookQ, turnSpeed);
 
