@@ -274,10 +274,9 @@ node.coli_cercle.Intersects(ingame.task_buffer[counter].coli_cercle) && !ingame.
             if (node.phase == 2)
             {
                 Random rnd = new Random();
-                int tmp = rnd.Next(1);
 
                 string seName;
-                switch (tmp)
+                switch (rnd.Next(1))
                 {
                     case 0:
                         seName = "metal05";
