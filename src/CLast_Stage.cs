@@ -52,7 +52,7 @@ namespace XNA_TANK
             t.data[7] = "0.0".ToString(CultureInfo.InvariantCulture); //z4
 
             /*各ブロック座標*/
-            t.data[9] = "4".ToString(CultureInfo.InvariantCulture); //ブロック個数
+            t.data[ITEM_COUNT] = "4".ToString(CultureInfo.InvariantCulture); //ブロック個数
             t.data[ITEM_ORDER1] = "0.0,-857.14,25.0,-857.14".ToString(CultureInfo.InvariantCulture);  //ブロック1
             t.data[ITEM_ORDER2] = "0.0,857.14,25.0,-857.14".ToString(CultureInfo.InvariantCulture);  //ブロック2
             t.data[ITEM_ORDER3] = "0.0,-857.14,25.0,857.14".ToString(CultureInfo.InvariantCulture);  //ブロック3

@@ -75,7 +75,7 @@ public class CMap01
 		node.data[7] = ("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
 
 		//そのほかの動作指示
-		node.data[9] = (5).ToString(System.Globalization.CultureInfo.InvariantCulture);
+		node.data[ITEM_COUNT] = (5).ToString(System.Globalization.CultureInfo.InvariantCulture);
 
 
 
@@ -90,7 +90,7 @@ public class CMap01
         node.data[COLI_WALL] = ("-1000.0,0.0,-1000.0,1000.0,1000.0,1000.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
 
 		//爆発の発生場所を指定
-		node.data[62] = (4).ToString(System.Globalization.CultureInfo.InvariantCulture);
+		node.data[SOLLETRO_InGame.RESPORN_CNT] = (4).ToString(System.Globalization.CultureInfo.InvariantCulture);
 		node.data[63] = (0).ToString(System.Globalization.CultureInfo.InvariantCulture);//0のときリスポーン地点に置く
 
 		//移動処理
@@ -100,7 +100,7 @@ public class CMap01
 	}
 	public void CMap01_move(Task_node node)
 	{
-		int max = int.Parse(node.data[62], System.Globalization.CultureInfo.InvariantCulture);
+		int max = int.Parse(node.data[SOLLETRO_InGame.RESPORN_CNT], System.Globalization.CultureInfo.InvariantCulture);
 
 		float[] wallx = new float[max];
 		float[] wallz = new float[max];

@@ -77,7 +77,7 @@ namespace XNA_TANK
             node.data[7] = "0.0".ToString(CultureInfo.InvariantCulture);
 
             //マップ短形アイテム保存数
-            node.data[9] = "4".ToString(CultureInfo.InvariantCulture);
+            node.data[ITEM_COUNT] = "4".ToString(CultureInfo.InvariantCulture);
 
             //マップ短形アイテム最大X座標//最大X座標//最小X座標//最大Z座標//最小Z座標
             node.data[ITEM_ORDER1] = "0.0,-857.14,25.0,-857.14".ToString(CultureInfo.InvariantCulture); //ステージ1の壁1
@@ -96,7 +96,7 @@ namespace XNA_TANK
             node.data[39] = "-1000.0,0.0,-1000.0,1000.0,1000.0,1000.0".ToString(CultureInfo.InvariantCulture);//マップ外 
 
             //マップ短形アイテムセット総数
-            node.data[62] = "4".ToString(CultureInfo.InvariantCulture);
+            node.data[SOLLETRO_InGame.RESPORN_CNT] = "4".ToString(CultureInfo.InvariantCulture);
             
             //マップ短形アイテムカウント
             node.data[63] = "5".ToString(CultureInfo.InvariantCulture);
@@ -108,7 +108,7 @@ namespace XNA_TANK
 
         public void CMap01_move(Task_node node) //null:タスクノードポインタ
         {
-            int max_num = int.Parse(node.data[62], CultureInfo.InvariantCulture);
+            int max_num = int.Parse(node.data[SOLLETRO_InGame.RESPORN_CNT], CultureInfo.InvariantCulture);
             Vector3[] point = new Vector3[max_num];
 
             //マップ短形アイテムX座標最大保存

@@ -49,7 +49,7 @@ namespace XNA_TANK
             t.data[7] = "0.0".ToString(CultureInfo.InvariantCulture); //z4
 
             /*各ブロック座標*/
-            t.data[9] = "5".ToString(CultureInfo.InvariantCulture); //ブロック個数
+            t.data[ITEM_COUNT] = "5".ToString(CultureInfo.InvariantCulture); //ブロック個数
             t.data[ITEM_ORDER1] = "0.0,0.0,25.0,0.0".ToString(CultureInfo.InvariantCulture); //ブロック1
             t.data[ITEM_ORDER2] = "0.0,-857.14,25.0,-857.14".ToString(CultureInfo.InvariantCulture); //ブロック2
             t.data[ITEM_ORDER3] = "0.0,857.14,25.0,-857.14".ToString(CultureInfo.InvariantCulture);  //ブロック3
@@ -62,7 +62,7 @@ namespace XNA_TANK
             t.data[39] = "-1000.0,0.0,-1000.0,1000.0,1000.0,1000.0".ToString(CultureInfo.InvariantCulture); //マップ四隅
 
             /*リスポーンポイント個数*/
-            t.data[62] = "4".ToString(CultureInfo.InvariantCulture); //リスポンポイント個数
+            t.data[SOLLETRO_InGame.RESPORN_CNT] = "4".ToString(CultureInfo.InvariantCulture); //リスポンポイント個数
             t.data[63] = "4".ToString(CultureInfo.InvariantCulture); //障害物個数
 
             t.work = this.CMap03_move;
@@ -75,7 +75,7 @@ namespace XNA_TANK
         {
 
             /*リスポーン位置追加先メモリ確保*/
-            int datacnt = int.Parse(node.data[62], CultureInfo.InvariantCulture);
+            int datacnt = int.Parse(node.data[SOLLETRO_InGame.RESPORN_CNT], CultureInfo.InvariantCulture);
             Vector3[] ypos = new Vector3[datacnt];
 
             /*必要なデータの読み込み*/

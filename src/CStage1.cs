@@ -71,7 +71,7 @@ namespace XNA_TANK
             new_node.data[5] = "0.0".ToString(CultureInfo.InvariantCulture);
             new_node.data[6] = "-850.0".ToString(CultureInfo.InvariantCulture);
             new_node.data[7] = "0.0".ToString(CultureInfo.InvariantCulture);
-            new_node.data[9] = "4".ToString(CultureInfo.InvariantCulture);
+            new_node.data[ITEM_COUNT] = "4".ToString(CultureInfo.InvariantCulture);
             new_node.data[ITEM_ORDER1] = "0.0,-857.14,25.0,-857.14".ToString(CultureInfo.InvariantCulture);
             new_node.data[ITEM_ORDER2] = "0.0,857.14,25.0,-857.14".ToString(CultureInfo.InvariantCulture);
             new_node.data[ITEM_ORDER3] = "0.0,-857.14,25.0,857.14".ToString(CultureInfo.InvariantCulture);

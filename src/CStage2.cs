@@ -56,18 +56,18 @@ namespace XNA_TANK
 			node.data[6] = "-850.0".ToString(System.Globalization.CultureInfo.InvariantCulture);
 			node.data[7] = "0.0".ToString(System.Globalization.CultureInfo.InvariantCulture);
 
-			node.data[9] = 4.ToString(System.Globalization.CultureInfo.InvariantCulture);
-			node.data[10] = "0.0,-857.14,25.0,-857.14".ToString(System.Globalization.CultureInfo.InvariantCulture);
-			node.data[11] = "0.0,857.14,25.0,-857.14".ToString(System.Globalization.CultureInfo.InvariantCulture);
-			node.data[12] = "0.0,-857.14,25.0,857.14".ToString(System.Globalization.CultureInfo.InvariantCulture);
-			node.data[13] = "0.0,857.14,25.0,857.14".ToString(System.Globalization.CultureInfo.InvariantCulture);
+			node.data[ITEM_COUNT] = 4.ToString(System.Globalization.CultureInfo.InvariantCulture);
+			node.data[ITEM_ORDER1] = "0.0,-857.14,25.0,-857.14".ToString(System.Globalization.CultureInfo.InvariantCulture);
+			node.data[ITEM_ORDER2] = "0.0,857.14,25.0,-857.14".ToString(System.Globalization.CultureInfo.InvariantCulture);
+			node.data[ITEM_ORDER3] = "0.0,-857.14,25.0,857.14".ToString(System.Globalization.CultureInfo.InvariantCulture);
+			node.data[ITEM_ORDER4] = "0.0,857.14,25.0,857.14".ToString(System.Globalization.CultureInfo.InvariantCulture);
 			node.data[19] = "-142.86,0.0,-142.86,142.86,298.0,142.86".ToString(System.Globalization.CultureInfo.InvariantCulture);
 			node.data[20] = "-714.29,0.0,-714.29,-428.57,298.0,-428.57".ToString(System.Globalization.CultureInfo.InvariantCulture);
 			node.data[21] = "428.57,0.0,-714.29,714.19,298.0,-428.57".ToString(System.Globalization.CultureInfo.InvariantCulture);
 			node.data[22] = "-714.29,0.0,428.57,-428.57,298.0,714.29".ToString(System.Globalization.CultureInfo.InvariantCulture);
 			node.data[23] = "428.57,0.0,428.57,714.29,298.0,714.29".ToString(System.Globalization.CultureInfo.InvariantCulture);
 			node.data[39] = "-1000.0,0.0,-1000.0,1000.0,1000.0,1000.0".ToString(System.Globalization.CultureInfo.InvariantCulture);
-			node.data[62] = 4.ToString(System.Globalization.CultureInfo.InvariantCulture);
+			node.data[RESPORN_CNT] = 4.ToString(System.Globalization.CultureInfo.InvariantCulture);
 			node.data[63] = 5.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
             node.work = CStage2_move;

@@ -43,7 +43,7 @@ namespace XNA_TANK{
             node.data[5] = "0.0";
             node.data[6] = "-570.0";
             node.data[7] = "0.0";
-            node.data[9] = "4";
+            node.data[ITEM_COUNT] = "4";
             node.data[ITEM_ORDER1] = "0.0,-857.14,25.0,-857.14";
             node.data[ITEM_ORDER2] = "0.0,857.14,25.0,-857.14";
             node.data[ITEM_ORDER3] = "0.0,-857.14,25.0,857.14";

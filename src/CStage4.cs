@@ -52,7 +52,7 @@ namespace XNA_TANK
             node.data[6] = "-850.0".ToString(System.Globalization.CultureInfo.InvariantCulture);                                    //建物同士の生成される際の座標の重なりを防ぐために使用
             node.data[7] = "0.0".ToString(System.Globalization.CultureInfo.InvariantCulture);                                     //建物同士の生成される際の座標の重なりを防ぐために使用
 
-            node.data[9] = (5).ToString(System.Globalization.CultureInfo.InvariantCulture);                                        //回数が指定の数に達すると出現する様に設定
+            node.data[ITEM_COUNT] = (5).ToString(System.Globalization.CultureInfo.InvariantCulture);                                        //回数が指定の数に達すると出現する様に設定
 
             node.data[ITEM_ORDER1] = "0.0,0.0,25.0,0.0".ToString(System.Globalization.CultureInfo.InvariantCulture);                        //1人現出時の出現位置
             node.data[ITEM_ORDER2] = "0.0,-857.14,25.0,-857.14".ToString(System.Globalization.CultureInfo.InvariantCulture);                //2人同時出現時の出現位置
@@ -66,7 +66,7 @@ namespace XNA_TANK
             node.data[22] = "143.0,0.0,143.0,715.0,200.0,715.0".ToString(System.Globalization.CultureInfo.InvariantCulture);                   //アイテム生成位置(右前)
 
             node.data[39] = "-1000.0,0.0,-1000.0,1000.0,1000.0,1000.0".ToString(System.Globalization.CultureInfo.InvariantCulture);             //x左,y左,z左,x右,y右,z右 マップ外側の制限
-            node.data[62] = (4).ToString(System.Globalization.CultureInfo.InvariantCulture);                                                       //リスポーン可能地点の数
+            node.data[RESPORN_CNT] = (4).ToString(System.Globalization.CultureInfo.InvariantCulture);                                                       //リスポーン可能地点の数
             node.data[63] = (4).ToString(System.Globalization.CultureInfo.InvariantCulture);                                                       //アイテム出現可能地点の数
 
             node.work = CStage4_move;

@@ -53,7 +53,7 @@ namespace XNA_TANK
             task_node.data [ 7 ] = "0.0".ToString ( CultureInfo.InvariantCulture );
 
             // アイテム数
-            task_node.data [ 9 ] = "5".ToString ( CultureInfo.InvariantCulture );	
+            task_node.data [ ITEM_COUNT ] = "5".ToString ( CultureInfo.InvariantCulture );	
 
             //--------------------------------------------------
             // Stage5　アイテム配置(ITEM_ORDER1-5)
