@@ -75,16 +75,16 @@ namespace XNA_TANK
                 switch (player)
                 {
                     case 1:
-                        if (ingame.flg_p1respawn == false) node.sprite = texture[int.Parse(ingame.task_buffer[ingame.tasknum_p1].data[17], System.Globalization.CultureInfo.InvariantCulture)];
+                        if (ingame.flg_p1respawn == false) node.sprite = texture[int.Parse(ingame.task_buffer[ingame.tasknum_p1].data[CTank.AMMO_CNT], System.Globalization.CultureInfo.InvariantCulture)];
                         break;
                     case 2:
-                        if (ingame.flg_p2respawn == false) node.sprite = texture[int.Parse(ingame.task_buffer[ingame.tasknum_p2].data[17], System.Globalization.CultureInfo.InvariantCulture)];
+                        if (ingame.flg_p2respawn == false) node.sprite = texture[int.Parse(ingame.task_buffer[ingame.tasknum_p2].data[CTank.AMMO_CNT], System.Globalization.CultureInfo.InvariantCulture)];
                         break;
                     case 3:
-                        if (ingame.flg_p3respawn == false) node.sprite = texture[int.Parse(ingame.task_buffer[ingame.tasknum_p3].data[17], System.Globalization.CultureInfo.InvariantCulture)];
+                        if (ingame.flg_p3respawn == false) node.sprite = texture[int.Parse(ingame.task_buffer[ingame.tasknum_p3].data[CTank.AMMO_CNT], System.Globalization.CultureInfo.InvariantCulture)];
                         break;
                     case 4:
-                        if (ingame.flg_p4respawn == false) node.sprite = texture[int.Parse(ingame.task_buffer[ingame.tasknum_p4].data[17], System.Globalization.CultureInfo.InvariantCulture)];
+                        if (ingame.flg_p4respawn == false) node.sprite = texture[int.Parse(ingame.task_buffer[ingame.tasknum_p4].data[CTank.AMMO_CNT], System.Globalization.CultureInfo.InvariantCulture)];
                         break;
                 }
             }

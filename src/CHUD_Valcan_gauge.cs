@@ -147,10 +147,10 @@ namespace XNA_TANK
                         if (!ingame.flg_p1respawn)
                         {
                             node.rect.Width = (int)(this.texture.Width * 
-                                (float.Parse(ingame.task_buffer[ingame.tasknum_p1].data[21], CultureInfo.InvariantCulture) / 100f));
+                                (float.Parse(ingame.task_buffer[ingame.tasknum_p1].data[CTank.CNT_VALCAN_HEAT_LEVEL], CultureInfo.InvariantCulture) / 100f));
                             node.rect.Height = this.texture.Height;
                             node.node_visible = true;
-                            if (bool.Parse(ingame.task_buffer[ingame.tasknum_p1].data[22])) node.phase++;
+                            if (bool.Parse(ingame.task_buffer[ingame.tasknum_p1].data[CTank.FLG_ISOVERHEAT])) node.phase++;
                         }
                         else
                         {
@@ -165,10 +165,10 @@ namespace XNA_TANK
                         if (!ingame.flg_p2respawn)
                         {
                             node.rect.Width = (int)(this.texture.Width * 
-                                (float.Parse(ingame.task_buffer[ingame.tasknum_p2].data[21], CultureInfo.InvariantCulture) / 100f));
+                                (float.Parse(ingame.task_buffer[ingame.tasknum_p2].data[CTank.CNT_VALCAN_HEAT_LEVEL], CultureInfo.InvariantCulture) / 100f));
                             node.rect.Height = this.texture.Height;
                             node.node_visible = true;
-                            if (bool.Parse(ingame.task_buffer[ingame.tasknum_p2].data[22])) node.phase++;
+                            if (bool.Parse(ingame.task_buffer[ingame.tasknum_p2].data[CTank.FLG_ISOVERHEAT])) node.phase++;
                         }
                         else
                         {
@@ -183,10 +183,10 @@ namespace XNA_TANK
                         if (!ingame.flg_p3respawn)
                         {
                             node.rect.Width = (int)(this.texture.Width * 
-                                (float.Parse(ingame.task_buffer[ingame.tasknum_p3].data[21], CultureInfo.InvariantCulture) / 100f));
+                                (float.Parse(ingame.task_buffer[ingame.tasknum_p3].data[CTank.CNT_VALCAN_HEAT_LEVEL], CultureInfo.InvariantCulture) / 100f));
                             node.rect.Height = this.texture.Height;
                             node.node_visible = true;
-                            if (bool.Parse(ingame.task_buffer[ingame.tasknum_p3].data[22])) node.phase++;
+                            if (bool.Parse(ingame.task_buffer[ingame.tasknum_p3].data[CTank.FLG_ISOVERHEAT])) node.phase++;
                         }
                         else
                         {
@@ -201,10 +201,10 @@ namespace XNA_TANK
                         if (!ingame.flg_p4respawn)
                         {
                             node.rect.Width = (int)(this.texture.Width * 
-                                (float.Parse(ingame.task_buffer[ingame.tasknum_p4].data[21], CultureInfo.InvariantCulture) / 100f));
+                                (float.Parse(ingame.task_buffer[ingame.tasknum_p4].data[CTank.CNT_VALCAN_HEAT_LEVEL], CultureInfo.InvariantCulture) / 100f));
                             node.rect.Height = this.texture.Height;
                             node.node_visible = true;
-                            if (bool.Parse(ingame.task_buffer[ingame.tasknum_p4].data[22])) node.phase++;
+                            if (bool.Parse(ingame.task_buffer[ingame.tasknum_p4].data[CTank.FLG_ISOVERHEAT])) node.phase++;
                         }
                         else
                         {
@@ -240,23 +240,23 @@ namespace XNA_TANK
                     switch (gamer)
                     {
                         case 1:
-                            ingame.task_buffer[ingame.tasknum_p1].data[22] = "false";
-                            ingame.task_buffer[ingame.tasknum_p1].data[21] = "50.0".ToString(CultureInfo.InvariantCulture);
+                            ingame.task_buffer[ingame.tasknum_p1].data[CTank.FLG_ISOVERHEAT] = "false";
+                            ingame.task_buffer[ingame.tasknum_p1].data[CTank.CNT_VALCAN_HEAT_LEVEL] = "50.0".ToString(CultureInfo.InvariantCulture);
                         break;
 
                         case 2:
-                            ingame.task_buffer[ingame.tasknum_p2].data[22] = "false";
-                            ingame.task_buffer[ingame.tasknum_p2].data[21] = "50.0".ToString(CultureInfo.InvariantCulture);
+                            ingame.task_buffer[ingame.tasknum_p2].data[CTank.FLG_ISOVERHEAT] = "false";
+                            ingame.task_buffer[ingame.tasknum_p2].data[CTank.CNT_VALCAN_HEAT_LEVEL] = "50.0".ToString(CultureInfo.InvariantCulture);
                         break;
 
                         case 3:
-                            ingame.task_buffer[ingame.tasknum_p3].data[22] = "false";
-                            ingame.task_buffer[ingame.tasknum_p3].data[21] = "50.0".ToString(CultureInfo.InvariantCulture);
+                            ingame.task_buffer[ingame.tasknum_p3].data[CTank.FLG_ISOVERHEAT] = "false";
+                            ingame.task_buffer[ingame.tasknum_p3].data[CTank.CNT_VALCAN_HEAT_LEVEL] = "50.0".ToString(CultureInfo.InvariantCulture);
                         break;
 
                         case 4:
-                            ingame.task_buffer[ingame.tasknum_p4].data[22] = "false";
-                            ingame.task_buffer[ingame.tasknum_p4].data[21] = "50.0".ToString(CultureInfo.InvariantCulture);
+                            ingame.task_buffer[ingame.tasknum_p4].data[CTank.FLG_ISOVERHEAT] = "false";
+                            ingame.task_buffer[ingame.tasknum_p4].data[CTank.CNT_VALCAN_HEAT_LEVEL] = "50.0".ToString(CultureInfo.InvariantCulture);
                         break;
                     }
 

@@ -105,7 +105,7 @@ public class CLifeBar
 					//リスポーンフラグオフの時
 					if (ingame.flg_p1respawn == false)
 					{
-						node.scale.X = bar_size_x * (float)(double.Parse(ingame.task_buffer[ingame.tasknum_p1].data[9], System.Globalization.CultureInfo.InvariantCulture) / max_hp);
+						node.scale.X = bar_size_x * (float)(double.Parse(ingame.task_buffer[ingame.tasknum_p1].data[CTank.HP], System.Globalization.CultureInfo.InvariantCulture) / max_hp);
 					}
 					else
 					{
@@ -119,7 +119,7 @@ public class CLifeBar
 					//リスポーンフラグオフの時
 					if (ingame.flg_p2respawn == false)
 					{
-						node.scale.X = bar_size_x * (float)(double.Parse(ingame.task_buffer[ingame.tasknum_p2].data[9], System.Globalization.CultureInfo.InvariantCulture) / max_hp);
+						node.scale.X = bar_size_x * (float)(double.Parse(ingame.task_buffer[ingame.tasknum_p2].data[CTank.HP], System.Globalization.CultureInfo.InvariantCulture) / max_hp);
 					}
 					else
 					{
@@ -134,7 +134,7 @@ public class CLifeBar
 					//リスポーンフラグオフの時
 					if (ingame.flg_p3respawn == false)
 					{
-						node.scale.X = bar_size_x * (float)(double.Parse(ingame.task_buffer[ingame.tasknum_p3].data[9], System.Globalization.CultureInfo.InvariantCulture) / max_hp);
+						node.scale.X = bar_size_x * (float)(double.Parse(ingame.task_buffer[ingame.tasknum_p3].data[CTank.HP], System.Globalization.CultureInfo.InvariantCulture) / max_hp);
 					}
 					else
 					{
@@ -149,7 +149,7 @@ public class CLifeBar
 					//リスポーンフラグオフの時
 					if (ingame.flg_p4respawn == false)
 					{
-						node.scale.X = bar_size_x * (float)(double.Parse(ingame.task_buffer[ingame.tasknum_p4].data[9], System.Globalization.CultureInfo.InvariantCulture) / max_hp);
+						node.scale.X = bar_size_x * (float)(double.Parse(ingame.task_buffer[ingame.tasknum_p4].data[CTank.HP], System.Globalization.CultureInfo.InvariantCulture) / max_hp);
 					}
 					else
 					{
