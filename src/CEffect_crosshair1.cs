@@ -97,18 +97,18 @@ namespace XNA_TANK {
 			if (player == 1 && ingame.flg_p1respawn == false) {
 				switch (ingame.gamemode) {
 //シングル
-					case 0:
-					case 1:
+					case SOLLETRO_InGame.SINGLE_PLAY:
+					case SOLLETRO_InGame.MULTI_PLAY_1:
 						ingame.GraphicsDevice.Viewport = SOLLETRO_InGame.defaultViewport;
 						node.pos = ingame.GraphicsDevice.Viewport.Project(node.pos, ingame.camera1.Projection, ingame.camera1.View,Matrix.Identity);
 						break;
-					case 2:
+					case SOLLETRO_InGame.MULTI_PLAY_2:
 						ingame.GraphicsDevice.Viewport = SOLLETRO_InGame.UpViewport;
 						node.pos = ingame.GraphicsDevice.Viewport.Project(node.pos, ingame.camera1.Projection, ingame.camera1.View,Matrix.Identity);
 						node.pos.Y = (node.pos.Y + 150) / 2;
 						break;
-					case 3:
-					case 4:
+					case SOLLETRO_InGame.MULTI_PLAY_3:
+					case SOLLETRO_InGame.MULTI_PLAY_4:
 						ingame.GraphicsDevice.Viewport = SOLLETRO_InGame.upleftViewport;
 						node.pos = ingame.GraphicsDevice.Viewport.Project(node.pos, ingame.camera1.Projection, ingame.camera1.View,Matrix.Identity);
 						node.pos.X = (node.pos.X + 256) / 2;
@@ -120,12 +120,12 @@ namespace XNA_TANK {
 			if (player == 2 && ingame.flg_p2respawn == false) {
 				switch (ingame.gamemode) {
 //シングル
-					case 0:
-					case 1:
+					case SOLLETRO_InGame.SINGLE_PLAY:
+					case SOLLETRO_InGame.MULTI_PLAY_1:
 						ingame.GraphicsDevice.Viewport = SOLLETRO_InGame.defaultViewport;
 						node.pos = ingame.GraphicsDevice.Viewport.Project(node.pos, ingame.camera2.Projection, ingame.camera2.View,Matrix.Identity);
 						break;
-					case 2:
+					case SOLLETRO_InGame.MULTI_PLAY_2:
 //二人プレイ
 						if (Game1.P1_isentried == true && Game1.P2_isentried == true && Game1.P3_isentried == false && Game1.P4_isentried == false) {
 							ingame.GraphicsDevice.Viewport = SOLLETRO_InGame.BottomViewport;
@@ -144,14 +144,14 @@ namespace XNA_TANK {
 							node.pos.Y = (node.pos.Y + 150) / 2;
 						}
 						break;
-					case 3:
+					case SOLLETRO_InGame.MULTI_PLAY_3:
 						ingame.GraphicsDevice.Viewport = SOLLETRO_InGame.uprightViewport;
 						node.pos = ingame.GraphicsDevice.Viewport.Project(node.pos, ingame.camera2.Projection, ingame.camera2.View,Matrix.Identity);
 						node.pos.X = (node.pos.X - 256) / 2;
 						node.pos.Y = (node.pos.Y + 150) / 2;
 						break;
 //四人プレイ
-					case 4:
+					case SOLLETRO_InGame.MULTI_PLAY_4:
 						ingame.GraphicsDevice.Viewport = SOLLETRO_InGame.uprightViewport;
 						node.pos = ingame.GraphicsDevice.Viewport.Project(node.pos, ingame.camera2.Projection, ingame.camera2.View,Matrix.Identity);
 						node.pos.X = (node.pos.X - 256) / 2;
@@ -163,12 +163,12 @@ namespace XNA_TANK {
 			if (player == 3 && ingame.flg_p3respawn == false) {
 				switch (ingame.gamemode) {
 //シングル
-					case 0:
-					case 1:
+					case SOLLETRO_InGame.SINGLE_PLAY:
+					case SOLLETRO_InGame.MULTI_PLAY_1:
 						ingame.GraphicsDevice.Viewport = SOLLETRO_InGame.defaultViewport;
 						node.pos = ingame.GraphicsDevice.Viewport.Project(node.pos, ingame.camera3.Projection, ingame.camera3.View,Matrix.Identity);
 						break;
-					case 2:
+					case SOLLETRO_InGame.MULTI_PLAY_2:
 //二人プレイ
 						if (Game1.P1_isentried == true && Game1.P2_isentried == false && Game1.P3_isentried == true && Game1.P4_isentried == false) {
 							ingame.GraphicsDevice.Viewport = SOLLETRO_InGame.BottomViewport;
@@ -187,8 +187,8 @@ namespace XNA_TANK {
 							node.pos.Y = (node.pos.Y + 150) / 2;
 						}
 						break;
-					case 3:
-					case 4:
+					case SOLLETRO_InGame.MULTI_PLAY_3:
+					case SOLLETRO_InGame.MULTI_PLAY_4:
 						ingame.GraphicsDevice.Viewport = SOLLETRO_InGame.downleftViewport;
 						node.pos = ingame.GraphicsDevice.Viewport.Project(node.pos, ingame.camera3.Projection, ingame.camera3.View,Matrix.Identity);
 						node.pos.X = (node.pos.X + 256) / 2;
@@ -200,12 +200,12 @@ namespace XNA_TANK {
 			if (player == 4 && ingame.flg_p4respawn == false) {
 				switch (ingame.gamemode) {
 //シングル
-					case 0:
-					case 1:
+					case SOLLETRO_InGame.SINGLE_PLAY:
+					case SOLLETRO_InGame.MULTI_PLAY_1:
 						ingame.GraphicsDevice.Viewport = SOLLETRO_InGame.defaultViewport;
 						node.pos = ingame.GraphicsDevice.Viewport.Project(node.pos, ingame.camera4.Projection, ingame.camera4.View,Matrix.Identity);
 						break;
-					case 2:
+					case SOLLETRO_InGame.MULTI_PLAY_2:
 //二人プレイ
 						if (Game1.P1_isentried == true && Game1.P2_isentried == false && Game1.P3_isentried == false && Game1.P4_isentried == true) {
 							ingame.GraphicsDevice.Viewport = SOLLETRO_InGame.BottomViewport;
@@ -224,8 +224,8 @@ namespace XNA_TANK {
 							node.pos.Y = (node.pos.Y - 150) / 2;
 						}
 						break;
-					case 3:
-					case 4:
+					case SOLLETRO_InGame.MULTI_PLAY_3:
+					case SOLLETRO_InGame.MULTI_PLAY_4:
 						ingame.GraphicsDevice.Viewport = SOLLETRO_InGame.downrightViewport;
 						node.pos = ingame.GraphicsDevice.Viewport.Project(node.pos, ingame.camera4.Projection, ingame.camera4.View,Matrix.Identity);
 						node.pos.X = (node.pos.X - 256) / 2;

@@ -57,11 +57,11 @@ namespace XNA_TANK{
             {
                 switch (ingame.gamemode)
                 {
-                case 0:
-                case 1:
-                case 2:
-                case 3:
-                case 4:
+                case SOLLETRO_InGame.SINGLE_PLAY:
+                case SOLLETRO_InGame.MULTI_PLAY_1:
+                case SOLLETRO_InGame.MULTI_PLAY_2:
+                case SOLLETRO_InGame.MULTI_PLAY_3:
+                case SOLLETRO_InGame.MULTI_PLAY_4:
                     if (ingame.camera1 != null)
                         node.matWorld[0] = Matrix.CreateScale(scale) *
                             Matrix.CreateBillboard(node.pos, ingame.camera1.Position, Vector3.Up, Vector3.Forward);

@@ -40,15 +40,15 @@ namespace XNA_TANK
             node.node_visible = true;
             node.pos = pos;
             node.angle = new Vector3(0.0f, 0.0f, 0.0f);
-            if (gamemode == 0 || gamemode == 1)
+            if (gamemode == SOLLETRO_InGame.SINGLE_PLAY || gamemode == SOLLETRO_InGame.MULTI_PLAY_1)
             {
                 node.scale = new Vector3(1.0f, 1.0f, 1.0f);
             }
-            else if (gamemode == 2)
+            else if (gamemode == SOLLETRO_InGame.MULTI_PLAY_2)
             {
                 node.scale = new Vector3(1.0f, 0.5f, 1.0f);
             }
-            else if ((gamemode == 3) | (gamemode == 4))
+            else if ((gamemode == SOLLETRO_InGame.MULTI_PLAY_3) | (gamemode == SOLLETRO_InGame.MULTI_PLAY_4))
             {
                 node.scale = new Vector3(0.5f, 0.5f, 1.0f);
             }

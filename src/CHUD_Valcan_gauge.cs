@@ -101,9 +101,9 @@ namespace XNA_TANK
             node.node_visible = true;
             node.pos = pos;
             node.angle = Vector3.Zero;
-            if(gamemode == 0 || gamemode == 1) node.scale = new Vector3(1f, 1f, 1f);
-            if(gamemode == 2) node.scale = new Vector3(1f, 0.5f, 1f);
-            if(gamemode == 3 | gamemode == 4) node.scale = new Vector3(0.5f, 0.5f, 1);
+            if(gamemode == SOLLETRO_InGame.SINGLE_PLAY || gamemode == SOLLETRO_InGame.MULTI_PLAY_1) node.scale = new Vector3(1f, 1f, 1f);
+            if(gamemode == SOLLETRO_InGame.MULTI_PLAY_2) node.scale = new Vector3(1f, 0.5f, 1f);
+            if(gamemode == SOLLETRO_InGame.MULTI_PLAY_3 | gamemode == SOLLETRO_InGame.MULTI_PLAY_4) node.scale = new Vector3(0.5f, 0.5f, 1);
 
             node.model = null;
             node.sprite = texture;

@@ -45,19 +45,19 @@ public class CLifeBar
 
 		switch (gamemode)
 		{
-			case 0:
-			case 1:
+			case SOLLETRO_InGame.SINGLE_PLAY:
+			case SOLLETRO_InGame.MULTI_PLAY_1:
 				//pvpかタイムアタックの時
 				node.scale = new Vector3(1f, 1f, 1f);
 				break;
 
-			case 2:
+			case SOLLETRO_InGame.MULTI_PLAY_2:
 				//特訓の時
 				node.scale = new Vector3(1f, 0.5f, 1f);
 				break;
 
-			case 3:
-			case 4:
+			case SOLLETRO_InGame.MULTI_PLAY_3:
+			case SOLLETRO_InGame.MULTI_PLAY_4:
 				//ラウンド表示の時、およびスコア表示の時
 				node.scale = new Vector3(0.5f, 0.5f, 1f);
 				break;

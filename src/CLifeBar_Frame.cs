@@ -41,9 +41,9 @@ namespace XNA_TANK
             new_node.node_visible = true;
             new_node.pos = pos;
             new_node.angle = Vector3.Zero;
-            if (gamemode == 0 || gamemode == 1) { new_node.scale.X = 1; new_node.scale.Y = 1; new_node.scale.Z = 1; }
-            else if (gamemode == 2 ) { new_node.scale.X = 1; new_node.scale.Y = 0.5f; new_node.scale.Z = 1; }
-            else if (gamemode == 3 | gamemode == 4) { new_node.scale.X = 0.5f; new_node.scale.Y = 0.5f; new_node.scale.Z = 1; }
+            if (gamemode == SOLLETRO_InGame.SINGLE_PLAY || gamemode == SOLLETRO_InGame.MULTI_PLAY_1) { new_node.scale.X = 1; new_node.scale.Y = 1; new_node.scale.Z = 1; }
+            else if (gamemode == SOLLETRO_InGame.MULTI_PLAY_2 ) { new_node.scale.X = 1; new_node.scale.Y = 0.5f; new_node.scale.Z = 1; }
+            else if (gamemode == SOLLETRO_InGame.MULTI_PLAY_3 | gamemode == SOLLETRO_InGame.MULTI_PLAY_4) { new_node.scale.X = 0.5f; new_node.scale.Y = 0.5f; new_node.scale.Z = 1; }
             new_node.model = null;
             new_node.sprite = texture;
             new_node.rect = new Rectangle(0, 0, new_node.sprite.Width, new_node.sprite.Height);
