@@ -64,9 +64,9 @@ namespace XNA_TANK
         //構造体CEffect_TankDath1の動作処理
         public void CEffect_TankDath1_move(Task_node node) 
         {
-            float data0 = float.Parse(node.data[0], CultureInfo.InvariantCulture);
-            int Data1 = int.Parse(node.data[1], CultureInfo.InvariantCulture);    //画像ナンバー
-            int Data2 = int.Parse(node.data[2], CultureInfo.InvariantCulture);    //最大Max枚数
+            float scale = float.Parse(node.data[0], CultureInfo.InvariantCulture);
+            int tex_num = int.Parse(node.data[1], CultureInfo.InvariantCulture);    //画像ナンバー
+            int tex_max = int.Parse(node.data[2], CultureInfo.InvariantCulture);    //最大Max枚数
             int Time = int.Parse(node.data[3], CultureInfo.InvariantCulture);    //インクリメント時間
 
             // 初期処理
@@ -88,26 +88,26 @@ namespace XNA_TANK
                                 //カメラ１の爆発平行平面の角度を調整する
                                 if (ingame.camera1 != null)
                                 {
-                                    node.matWorld[0] = Matrix.CreateScale(data0) * Matrix.CreateBillboard(node.pos, ingame.camera1.Position, Vector3.Up, Vector3.Forward);
+                                    node.matWorld[0] = Matrix.CreateScale(scale) * Matrix.CreateBillboard(node.pos, ingame.camera1.Position, Vector3.Up, Vector3.Forward);
                                 }
 
 
                                 //カメラ２の爆発平行平面の角度を調整する
                                 if (ingame.camera2 != null)
                                 {
-                                    node.matWorld[1] = Matrix.CreateScale(data0) * Matrix.CreateBillboard(node.pos, ingame.camera2.Position, Vector3.Up, Vector3.Forward);
+                                    node.matWorld[1] = Matrix.CreateScale(scale) * Matrix.CreateBillboard(node.pos, ingame.camera2.Position, Vector3.Up, Vector3.Forward);
                                 }
 
                                 //カメラ３の爆発平行平面の角度を調整する
                                 if (ingame.camera3 != null)
                                 {
-                                    node.matWorld[2] = Matrix.CreateScale(data0) * Matrix.CreateBillboard(node.pos, ingame.camera3.Position, Vector3.Up, Vector3.Forward);
+                                    node.matWorld[2] = Matrix.CreateScale(scale) * Matrix.CreateBillboard(node.pos, ingame.camera3.Position, Vector3.Up, Vector3.Forward);
                                 }
 
                                 //カメラ４の爆発平行平面の角度を調整する
                                 if (ingame.camera4 != null)
                                 {
-                                    node.matWorld[3] = Matrix.CreateScale(data0) * Matrix.CreateBillboard(node.pos, ingame.camera4.Position, Vector3.Up, Vector3.Forward);
+                                    node.matWorld[3] = Matrix.CreateScale(scale) * Matrix.CreateBillboard(node.pos, ingame.camera4.Position, Vector3.Up, Vector3.Forward);
                                 }
 
                                 break;
@@ -139,26 +139,26 @@ namespace XNA_TANK
                                 //カメラ１の爆発平行平面の角度を調整する　//少しずらして２発目を出す
                                 if (ingame.camera1 != null)
                                 {
-                                    node.matWorld[0] = Matrix.CreateScale(data0) * Matrix.CreateBillboard(new Vector3(node.pos.X + 100.0f, node.pos.Y + 100.0f, node.pos.Z + 100.0f), ingame.camera1.ChaseTargetPosition, Vector3.Up, Vector3.Forward);
+                                    node.matWorld[0] = Matrix.CreateScale(scale) * Matrix.CreateBillboard(new Vector3(node.pos.X + 100.0f, node.pos.Y + 100.0f, node.pos.Z + 100.0f), ingame.camera1.ChaseTargetPosition, Vector3.Up, Vector3.Forward);
                                  }
 
 
                                 //カメラ２の爆発平行平面の角度を調整する
                                 if (ingame.camera2 != null)
                                 {
-                                    node.matWorld[1] = Matrix.CreateScale(data0) * Matrix.CreateBillboard(new Vector3(node.pos.X + 100.0f, node.pos.Y + 100.0f, node.pos.Z + 100.0f), ingame.camera2.ChaseTargetPosition, Vector3.Up, Vector3.Forward);
+                                    node.matWorld[1] = Matrix.CreateScale(scale) * Matrix.CreateBillboard(new Vector3(node.pos.X + 100.0f, node.pos.Y + 100.0f, node.pos.Z + 100.0f), ingame.camera2.ChaseTargetPosition, Vector3.Up, Vector3.Forward);
                                 }
 
                                 //カメラ３の爆発平行平面の角度を調整する
                                 if (ingame.camera3 != null)
                                 {
-                                    node.matWorld[2] = Matrix.CreateScale(data0) * Matrix.CreateBillboard(new Vector3(node.pos.X + 100.0f, node.pos.Y + 100.0f, node.pos.Z + 100.0f), ingame.camera3.ChaseTargetPosition, Vector3.Up, Vector3.Forward);
+                                    node.matWorld[2] = Matrix.CreateScale(scale) * Matrix.CreateBillboard(new Vector3(node.pos.X + 100.0f, node.pos.Y + 100.0f, node.pos.Z + 100.0f), ingame.camera3.ChaseTargetPosition, Vector3.Up, Vector3.Forward);
                                  }
 
                                 //カメラ４の爆発平行平面の角度を調整する
                                 if (ingame.camera4 != null)
                                 {
-                                    node.matWorld[3] = Matrix.CreateScale(data0) * Matrix.CreateBillboard(new Vector3(node.pos.X + 100.0f, node.pos.Y + 100.0f, node.pos.Z + 100.0f), ingame.camera4.ChaseTargetPosition, Vector3.Up, Vector3.Forward);
+                                    node.matWorld[3] = Matrix.CreateScale(scale) * Matrix.CreateBillboard(new Vector3(node.pos.X + 100.0f, node.pos.Y + 100.0f, node.pos.Z + 100.0f), ingame.camera4.ChaseTargetPosition, Vector3.Up, Vector3.Forward);
                                 }
 
                                 break;
@@ -190,26 +190,26 @@ namespace XNA_TANK
                                 //カメラ１の爆発平行平面の角度を調整する //少しずらして３発目を出す
                                 if (ingame.camera1 != null)
                                 {
-                                    node.matWorld[0] = Matrix.CreateScale(data0) * Matrix.CreateBillboard(new Vector3(node.pos.X - 100.0f, node.pos.Y - 100.0f, node.pos.Z - 100.0f), ingame.camera1.ChaseTargetPosition, Vector3.Up, Vector3.Forward);
+                                    node.matWorld[0] = Matrix.CreateScale(scale) * Matrix.CreateBillboard(new Vector3(node.pos.X - 100.0f, node.pos.Y - 100.0f, node.pos.Z - 100.0f), ingame.camera1.ChaseTargetPosition, Vector3.Up, Vector3.Forward);
                                  }
 
 
                                 //カメラ２の爆発平行平面の角度を調整する
                                 if (ingame.camera2 != null)
                                 {
-                                    node.matWorld[1] = Matrix.CreateScale(data0) * Matrix.CreateBillboard(new Vector3(node.pos.X - 100.0f, node.pos.Y - 100.0f, node.pos.Z - 100.0f), ingame.camera2.ChaseTargetPosition, Vector3.Up, Vector3.Forward);
+                                    node.matWorld[1] = Matrix.CreateScale(scale) * Matrix.CreateBillboard(new Vector3(node.pos.X - 100.0f, node.pos.Y - 100.0f, node.pos.Z - 100.0f), ingame.camera2.ChaseTargetPosition, Vector3.Up, Vector3.Forward);
                                  }
 
                                 //カメラ３の爆発平行平面の角度を調整する
                                 if (ingame.camera3 != null)
                                 {
-                                    node.matWorld[2] = Matrix.CreateScale(data0) * Matrix.CreateBillboard(new Vector3(node.pos.X - 100.0f, node.pos.Y - 100.0f, node.pos.Z - 100.0f), ingame.camera3.ChaseTargetPosition, Vector3.Up, Vector3.Forward);
+                                    node.matWorld[2] = Matrix.CreateScale(scale) * Matrix.CreateBillboard(new Vector3(node.pos.X - 100.0f, node.pos.Y - 100.0f, node.pos.Z - 100.0f), ingame.camera3.ChaseTargetPosition, Vector3.Up, Vector3.Forward);
                                  }
 
                                 //カメラ４の爆発平行平面の角度を調整する
                                 if (ingame.camera4 != null)
                                 {
-                                    node.matWorld[3] = Matrix.CreateScale(data0) * Matrix.CreateBillboard(new Vector3(node.pos.X - 100.0f, node.pos.Y - 100.0f, node.pos.Z - 100.0f), ingame.camera4.ChaseTargetPosition, Vector3.Up, Vector3.Forward);
+                                    node.matWorld[3] = Matrix.CreateScale(scale) * Matrix.CreateBillboard(new Vector3(node.pos.X - 100.0f, node.pos.Y - 100.0f, node.pos.Z - 100.0f), ingame.camera4.ChaseTargetPosition, Vector3.Up, Vector3.Forward);
                                 }
 
                                 break;
@@ -231,11 +231,11 @@ namespace XNA_TANK
 
 
                 //コマ動く早さが指定したフレームになったらパラパラ段階に行く
-                Data1++;
-                node.sprite = tex_array[Data1];
-                if (Data1 >= 15)
+                tex_num++;
+                node.sprite = tex_array[tex_num];
+                if (tex_num >= 15)
                 {
-                    Data1 = 0;
+                    tex_num = 0;
                 }
                 Time++;
                 if (Time > 59)
@@ -261,9 +261,9 @@ namespace XNA_TANK
 
 
             // ローカルタスクデータの書き込み
-            node.data[0] = data0.ToString(CultureInfo.InvariantCulture);
-            node.data[1] = Data1.ToString(CultureInfo.InvariantCulture);
-            node.data[2] = Data2.ToString(CultureInfo.InvariantCulture);
+            node.data[0] = scale.ToString(CultureInfo.InvariantCulture);
+            node.data[1] = tex_num.ToString(CultureInfo.InvariantCulture);
+            node.data[2] = tex_max.ToString(CultureInfo.InvariantCulture);
             node.data[3] = Time.ToString(CultureInfo.InvariantCulture);
 
             return;

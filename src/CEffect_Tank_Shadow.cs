@@ -70,11 +70,11 @@ namespace XNA_TANK
 
         public void CEffect_TankShadow_move(Task_node node)
         {
-            int kind = int.Parse(node.data[0], CultureInfo.InvariantCulture);
+            int player = int.Parse(node.data[0], CultureInfo.InvariantCulture);
 
             if (node.phase == 1)
             {
-                switch (kind)
+                switch (player)
                 {
                     case 1:
                         node.pos = ingame.task_buffer[ingame.tasknum_p1].pos;
