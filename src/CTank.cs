@@ -11,7 +11,7 @@ namespace XNA_TANK
     public class CTank
     {
         public const int CNT_TANKDELLTIME = 18;
-        public const int CNT_MOVINGREC_INTERVAL = 19;
+        public const int CNT_VALCAN_INTERVAL = 19;
         public const int CNT_VALCAN_HEAT_LEVEL = 21;
         public const int FLG_ISOVERHEAT = 22;
         public const int FLG_GODMODE = 23;
@@ -120,7 +120,7 @@ namespace XNA_TANK
             node_buffer.data[16] = "false";                                                                                         // p : hit
             node_buffer.data[AMMO_CNT] = 5.ToString(System.Globalization.CultureInfo.InvariantCulture);                                   // q : ATTACK 1 ammo
             node_buffer.data[CNT_TANKDELLTIME] = 0.ToString(System.Globalization.CultureInfo.InvariantCulture);                                   // r : Dell TIME
-            node_buffer.data[CNT_MOVINGREC_INTERVAL] = 6.ToString(System.Globalization.CultureInfo.InvariantCulture);                                   // s : atttack interval
+            node_buffer.data[CNT_VALCAN_INTERVAL] = 6.ToString(System.Globalization.CultureInfo.InvariantCulture);                                   // s : atttack interval
             node_buffer.data[20] = 1.ToString(System.Globalization.CultureInfo.InvariantCulture);                                   // t : valcan x
             node_buffer.data[CNT_VALCAN_HEAT_LEVEL] = "0.0";                                                                                           // u : valcan heat level
             node_buffer.data[FLG_ISOVERHEAT] = "false";                                                                                         // v : valcan isoverheat
@@ -164,7 +164,7 @@ namespace XNA_TANK
             bool p = bool.Parse(node.data[16]);                                                                                //16 HIT
             int q = int.Parse(node.data[AMMO_CNT], System.Globalization.CultureInfo.InvariantCulture);                    //17 Attack 1 (beef) Ammo
             int r = int.Parse(node.data[CNT_TANKDELLTIME], System.Globalization.CultureInfo.InvariantCulture);                    //18 Dell
-            int s = int.Parse(node.data[CNT_MOVINGREC_INTERVAL], System.Globalization.CultureInfo.InvariantCulture);                    //19 attack 1 INTERVAL
+            int s = int.Parse(node.data[CNT_VALCAN_INTERVAL], System.Globalization.CultureInfo.InvariantCulture);                    //19 attack 1 INTERVAL
             int t = int.Parse(node.data[20], System.Globalization.CultureInfo.InvariantCulture);                    //20 valcan X
             float u = float.Parse(node.data[CNT_VALCAN_HEAT_LEVEL], System.Globalization.CultureInfo.InvariantCulture);                //21 valcan heat level
             bool v = bool.Parse(node.data[FLG_ISOVERHEAT]);                                                                                //22 valcan
@@ -1222,7 +1222,7 @@ namespace XNA_TANK
             node.data[16] = p.ToString();
             node.data[AMMO_CNT] = q.ToString(System.Globalization.CultureInfo.InvariantCulture);           //attack 1 muni
             node.data[CNT_TANKDELLTIME] = r.ToString(System.Globalization.CultureInfo.InvariantCulture);           //rm tick
-            node.data[CNT_MOVINGREC_INTERVAL] = s.ToString(System.Globalization.CultureInfo.InvariantCulture);           //ex interval
+            node.data[CNT_VALCAN_INTERVAL] = s.ToString(System.Globalization.CultureInfo.InvariantCulture);           //ex interval
             node.data[20] = t.ToString(System.Globalization.CultureInfo.InvariantCulture);           //valcan pos
             node.data[CNT_VALCAN_HEAT_LEVEL] = u.ToString(System.Globalization.CultureInfo.InvariantCulture);           //valcan heat lv
             node.data[FLG_ISOVERHEAT] = v.ToString();                                                            //valcan iscoverheat
@@ -1314,10 +1314,10 @@ namespace XNA_TANK
             if (r <= 0) { r = ChoiceTargetPlayer(Me); }
             if (r >= (5)) { r = ChoiceTargetPlayer(Me); }
 
-            if ((Me == SOLLETRO_InGame.PLAYER1) && ingame.flg_p1respawn) { r= r = ChoiceTargetPlayer(Me); }
-            if ((Me == SOLLETRO_InGame.PLAYER2) && ingame.flg_p2respawn) { r= r = ChoiceTargetPlayer(Me); }
-            if ((Me == SOLLETRO_InGame.PLAYER3) && ingame.flg_p3respawn) { r= r = ChoiceTargetPlayer(Me); }
-            if ((Me == SOLLETRO_InGame.PLAYER4) && ingame.flg_p4respawn) { r= r = ChoiceTargetPlayer(Me); }
+            if ((Me == SOLLETRO_InGame.PLAYER1) && ingame.flg_p1respawn) { r = ChoiceTargetPlayer(Me); }
+            if ((Me == SOLLETRO_InGame.PLAYER2) && ingame.flg_p2respawn) { r = ChoiceTargetPlayer(Me); }
+            if ((Me == SOLLETRO_InGame.PLAYER3) && ingame.flg_p3respawn) { r = ChoiceTargetPlayer(Me); }
+            if ((Me == SOLLETRO_InGame.PLAYER4) && ingame.flg_p4respawn) { r = ChoiceTargetPlayer(Me); }
 
             return r;
         }
