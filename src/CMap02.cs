@@ -101,12 +101,12 @@ namespace XNA_TANK
             //マップ短形アイテムカウント
             node.data[63] = "5".ToString(CultureInfo.InvariantCulture);
 
-            node.work = this.CMap01_move;
+            node.work = this.CMap02_move;
 
             return node;
         }
 
-        public void CMap01_move(Task_node node) //null:タスクノードポインタ
+        public void CMap02_move(Task_node node) //null:タスクノードポインタ
         {
             int max_num = int.Parse(node.data[SOLLETRO_InGame.RESPORN_CNT], CultureInfo.InvariantCulture);
             Vector3[] point = new Vector3[max_num];

@@ -43,12 +43,12 @@ namespace XNA_TANK
 			n.scale = new Vector3(1.2f, 1.0f, 1.2f);
 			n.model = model;											// モデル
 			n.phase = 1;
-			n.work = CStage4_move;									// イベント用
+			n.work = CStage4_wall_move;									// イベント用
 
 			return n;
 		}
 
-		public void CStage4_move(XNA_tasklist_test.Task_node node)
+		public void CStage4_wall_move(XNA_tasklist_test.Task_node node)
 		{
 
 			if (node.phase == 1)
