@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using XNA_tasklist_test;
-using d = System.Diagnostics.Debug;
 #endregion
 
 namespace XNA_TANK {
