@@ -716,7 +716,7 @@ namespace XNA_TANK
                         node_buffer.node_subtype = node.node_subtype;
                         node_buffer.pos = node.pos;
                         node_buffer.angle = node.angle;
-                        node_buffer.pos += node_buffer.Forward * ae.Z;
+                        node_buffer.pos += Right * ae.Z;
                         node_buffer.pos.Y += ae.Y;
                         node_buffer.Forward = node.Forward;
                         node_buffer.Backward = node.Backward;

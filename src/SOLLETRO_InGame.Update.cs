@@ -799,6 +799,7 @@ namespace XNA_TANK
                         if (task_buffer[i].node_live == 0)
                         {
                             task_buffer.RemoveAt(i);
+                            i--;
                         }
                     }
 
@@ -1112,6 +1113,7 @@ namespace XNA_TANK
                         if (task_buffer[i].node_live == 0)
                         {
                             task_buffer.RemoveAt(i);
+                            i--;
                         }
                     }
 

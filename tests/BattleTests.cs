@@ -65,6 +65,22 @@ namespace XNA_TANK.Tests
             Assert.Equal(new[] { "1", "2", "0", "0" }, Tanks(ingame).Select(tank => tank.data[10]));   // pads 1, 2 and two CPUs
             Assert.All(Shown(ingame, SOLLETRO_InGame.UpViewport, SOLLETRO_InGame.BottomViewport), c => Assert.NotEqual(Color.Black, c));
 
+            // The vulcan (LT) shot starts at the gun: ahead of the tank by the gun's offset, not only beside it.
+            Assert.True(game.RunUntil(() => !TestGame.Intro(ingame), 600));
+            GamePad.Press(PlayerIndex.One, Buttons.LeftTrigger);
+            Task_node shot = null;
+            Assert.True(game.RunUntil(() => (shot = ingame.task_buffer.Find(n => n.node_subtype == "Valcan_blit" && n.data[CValcan_blit.OWNER] == "Player1")) != null, 60));
+            GamePad.Release(PlayerIndex.One, Buttons.LeftTrigger);
+            Vector3 gun = shot.oldpos - Tanks(ingame)[0].pos;
+            Assert.InRange(new Vector2(gun.X, gun.Z).Length(), 55f, 70f);      // TANK01's gun: 19.5 aside, 59.4 ahead
+
+            // Two tasks that end in the same frame both leave the task list.
+            for (int i = 0; i < 2; i++) ingame.task_buffer.Add(ingame.task_effect_muzzleflash1.Add_task(ingame.task_buffer.Count, Vector3.Zero));
+            Task_node[] ended = ingame.task_buffer.GetRange(ingame.task_buffer.Count - 2, 2).ToArray();
+            foreach (Task_node node in ended) node.node_live = 0;
+            game.Frames(1);
+            Assert.DoesNotContain(ingame.task_buffer, node => ended.Contains(node));
+
             // The CPU tanks hunt; a kill scores for the shooter, and the dead tank comes back after 5 s.
             bool[] respawning = null;
             Assert.True(game.RunUntil(() =>
