@@ -932,8 +932,8 @@ namespace XNA_TANK
                     gamepad_isconnect[0] = true;
                     if (Game1.ActiveControlDevice == PlayerIndex.One)
                     {
-                        if ((this.cnt_TotalPlayers == 4) ||
-                            ((this.cnt_KeySensitivity[0] >= Game1.KEYSENSITIVITY) && (Game1.P1_isentried == true)) &&
+                        if (((this.cnt_TotalPlayers == 4) ||
+                            ((this.cnt_KeySensitivity[0] >= Game1.KEYSENSITIVITY) && (Game1.P1_isentried == true))) &&
                             this.P1_padstate.Buttons.A == ButtonState.Pressed)
                         {
                             this.cnt_KeySensitivity[0] = 0;
@@ -1129,8 +1129,8 @@ namespace XNA_TANK
                     gamepad_isconnect[1] = true;
                     if (Game1.ActiveControlDevice == PlayerIndex.Two)
                     {
-                        if ((this.cnt_TotalPlayers == 4) ||
-                            ((this.cnt_KeySensitivity[1] >= Game1.KEYSENSITIVITY) && (Game1.P2_isentried == true)) &&
+                        if (((this.cnt_TotalPlayers == 4) ||
+                            ((this.cnt_KeySensitivity[1] >= Game1.KEYSENSITIVITY) && (Game1.P2_isentried == true))) &&
                             (this.P2_padstate.Buttons.A == ButtonState.Pressed))
                         {
                             this.cnt_KeySensitivity[1] = 0;
@@ -1326,8 +1326,8 @@ namespace XNA_TANK
 
                     if (Game1.ActiveControlDevice == PlayerIndex.Three)
                     {
-                        if ((this.cnt_TotalPlayers == 4) ||
-                            ((this.cnt_KeySensitivity[2] >= Game1.KEYSENSITIVITY) && (Game1.P3_isentried == true)) &&
+                        if (((this.cnt_TotalPlayers == 4) ||
+                            ((this.cnt_KeySensitivity[2] >= Game1.KEYSENSITIVITY) && (Game1.P3_isentried == true))) &&
                             (this.P3_padstate.Buttons.A == ButtonState.Pressed))
                         {
                             this.cnt_KeySensitivity[2] = 0;
@@ -1518,8 +1518,8 @@ namespace XNA_TANK
                     gamepad_isconnect[3] = true;
                     if (Game1.ActiveControlDevice == PlayerIndex.Four)
                     {
-                        if ((this.cnt_TotalPlayers == 4) ||
-                            ((this.cnt_KeySensitivity[3] >= Game1.KEYSENSITIVITY) && (Game1.P4_isentried == true)) &&
+                        if (((this.cnt_TotalPlayers == 4) ||
+                            ((this.cnt_KeySensitivity[3] >= Game1.KEYSENSITIVITY) && (Game1.P4_isentried == true))) &&
                             (this.P4_padstate.Buttons.A == ButtonState.Pressed))
                         {
                             this.cnt_KeySensitivity[3] = 0;

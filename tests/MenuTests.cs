@@ -206,6 +206,15 @@ namespace XNA_TANK.Tests
             Assert.Equal(new[] { 0, 1 }, new[] { Game1.P1_UseTank, Game1.P2_UseTank });
             Assert.InRange(Game1.P3_UseTank, 0, 4);
             Assert.InRange(Game1.P4_UseTank, 0, 4);
+
+            Open(1);                                            // all four pads in: the active pad can still cancel
+            Press(Buttons.DPadDown);
+            Press(Buttons.A);
+            foreach (PlayerIndex pad in new[] { PlayerIndex.Two, PlayerIndex.Three, PlayerIndex.Four, PlayerIndex.One }) game.Tap(pad, Buttons.A);
+            Assert.Equal(4, TestGame.Field<int>(Game1.playerentryscreen, "cnt_TotalPlayers"));
+            Press(Buttons.B);
+            Assert.False(Game1.P1_isentried);
+            Assert.False(TestGame.Field<bool>(Game1.playerentryscreen, "flg_isEntryEnd"));
         }
 
         [Fact]
