@@ -279,7 +279,7 @@ namespace XNA_TANK
                         //Aボタンが押されているとき
                         if (cnt_KeySensitivity >= Game1.KEYSENSITIVITY)
                         {
-                            if (padstate.Buttons.A == ButtonState.Pressed)
+                            if (padstate.Buttons.A == ButtonState.Pressed && LastGamePadStates.Buttons.A == ButtonState.Released)
                             {
                                 cnt_KeySensitivity = 0;
 

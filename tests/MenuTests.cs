@@ -137,7 +137,11 @@ namespace XNA_TANK.Tests
             Press(Buttons.DPadLeft, 3);                         // Round Time 10 min, 5 min, Unlimited, 60 min
             Assert.Equal(12, Game1.selecttimelimit_num);
             Press(Buttons.DPadDown);
-            Press(Buttons.A);                                   // A also counts up: Max Kill Count 10 points
+            GamePad.Press(PlayerIndex.One, Buttons.A);          // A also counts up: Max Kill Count 10 points,
+            game.Frames(12);
+            game.Tap(PlayerIndex.One, Buttons.Y);               // once while held, whatever else is pressed
+            GamePad.Release(PlayerIndex.One, Buttons.A);
+            game.Frames(12);
             Assert.Equal(2, Game1.selectkillcount_num);
 
             Game1.controldevice_p1 = Game1.controldevice_p2 = Game1.controldevice_p3 = Game1.controldevice_p4 = 0;
