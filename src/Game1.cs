@@ -86,6 +86,8 @@ namespace XNA_TANK {
 			XACTSB = new SoundBank(XACTAE, "Content//sound//XNA_TANK//Sound Bank.xsb");
 			SE_Category = AudioEngine.GetCategory("Default");
 			BGM_Category = AudioEngine.GetCategory("Music");
+			cue_cursor = XACTSB.GetCue("cursor02");
+			cue_accept = XACTSB.GetCue("gun09_r");
 
 			emitter = new AudioEmitter();
 			listener = new AudioListener();

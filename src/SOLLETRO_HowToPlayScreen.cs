@@ -333,8 +333,9 @@ namespace XNA_TANK
                     // 右方向が押されたら
                     cnt_KeySensitivity = 0;
                     //ページ移動音
-                    game.XACTSB.GetCue("pi73").Stop(AudioStopOptions.AsAuthored);
-                    game.XACTSB.GetCue("pi73").Play();
+                    game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
+                    game.cue_cursor = game.XACTSB.GetCue("pi73");
+                    game.cue_cursor.Play();
 
                     //ページ数を増やす
                     howtoplay_pagenum++;
@@ -352,8 +353,9 @@ namespace XNA_TANK
                     // 左方向が押されたら
                     cnt_KeySensitivity = 0;
                     //ページ移動音
-                    game.XACTSB.GetCue("pi73").Stop(AudioStopOptions.AsAuthored);
-                    game.XACTSB.GetCue("pi73").Play();
+                    game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
+                    game.cue_cursor = game.XACTSB.GetCue("pi73");
+                    game.cue_cursor.Play();
 
                     //ページ数を減らす
                     howtoplay_pagenum--;

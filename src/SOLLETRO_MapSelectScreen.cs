@@ -236,8 +236,9 @@ namespace XNA_TANK
                         (padstate.IsButtonDown(Buttons.LeftThumbstickUp) && LastGamePadStates.IsButtonUp(Buttons.LeftThumbstickUp)))
                     {
                         cnt_KeySensitivity = 0;
-                        game.XACTSB.GetCue("cursor02").Stop(AudioStopOptions.AsAuthored);
-                        game.XACTSB.GetCue("cursor02").Play();
+                        game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
+                        game.cue_cursor = game.XACTSB.GetCue("cursor02");
+                        game.cue_cursor.Play();
 
                         CurrentMenuNum--;
                         if (Guide.IsTrialMode == true)
@@ -257,8 +258,9 @@ namespace XNA_TANK
                         (padstate.IsButtonDown(Buttons.LeftThumbstickDown) && LastGamePadStates.IsButtonUp(Buttons.LeftThumbstickDown)))
                     {
                         cnt_KeySensitivity = 0;
-                        game.XACTSB.GetCue("cursor02").Stop(AudioStopOptions.AsAuthored);
-                        game.XACTSB.GetCue("cursor02").Play();
+                        game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
+                        game.cue_cursor = game.XACTSB.GetCue("cursor02");
+                        game.cue_cursor.Play();
 
                         CurrentMenuNum++;
                         if (Guide.IsTrialMode == true)
@@ -289,26 +291,30 @@ namespace XNA_TANK
                                         Game1.selectmap_num++;
                                         if (Game1.selectmap_num == 5) Game1.selectmap_num = 6;
                                         Game1.selectmap_num %= 9;
-                                        game.XACTSB.GetCue("gun09_r").Stop(AudioStopOptions.AsAuthored);
-                                        game.XACTSB.GetCue("gun09_r").Play();
+                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
+                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
+                                        game.cue_accept.Play();
                                         break;
                                     case (int)optionmenu.RoundTime:
                                         Game1.selecttimelimit_num++;
                                         Game1.selecttimelimit_num %= 13;
-                                        game.XACTSB.GetCue("gun09_r").Stop(AudioStopOptions.AsAuthored);
-                                        game.XACTSB.GetCue("gun09_r").Play();
+                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
+                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
+                                        game.cue_accept.Play();
                                         break;
                                     case (int)optionmenu.MaxKillCount:
                                         Game1.selectkillcount_num++;
                                         Game1.selectkillcount_num %= 11;
-                                        game.XACTSB.GetCue("gun09_r").Stop(AudioStopOptions.AsAuthored);
-                                        game.XACTSB.GetCue("gun09_r").Play();
+                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
+                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
+                                        game.cue_accept.Play();
                                         break;
                                     case (int)optionmenu.Next:
                                         if (Guide.IsTrialMode == true && Game1.selectmap_num > (int)mappreviewnum.map2)
                                         {
-                                            game.XACTSB.GetCue("beep00").Stop(AudioStopOptions.AsAuthored);
-                                            game.XACTSB.GetCue("beep00").Play();
+                                            game.cue_accept.Stop(AudioStopOptions.AsAuthored);
+                                            game.cue_accept = game.XACTSB.GetCue("beep00");
+                                            game.cue_accept.Play();
                                         }
                                         else
                                         {
@@ -321,8 +327,9 @@ namespace XNA_TANK
                                             Game1.controldevice_p3 = SOLLETRO_InGame.GAMEPAD3;
                                             Game1.controldevice_p4 = SOLLETRO_InGame.GAMEPAD4;
                                             
-                                            game.XACTSB.GetCue("gun09_r").Stop(AudioStopOptions.AsAuthored);
-                                            game.XACTSB.GetCue("gun09_r").Play();
+                                            game.cue_accept.Stop(AudioStopOptions.AsAuthored);
+                                            game.cue_accept = game.XACTSB.GetCue("gun09_r");
+                                            game.cue_accept.Play();
                                             CallPlayerEntryScreen();
                                         }
                                         break;
@@ -355,21 +362,24 @@ namespace XNA_TANK
                                 switch (CurrentMenuNum)
                                 {
                                     case (int)optionmenu.Map:
-                                        game.XACTSB.GetCue("gun09_r").Stop(AudioStopOptions.AsAuthored);
-                                        game.XACTSB.GetCue("gun09_r").Play();
+                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
+                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
+                                        game.cue_accept.Play();
                                         Game1.selectmap_num++;
                                         if (Game1.selectmap_num == 5) Game1.selectmap_num = 6;
                                         if (Game1.selectmap_num > 8) Game1.selectmap_num = 0;
                                         break;
                                     case (int)optionmenu.RoundTime:
-                                        game.XACTSB.GetCue("gun09_r").Stop(AudioStopOptions.AsAuthored);
-                                        game.XACTSB.GetCue("gun09_r").Play();
+                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
+                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
+                                        game.cue_accept.Play();
                                         Game1.selecttimelimit_num++;
                                         if (Game1.selecttimelimit_num > 12) Game1.selecttimelimit_num = 0;
                                         break;
                                     case (int)optionmenu.MaxKillCount:
-                                        game.XACTSB.GetCue("gun09_r").Stop(AudioStopOptions.AsAuthored);
-                                        game.XACTSB.GetCue("gun09_r").Play();
+                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
+                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
+                                        game.cue_accept.Play();
                                         Game1.selectkillcount_num++;
                                         if (Game1.selectkillcount_num > 10) Game1.selectkillcount_num = 0;
                                         break;
@@ -389,21 +399,24 @@ namespace XNA_TANK
                                 switch (CurrentMenuNum)
                                 {
                                     case (int)optionmenu.Map:
-                                        game.XACTSB.GetCue("gun09_r").Stop(AudioStopOptions.AsAuthored);
-                                        game.XACTSB.GetCue("gun09_r").Play();
+                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
+                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
+                                        game.cue_accept.Play();
                                         Game1.selectmap_num--;
                                         if (Game1.selectmap_num == 5) Game1.selectmap_num = 4;
                                         if (Game1.selectmap_num < 0) Game1.selectmap_num = 8;
                                         break;
                                     case (int)optionmenu.RoundTime:
-                                        game.XACTSB.GetCue("gun09_r").Stop(AudioStopOptions.AsAuthored);
-                                        game.XACTSB.GetCue("gun09_r").Play();
+                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
+                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
+                                        game.cue_accept.Play();
                                         Game1.selecttimelimit_num--;
                                         if (Game1.selecttimelimit_num < 0) Game1.selecttimelimit_num = 12;
                                         break;
                                     case (int)optionmenu.MaxKillCount:
-                                        game.XACTSB.GetCue("gun09_r").Stop(AudioStopOptions.AsAuthored);
-                                        game.XACTSB.GetCue("gun09_r").Play();
+                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
+                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
+                                        game.cue_accept.Play();
                                         Game1.selectkillcount_num--;
                                         if (Game1.selectkillcount_num < 0) Game1.selectkillcount_num = 10;
                                         break;

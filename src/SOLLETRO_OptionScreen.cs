@@ -169,8 +169,9 @@ namespace XNA_TANK
                         padstate.IsButtonDown(Buttons.LeftThumbstickUp) && LastGamePadStates.IsButtonUp(Buttons.LeftThumbstickUp))
                     {
                         cnt_KeySensitivity = 0;
-                        game.XACTSB.GetCue("cursor02").Stop(AudioStopOptions.AsAuthored);
-                        game.XACTSB.GetCue("cursor02").Play();
+                        game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
+                        game.cue_cursor = game.XACTSB.GetCue("cursor02");
+                        game.cue_cursor.Play();
                         CurrentMenuNum--;//選択項目をひとつ減らす
                         if (CurrentMenuNum < 0)//選択項目が０より小さくなったら
                         {
@@ -183,8 +184,9 @@ namespace XNA_TANK
                         padstate.IsButtonDown(Buttons.LeftThumbstickDown) && LastGamePadStates.IsButtonUp(Buttons.LeftThumbstickDown))
                     {
                         cnt_KeySensitivity = 0;
-                        game.XACTSB.GetCue("cursor02").Stop(AudioStopOptions.AsAuthored);
-                        game.XACTSB.GetCue("cursor02").Play();
+                        game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
+                        game.cue_cursor = game.XACTSB.GetCue("cursor02");
+                        game.cue_cursor.Play();
                         CurrentMenuNum++;//選択項目をひとつ増やす
                         if (CurrentMenuNum > (MenuCount - 1))//選択項目が（項目数-1）より大きくなったら
                         {
@@ -208,8 +210,9 @@ namespace XNA_TANK
                                     game.SE_Volume = 0;
                                 }
                                 game.SE_Category.SetVolume((float)game.SE_Volume / 10);
-                                game.XACTSB.GetCue("pi73").Stop(AudioStopOptions.AsAuthored);
-                                game.XACTSB.GetCue("pi73").Play();
+                                game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
+                                game.cue_cursor = game.XACTSB.GetCue("pi73");
+                                game.cue_cursor.Play();
                                 break;
                             case (int)optionmenu.BGM_Volume:
                                 game.BGM_Volume++;
@@ -217,8 +220,9 @@ namespace XNA_TANK
                                 {
                                     game.BGM_Volume = 0;
                                 }
-                                game.XACTSB.GetCue("pi73").Stop(AudioStopOptions.AsAuthored);
-                                game.XACTSB.GetCue("pi73").Play();
+                                game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
+                                game.cue_cursor = game.XACTSB.GetCue("pi73");
+                                game.cue_cursor.Play();
                                 break;
                         }
                     }
@@ -239,8 +243,9 @@ namespace XNA_TANK
                                     game.SE_Volume = 10;
                                 }
                                 game.SE_Category.SetVolume((float)game.SE_Volume / 10);
-                                game.XACTSB.GetCue("pi73").Stop(AudioStopOptions.AsAuthored);
-                                game.XACTSB.GetCue("pi73").Play();
+                                game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
+                                game.cue_cursor = game.XACTSB.GetCue("pi73");
+                                game.cue_cursor.Play();
                                 break;
                             case (int)optionmenu.BGM_Volume:
                                 game.BGM_Volume--;
@@ -248,8 +253,9 @@ namespace XNA_TANK
                                 {
                                     game.BGM_Volume = 10;
                                 }
-                                game.XACTSB.GetCue("pi73").Stop(AudioStopOptions.AsAuthored);
-                                game.XACTSB.GetCue("pi73").Play();
+                                game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
+                                game.cue_cursor = game.XACTSB.GetCue("pi73");
+                                game.cue_cursor.Play();
                                 break;
                         }
                     }
@@ -263,8 +269,9 @@ namespace XNA_TANK
                         switch (CurrentMenuNum)
                         {
                             case (int)optionmenu.ReturntoTitle:
-                                game.XACTSB.GetCue("gun09_r").Stop(AudioStopOptions.AsAuthored);
-                                game.XACTSB.GetCue("gun09_r").Play();
+                                game.cue_accept.Stop(AudioStopOptions.AsAuthored);
+                                game.cue_accept = game.XACTSB.GetCue("gun09_r");
+                                game.cue_accept.Play();
                                 CallTitleScreen();
                                 break;
                         }

@@ -581,8 +581,9 @@ namespace XNA_TANK
                         if (padstate.IsButtonDown(Buttons.DPadUp) && LastGamePadStates.IsButtonUp(Buttons.DPadUp) || padstate.IsButtonDown(Buttons.LeftThumbstickUp) && LastGamePadStates.IsButtonUp(Buttons.LeftThumbstickUp))
                         {
                             cnt_KeySensitivity = 0;//キー感度リセット
-                            game.XACTSB.GetCue("cursor02").Stop(AudioStopOptions.AsAuthored);
-                            game.XACTSB.GetCue("cursor02").Play();//カーソルSE
+                            game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
+                            game.cue_cursor = game.XACTSB.GetCue("cursor02");
+                            game.cue_cursor.Play();//カーソルSE
 
                             --CurrentMenuNum;
                             if (CurrentMenuNum < (int)menu.single)
@@ -593,8 +594,9 @@ namespace XNA_TANK
                         if (padstate.IsButtonDown(Buttons.DPadDown) && LastGamePadStates.IsButtonUp(Buttons.DPadDown) || padstate.IsButtonDown(Buttons.LeftThumbstickDown) && LastGamePadStates.IsButtonUp(Buttons.LeftThumbstickDown))
                         {
                             cnt_KeySensitivity = 0;//キー感度リセット
-                            game.XACTSB.GetCue("cursor02").Stop(AudioStopOptions.AsAuthored);
-                            game.XACTSB.GetCue("cursor02").Play();//カーソルSE
+                            game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
+                            game.cue_cursor = game.XACTSB.GetCue("cursor02");
+                            game.cue_cursor.Play();//カーソルSE
 
                             ++CurrentMenuNum;
                             if (CurrentMenuNum > (int)menu.exit)
@@ -604,8 +606,9 @@ namespace XNA_TANK
                         }
                         if (padstate.Buttons.A == ButtonState.Pressed)
                         {
-                            game.XACTSB.GetCue("gun09_r").Stop(AudioStopOptions.AsAuthored);
-                            game.XACTSB.GetCue("gun09_r").Play();//ゲームスタートSE
+                            game.cue_accept.Stop(AudioStopOptions.AsAuthored);
+                            game.cue_accept = game.XACTSB.GetCue("gun09_r");
+                            game.cue_accept.Play();//ゲームスタートSE
 
                             switch (CurrentMenuNum)
                             {
