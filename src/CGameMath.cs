@@ -83,11 +83,13 @@ namespace XNA_TANK
         /// <returns></returns>
         public static Quaternion LookAtTarget(Vector3 origin, Vector3 target, Quaternion currentAngle, float turnSpeed)
         {
+            // if the origin and target are the exact same position the direction vector would be 0,0,0 (NaN once normalized), so there is nothing to turn toward
+            if (origin == target) return currentAngle;
+
             // calculate direction from origin (model/turret/etc) to target (target vector/position/mousePosition)
             Vector3 direction = Vector3.Normalize(origin - target);
 
-            // if the origin and target are the exact same position the resulting direction vector will be 0,0,0. this causes problems for the following code
-            // so, if that is the case, we need to throw down the up vector which will object's rotate slightly. a fair trade off as we're just spinning to face target position offset 0,0,0.
+            // if the direction is straight up or down, Vector3.Up cannot serve as the up vector, so one across the direction is used instead
             Vector3 up = (Math.Abs(Vector3.Dot(direction, Vector3.Up)) != 1) ? Vector3.Up : Vector3.Cross(Vector3.Forward, direction);
 
             // create rotation matrix using direction

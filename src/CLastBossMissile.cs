@@ -429,6 +429,8 @@ namespace XNA_TANK
 
         private Quaternion LookAtTarget(Vector3 origin, Vector3 target, Quaternion currentAngle, float turnSpeed)
         {
+            //同じ位置なら向く先がないので今の向きのまま
+            if (origin == target) return currentAngle;
             Vector3 forwardVector = Vector3.Normalize(origin - target);
 
             Vector3 up;

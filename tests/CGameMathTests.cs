@@ -25,6 +25,8 @@ namespace XNA_TANK.Tests
             Quaternion half = CGameMath.LookAtTarget(Vector3.Zero, target, Quaternion.Identity, 0.5f);
             float turned = 2 * (float)Math.Acos(Math.Min(1f, Math.Abs(Quaternion.Dot(Quaternion.Identity, Quaternion.Normalize(half)))));
             Assert.InRange(turned, 0.1f, MathHelper.Pi - 0.1f);
+
+            Assert.Equal(half, CGameMath.LookAtTarget(target, target, half, 1.0f));   // at the target itself: no NaN, no turn
         }
     }
 }
