@@ -89,7 +89,7 @@ namespace XNA_TANK
             //ステージ2
             node.data[19] = "-142.86,0.0,-142.86,142.86,298.0,142.86".ToString(CultureInfo.InvariantCulture);//マップ1  
             node.data[20] = "-714.29,0.0,-714.29,-428.57,298.0,-428.57".ToString(CultureInfo.InvariantCulture);//マップ2   
-            node.data[21] = "428.57,0.0,-714.29,714.19,298.0,-428.57".ToString(CultureInfo.InvariantCulture);//マップ3 
+            node.data[21] = "428.57,0.0,-714.29,714.29,298.0,-428.57".ToString(CultureInfo.InvariantCulture);//マップ3 
             node.data[22] = "-714.29,0.0,428.57,-428.57,298.0,714.29".ToString(CultureInfo.InvariantCulture);//マップ4   
             node.data[23] = "428.57,0.0,428.57,714.29,298.0,714.29".ToString(CultureInfo.InvariantCulture);//マップ5
 

@@ -63,7 +63,7 @@ namespace XNA_TANK
 			node.data[ITEM_ORDER4] = "0.0,857.14,25.0,857.14".ToString(System.Globalization.CultureInfo.InvariantCulture);
 			node.data[19] = "-142.86,0.0,-142.86,142.86,298.0,142.86".ToString(System.Globalization.CultureInfo.InvariantCulture);
 			node.data[20] = "-714.29,0.0,-714.29,-428.57,298.0,-428.57".ToString(System.Globalization.CultureInfo.InvariantCulture);
-			node.data[21] = "428.57,0.0,-714.29,714.19,298.0,-428.57".ToString(System.Globalization.CultureInfo.InvariantCulture);
+			node.data[21] = "428.57,0.0,-714.29,714.29,298.0,-428.57".ToString(System.Globalization.CultureInfo.InvariantCulture);
 			node.data[22] = "-714.29,0.0,428.57,-428.57,298.0,714.29".ToString(System.Globalization.CultureInfo.InvariantCulture);
 			node.data[23] = "428.57,0.0,428.57,714.29,298.0,714.29".ToString(System.Globalization.CultureInfo.InvariantCulture);
 			node.data[39] = "-1000.0,0.0,-1000.0,1000.0,1000.0,1000.0".ToString(System.Globalization.CultureInfo.InvariantCulture);
