@@ -97,6 +97,13 @@ namespace XNA_TANK {
 			base.Initialize();
 		}
 
+		/// <summary>Stops the sound still playing in cue and plays the named one in its place.</summary>
+		public void ReplayCue(ref Cue cue, string name) {
+			cue.Stop(AudioStopOptions.AsAuthored);
+			cue = XACTSB.GetCue(name);
+			cue.Play();
+		}
+
 		protected override void LoadContent() {
 			base.LoadContent();
 		}

@@ -1,7 +1,6 @@
 namespace XNA_TANK
 {
     using Microsoft.Xna.Framework;
-    using Microsoft.Xna.Framework.Audio;
     using Microsoft.Xna.Framework.Content;
     using Microsoft.Xna.Framework.Graphics;
     using Microsoft.Xna.Framework.Input;
@@ -333,9 +332,7 @@ namespace XNA_TANK
                     // 右方向が押されたら
                     cnt_KeySensitivity = 0;
                     //ページ移動音
-                    game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
-                    game.cue_cursor = game.XACTSB.GetCue("pi73");
-                    game.cue_cursor.Play();
+                    game.ReplayCue(ref game.cue_cursor, "pi73");
 
                     //ページ数を増やす
                     howtoplay_pagenum++;
@@ -353,9 +350,7 @@ namespace XNA_TANK
                     // 左方向が押されたら
                     cnt_KeySensitivity = 0;
                     //ページ移動音
-                    game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
-                    game.cue_cursor = game.XACTSB.GetCue("pi73");
-                    game.cue_cursor.Play();
+                    game.ReplayCue(ref game.cue_cursor, "pi73");
 
                     //ページ数を減らす
                     howtoplay_pagenum--;

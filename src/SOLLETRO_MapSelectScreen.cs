@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Audio;
 using System.Globalization;
 
 namespace XNA_TANK
@@ -236,9 +235,7 @@ namespace XNA_TANK
                         (padstate.IsButtonDown(Buttons.LeftThumbstickUp) && LastGamePadStates.IsButtonUp(Buttons.LeftThumbstickUp)))
                     {
                         cnt_KeySensitivity = 0;
-                        game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
-                        game.cue_cursor = game.XACTSB.GetCue("cursor02");
-                        game.cue_cursor.Play();
+                        game.ReplayCue(ref game.cue_cursor, "cursor02");
 
                         CurrentMenuNum--;
                         if (Guide.IsTrialMode == true)
@@ -258,9 +255,7 @@ namespace XNA_TANK
                         (padstate.IsButtonDown(Buttons.LeftThumbstickDown) && LastGamePadStates.IsButtonUp(Buttons.LeftThumbstickDown)))
                     {
                         cnt_KeySensitivity = 0;
-                        game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
-                        game.cue_cursor = game.XACTSB.GetCue("cursor02");
-                        game.cue_cursor.Play();
+                        game.ReplayCue(ref game.cue_cursor, "cursor02");
 
                         CurrentMenuNum++;
                         if (Guide.IsTrialMode == true)
@@ -291,30 +286,22 @@ namespace XNA_TANK
                                         Game1.selectmap_num++;
                                         if (Game1.selectmap_num == 5) Game1.selectmap_num = 6;
                                         Game1.selectmap_num %= 9;
-                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
-                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
-                                        game.cue_accept.Play();
+                                        game.ReplayCue(ref game.cue_accept, "gun09_r");
                                         break;
                                     case (int)optionmenu.RoundTime:
                                         Game1.selecttimelimit_num++;
                                         Game1.selecttimelimit_num %= 13;
-                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
-                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
-                                        game.cue_accept.Play();
+                                        game.ReplayCue(ref game.cue_accept, "gun09_r");
                                         break;
                                     case (int)optionmenu.MaxKillCount:
                                         Game1.selectkillcount_num++;
                                         Game1.selectkillcount_num %= 11;
-                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
-                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
-                                        game.cue_accept.Play();
+                                        game.ReplayCue(ref game.cue_accept, "gun09_r");
                                         break;
                                     case (int)optionmenu.Next:
                                         if (Guide.IsTrialMode == true && Game1.selectmap_num > (int)mappreviewnum.map2)
                                         {
-                                            game.cue_accept.Stop(AudioStopOptions.AsAuthored);
-                                            game.cue_accept = game.XACTSB.GetCue("beep00");
-                                            game.cue_accept.Play();
+                                            game.ReplayCue(ref game.cue_accept, "beep00");
                                         }
                                         else
                                         {
@@ -327,9 +314,7 @@ namespace XNA_TANK
                                             Game1.controldevice_p3 = SOLLETRO_InGame.GAMEPAD3;
                                             Game1.controldevice_p4 = SOLLETRO_InGame.GAMEPAD4;
                                             
-                                            game.cue_accept.Stop(AudioStopOptions.AsAuthored);
-                                            game.cue_accept = game.XACTSB.GetCue("gun09_r");
-                                            game.cue_accept.Play();
+                                            game.ReplayCue(ref game.cue_accept, "gun09_r");
                                             CallPlayerEntryScreen();
                                         }
                                         break;
@@ -362,24 +347,18 @@ namespace XNA_TANK
                                 switch (CurrentMenuNum)
                                 {
                                     case (int)optionmenu.Map:
-                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
-                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
-                                        game.cue_accept.Play();
+                                        game.ReplayCue(ref game.cue_accept, "gun09_r");
                                         Game1.selectmap_num++;
                                         if (Game1.selectmap_num == 5) Game1.selectmap_num = 6;
                                         if (Game1.selectmap_num > 8) Game1.selectmap_num = 0;
                                         break;
                                     case (int)optionmenu.RoundTime:
-                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
-                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
-                                        game.cue_accept.Play();
+                                        game.ReplayCue(ref game.cue_accept, "gun09_r");
                                         Game1.selecttimelimit_num++;
                                         if (Game1.selecttimelimit_num > 12) Game1.selecttimelimit_num = 0;
                                         break;
                                     case (int)optionmenu.MaxKillCount:
-                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
-                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
-                                        game.cue_accept.Play();
+                                        game.ReplayCue(ref game.cue_accept, "gun09_r");
                                         Game1.selectkillcount_num++;
                                         if (Game1.selectkillcount_num > 10) Game1.selectkillcount_num = 0;
                                         break;
@@ -399,24 +378,18 @@ namespace XNA_TANK
                                 switch (CurrentMenuNum)
                                 {
                                     case (int)optionmenu.Map:
-                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
-                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
-                                        game.cue_accept.Play();
+                                        game.ReplayCue(ref game.cue_accept, "gun09_r");
                                         Game1.selectmap_num--;
                                         if (Game1.selectmap_num == 5) Game1.selectmap_num = 4;
                                         if (Game1.selectmap_num < 0) Game1.selectmap_num = 8;
                                         break;
                                     case (int)optionmenu.RoundTime:
-                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
-                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
-                                        game.cue_accept.Play();
+                                        game.ReplayCue(ref game.cue_accept, "gun09_r");
                                         Game1.selecttimelimit_num--;
                                         if (Game1.selecttimelimit_num < 0) Game1.selecttimelimit_num = 12;
                                         break;
                                     case (int)optionmenu.MaxKillCount:
-                                        game.cue_accept.Stop(AudioStopOptions.AsAuthored);
-                                        game.cue_accept = game.XACTSB.GetCue("gun09_r");
-                                        game.cue_accept.Play();
+                                        game.ReplayCue(ref game.cue_accept, "gun09_r");
                                         Game1.selectkillcount_num--;
                                         if (Game1.selectkillcount_num < 0) Game1.selectkillcount_num = 10;
                                         break;

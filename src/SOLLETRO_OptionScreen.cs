@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
-using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Media;
 using XNA_tasklist_test;
 
@@ -169,9 +168,7 @@ namespace XNA_TANK
                         padstate.IsButtonDown(Buttons.LeftThumbstickUp) && LastGamePadStates.IsButtonUp(Buttons.LeftThumbstickUp))
                     {
                         cnt_KeySensitivity = 0;
-                        game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
-                        game.cue_cursor = game.XACTSB.GetCue("cursor02");
-                        game.cue_cursor.Play();
+                        game.ReplayCue(ref game.cue_cursor, "cursor02");
                         CurrentMenuNum--;//選択項目をひとつ減らす
                         if (CurrentMenuNum < 0)//選択項目が０より小さくなったら
                         {
@@ -184,9 +181,7 @@ namespace XNA_TANK
                         padstate.IsButtonDown(Buttons.LeftThumbstickDown) && LastGamePadStates.IsButtonUp(Buttons.LeftThumbstickDown))
                     {
                         cnt_KeySensitivity = 0;
-                        game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
-                        game.cue_cursor = game.XACTSB.GetCue("cursor02");
-                        game.cue_cursor.Play();
+                        game.ReplayCue(ref game.cue_cursor, "cursor02");
                         CurrentMenuNum++;//選択項目をひとつ増やす
                         if (CurrentMenuNum > (MenuCount - 1))//選択項目が（項目数-1）より大きくなったら
                         {
@@ -210,9 +205,7 @@ namespace XNA_TANK
                                     game.SE_Volume = 0;
                                 }
                                 game.SE_Category.SetVolume((float)game.SE_Volume / 10);
-                                game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
-                                game.cue_cursor = game.XACTSB.GetCue("pi73");
-                                game.cue_cursor.Play();
+                                game.ReplayCue(ref game.cue_cursor, "pi73");
                                 break;
                             case (int)optionmenu.BGM_Volume:
                                 game.BGM_Volume++;
@@ -220,9 +213,7 @@ namespace XNA_TANK
                                 {
                                     game.BGM_Volume = 0;
                                 }
-                                game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
-                                game.cue_cursor = game.XACTSB.GetCue("pi73");
-                                game.cue_cursor.Play();
+                                game.ReplayCue(ref game.cue_cursor, "pi73");
                                 break;
                         }
                     }
@@ -243,9 +234,7 @@ namespace XNA_TANK
                                     game.SE_Volume = 10;
                                 }
                                 game.SE_Category.SetVolume((float)game.SE_Volume / 10);
-                                game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
-                                game.cue_cursor = game.XACTSB.GetCue("pi73");
-                                game.cue_cursor.Play();
+                                game.ReplayCue(ref game.cue_cursor, "pi73");
                                 break;
                             case (int)optionmenu.BGM_Volume:
                                 game.BGM_Volume--;
@@ -253,9 +242,7 @@ namespace XNA_TANK
                                 {
                                     game.BGM_Volume = 10;
                                 }
-                                game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
-                                game.cue_cursor = game.XACTSB.GetCue("pi73");
-                                game.cue_cursor.Play();
+                                game.ReplayCue(ref game.cue_cursor, "pi73");
                                 break;
                         }
                     }
@@ -269,9 +256,7 @@ namespace XNA_TANK
                         switch (CurrentMenuNum)
                         {
                             case (int)optionmenu.ReturntoTitle:
-                                game.cue_accept.Stop(AudioStopOptions.AsAuthored);
-                                game.cue_accept = game.XACTSB.GetCue("gun09_r");
-                                game.cue_accept.Play();
+                                game.ReplayCue(ref game.cue_accept, "gun09_r");
                                 CallTitleScreen();
                                 break;
                         }

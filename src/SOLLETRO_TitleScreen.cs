@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
@@ -581,9 +580,7 @@ namespace XNA_TANK
                         if (padstate.IsButtonDown(Buttons.DPadUp) && LastGamePadStates.IsButtonUp(Buttons.DPadUp) || padstate.IsButtonDown(Buttons.LeftThumbstickUp) && LastGamePadStates.IsButtonUp(Buttons.LeftThumbstickUp))
                         {
                             cnt_KeySensitivity = 0;//キー感度リセット
-                            game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
-                            game.cue_cursor = game.XACTSB.GetCue("cursor02");
-                            game.cue_cursor.Play();//カーソルSE
+                            game.ReplayCue(ref game.cue_cursor, "cursor02");//カーソルSE
 
                             --CurrentMenuNum;
                             if (CurrentMenuNum < (int)menu.single)
@@ -594,9 +591,7 @@ namespace XNA_TANK
                         if (padstate.IsButtonDown(Buttons.DPadDown) && LastGamePadStates.IsButtonUp(Buttons.DPadDown) || padstate.IsButtonDown(Buttons.LeftThumbstickDown) && LastGamePadStates.IsButtonUp(Buttons.LeftThumbstickDown))
                         {
                             cnt_KeySensitivity = 0;//キー感度リセット
-                            game.cue_cursor.Stop(AudioStopOptions.AsAuthored);
-                            game.cue_cursor = game.XACTSB.GetCue("cursor02");
-                            game.cue_cursor.Play();//カーソルSE
+                            game.ReplayCue(ref game.cue_cursor, "cursor02");//カーソルSE
 
                             ++CurrentMenuNum;
                             if (CurrentMenuNum > (int)menu.exit)
@@ -606,9 +601,7 @@ namespace XNA_TANK
                         }
                         if (padstate.Buttons.A == ButtonState.Pressed)
                         {
-                            game.cue_accept.Stop(AudioStopOptions.AsAuthored);
-                            game.cue_accept = game.XACTSB.GetCue("gun09_r");
-                            game.cue_accept.Play();//ゲームスタートSE
+                            game.ReplayCue(ref game.cue_accept, "gun09_r");//ゲームスタートSE
 
                             switch (CurrentMenuNum)
                             {
